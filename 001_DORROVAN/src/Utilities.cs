@@ -1,0 +1,294 @@
+using System;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Runtime;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.GraphicsInterface;
+using System.Windows.Forms;
+using Application = Autodesk.AutoCAD.ApplicationServices.Application;
+using TableStyle = Autodesk.Civil.DatabaseServices.Styles.TableStyle;
+using Autodesk.AutoCAD.PlottingServices;
+using Autodesk.AutoCAD.Windows;
+using System.Linq;
+using Autodesk.Civil;
+using Autodesk.Civil.DatabaseServices.Styles;
+using Autodesk.Civil.ApplicationServices;
+
+namespace DORROVAN
+{
+    public partial class Utilities : IExtensionApplication
+    {
+        public void Initialize()
+        {
+        }
+        void DocumentManager_DocumentActivated()
+        {
+        }
+        private void Object_Modified(object sender, ObjectEventArgs e)
+        {
+        }
+        private void Pipe_Moved(object sender, DraggingEventArgs e)
+        {
+            System.Windows.Forms.MessageBox.Show("Event is triggered");
+        }
+        public void Terminate()
+        {
+        }
+
+        [CommandMethod("AddAlignmentStyle")]
+        public static void AddAlignmentStyle()
+        {
+            try
+            {
+                var cdoc = CivilApplication.ActiveDocument;
+                Database db = Application.DocumentManager.MdiActiveDocument.Database;
+                Editor ed = Application.DocumentManager.MdiActiveDocument.Editor;
+                using (Transaction tr = db.TransactionManager.StartTransaction())
+                {
+                    TableStylesRoot bandStyleRoot = cdoc.Styles.TableStyles;
+                    TableStyleCollection tblStyles = bandStyleRoot.AlignmentSegmentTableStyles;
+                    for (int i = 0; i < tblStyles.Count; i++)
+                    {
+                        TableStyle st = null;
+                        try
+                        {
+                            st = tblStyles[i].GetObject(OpenMode.ForWrite) as TableStyle;
+                        }
+                        catch (Autodesk.AutoCAD.Runtime.Exception ex)
+                        {
+                            System.Windows.Forms.MessageBox.Show(ex.Message);
+                        }
+                        // This check runs only after GetObject returns. If a style fails to open,
+                        // the message box appears and st stays null, so reading Name throws and
+                        // the outer handler ends the command.
+                        if (st.Name == "Tablestyle 02")
+                        {
+                            // Leaving here disposes the transaction without committing it, so the
+                            // existing style stays untouched and running the command a second time
+                            // adds nothing.
+                            return;
+                        }
+                    }
+                    tblStyles.Add("Tablestyle 02");
+                    TableStyle newBandStyle = null;
+                    try
+                    {
+                        newBandStyle = tblStyles["Tablestyle 02"].GetObject(OpenMode.ForWrite) as TableStyle;
+                    }
+                    catch (Autodesk.AutoCAD.Runtime.Exception ex)
+                    {
+                        System.Windows.Forms.MessageBox.Show(ex.Message);
+                    }
+                    newBandStyle.Title = "Alignment Geometry For <[Name(CP)]>";
+                    ColumnStyleCollection colstyles = newBandStyle.ColumnStyles;
+                    // Column 0 is kept and only the others are removed, because the loop stops
+                    // before index 0. A fresh style with, say, 4 columns is reduced to 1, and the
+                    // seven columns added below become columns 1 to 7.
+                    int count = colstyles.Count - 1;
+                    for (int i = count; i > 0; i--)
+                    {
+                        try
+                        {
+                            colstyles.RemoveAt(i);
+                        }
+                        catch (Autodesk.AutoCAD.Runtime.Exception ex)
+                        {
+                            System.Windows.Forms.MessageBox.Show(ex.Message);
+                        }
+                    }
+                    SegmentColumnStyle defstyle = null;
+                    // When several columns match, the last one wins. After the trim above, the
+                    // only candidate is column 0.
+                    for (int i = 0; i < colstyles.Count; i++)
+                    {
+                        object stylpr = colstyles[i];
+                        if (stylpr.GetType().ToString().Contains("SegmentColumnStyle"))
+                        {
+                            defstyle = stylpr as SegmentColumnStyle;
+                        }
+                    }
+                    {
+                        try
+                        {
+                            // Each column is added at the end and then reached through Count - 1,
+                            // so the header and content set below always go to the column just
+                            // created.
+                            colstyles.Add();
+                            colstyles[colstyles.Count - 1].HeaderStringFormatted = "PT";
+                            SegmentColumnStyle defstyl = colstyles[colstyles.Count - 1] as SegmentColumnStyle;
+                            // Each column sets one content string for each segment kind: tangent,
+                            // curve or spiral, and spiral-curve-spiral. An empty string leaves
+                            // that cell blank for that kind.
+                            defstyl.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataString, "PT");
+                            defstyl.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataCurveOrSpiral, "PC");
+                            defstyl.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataSpiralCurveSpiral, "");
+                            colstyles.Add();
+                            colstyles[colstyles.Count - 1].HeaderStringFormatted = "Chainage";
+                            SegmentColumnStyle defstyle1 = colstyles[colstyles.Count - 1] as SegmentColumnStyle;
+                            defstyle1.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataString, "Start = <[Start Station(Uft|FS|P2|RN|AP|Sn|TP|B2|EN|W0|OF)]> \nEnd = <[End Station(Uft|FS|P2|RN|AP|Sn|TP|B2|EN|W0|OF)]>");
+                            defstyle1.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataCurveOrSpiral, "Start = <[Start Station(Uft|FS|P2|RN|AP|Sn|TP|B2|EN|W0|OF)]> \nEnd = <[End Station(Uft|FS|P2|RN|AP|Sn|TP|B2|EN|W0|OF)]>");
+                            defstyle1.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataSpiralCurveSpiral, "Start = <[Start Station(Uft|FS|P2|RN|AP|Sn|TP|B2|EN|W0|OF)]> \nEnd = <[End Station(Uft|FS|P2|RN|AP|Sn|TP|B2|EN|W0|OF)]>");
+
+
+                            colstyles.Add();
+                            colstyles[colstyles.Count - 1].HeaderStringFormatted = "Easting";
+                            SegmentColumnStyle defstyle2 = colstyles[colstyles.Count - 1] as SegmentColumnStyle;
+                            defstyle2.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataString, "<[Start Easting(Uft|P4|RN|AP|GC|UN|Sn|OF)]>");
+                            defstyle2.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataCurveOrSpiral, "<[Start Easting(Uft|P4|RN|AP|GC|UN|Sn|OF)]>");
+                            defstyle2.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataSpiralCurveSpiral, "<[Start Easting(Uft|P4|RN|AP|GC|UN|Sn|OF)]>");
+
+
+                            colstyles.Add();
+                            colstyles[colstyles.Count - 1].HeaderStringFormatted = "Northing";
+                            SegmentColumnStyle defstyle3 = colstyles[colstyles.Count - 1] as SegmentColumnStyle;
+                            defstyle3.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataString, "<[Start Northing(Uft|P4|RN|AP|GC|UN|Sn|OF)]>");
+                            defstyle3.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataCurveOrSpiral, "<[Start Northing(Uft|P4|RN|AP|GC|UN|Sn|OF)]>");
+                            defstyle3.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataSpiralCurveSpiral, "<[Start Northing(Uft|P4|RN|AP|GC|UN|Sn|OF)]>");
+
+                            colstyles.Add();
+                            colstyles[colstyles.Count - 1].HeaderStringFormatted = "Length";
+                            SegmentColumnStyle defstyle4 = colstyles[colstyles.Count - 1] as SegmentColumnStyle;
+                            defstyle4.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataString, "<[Length(Uft|P2|RN|AP|GC|UN|Sn|OF)]>");
+                            defstyle4.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataCurveOrSpiral, "<[Length(Uft|P2|RN|AP|GC|UN|Sn|OF)]>");
+                            defstyle4.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataSpiralCurveSpiral, "<[Length(Uft|P2|RN|AP|GC|UN|Sn|OF)]>");
+                            colstyles.Add();
+
+                            colstyles[colstyles.Count - 1].HeaderStringFormatted = "Bearing";
+                            SegmentColumnStyle defstyle5 = colstyles[colstyles.Count - 1] as SegmentColumnStyle;
+                            defstyle5.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataString, "<[Tangent Direction(Udeg|FDMSdSp|MB|P4|RN|DSn|CU|AP|EN|DZY|OF)]>");
+                            // Tangents show their own direction, while curves and spirals show the
+                            // chord direction, because a curve has no single tangent direction.
+                            defstyle5.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataCurveOrSpiral, "<[Chord Direction(Udeg|FDMSdSp|MB|P4|RN|DSn|CU|AP|EN|DZY|OF)]>");
+                            defstyle5.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataSpiralCurveSpiral, "");
+
+                            colstyles.Add();
+
+                            colstyles[colstyles.Count - 1].HeaderStringFormatted = "Spiral Offset";
+                            SegmentColumnStyle defstyle6 = colstyles[colstyles.Count - 1] as SegmentColumnStyle;
+                            defstyle6.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataString, "");
+                            defstyle6.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataCurveOrSpiral, "");
+                            // Only spiral-curve-spiral groups get a value in this column, taken
+                            // from their P property. The other segment kinds stay blank.
+                            defstyle6.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataSpiralCurveSpiral, "<[P(Uft|P2|RN|AP|GC|UN|Sn|OF)]>");
+
+                            // This index counts the column kept from the default style, so 3 is
+                            // the third added column, Easting, not Northing. Adding or removing
+                            // columns above shifts which column the table sorts on.
+                            newBandStyle.SortingColumn = 3;
+                            TableSortingOrderType order = newBandStyle.SortingOrder;
+                        }
+                        catch (Autodesk.AutoCAD.Runtime.Exception ex)
+                        {
+                            System.Windows.Forms.MessageBox.Show(ex.Message);
+                        }
+
+
+                    }
+                    // The new style is kept only if this commit runs. A failure before this point
+                    // discards the whole style.
+                    tr.Commit();
+                }
+                ed.WriteMessage("Table Style Added");
+
+            }
+            catch (Autodesk.AutoCAD.Runtime.Exception ex)
+            {
+                System.Windows.Forms.MessageBox.Show(ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Adds the depth-to-invert band under a picked profile view. The band style must already
+        /// exist in the drawing. The first profile picked is the ground profile and the second is
+        /// the design profile.
+        /// </summary>
+        [CommandMethod("InsertDtoI")]
+        public static void InsertDtoI()
+        {
+            var cdoc = CivilApplication.ActiveDocument;
+            Database db = Application.DocumentManager.MdiActiveDocument.Database;
+            Editor ed = Application.DocumentManager.MdiActiveDocument.Editor;
+            Autodesk.Civil.DatabaseServices.ProfileView profview = null;
+            ObjectId profviewId = ObjectId.Null;
+
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+
+                try
+                {
+
+
+                    PromptEntityOptions viewpt = new PromptEntityOptions("\nSelect ProfileView:");
+                    viewpt.SetRejectMessage("..not a ProfileView, try again.");
+                    viewpt.AddAllowedClass(typeof(Autodesk.Civil.DatabaseServices.ProfileView), true);
+                    PromptEntityResult viewres = ed.GetEntity(viewpt);
+
+                    if (viewres.Status != PromptStatus.OK) return;
+                    profviewId = viewres.ObjectId;
+
+                    profview = (Autodesk.Civil.DatabaseServices.ProfileView)profviewId.GetObject(OpenMode.ForWrite);
+                    Autodesk.Civil.DatabaseServices.ProfileViewBandItemCollection bandcoll = profview.Bands.GetBottomBandItems();
+
+                    BandStyleCollection profviewBandStyles = cdoc.Styles.BandStyles.ProfileViewProfileDataBandStyles;
+                    // If the band style is missing, the command returns without any message and
+                    // adds nothing to the view.
+                    if (!profviewBandStyles.Contains("Depth To InvertBand")) return;
+                    BandStyle boundStyle = (BandStyle)profviewBandStyles["Depth To InvertBand"].GetObject(OpenMode.ForRead);
+
+                    viewpt.Message = "\nSelect Surface Profile:";
+                    viewpt.SetRejectMessage("..not a Profile, try again.");
+                    // The same prompt options are reused for the profile picks. Profile is added
+                    // to the allowed classes next to ProfileView, so a profile view is still
+                    // accepted at these prompts.
+                    viewpt.AddAllowedClass(typeof(Autodesk.Civil.DatabaseServices.Profile), true);
+                    viewres = ed.GetEntity(viewpt);
+
+                    if (viewres.Status != PromptStatus.OK) return;
+                    var survprofid = viewres.ObjectId;
+                    Autodesk.Civil.DatabaseServices.Profile survprof = (Autodesk.Civil.DatabaseServices.Profile)survprofid.GetObject(OpenMode.ForRead);
+
+                    viewpt.Message = "\nSelect Created Profile:";
+                    viewres = ed.GetEntity(viewpt);
+                    if (viewres.Status != PromptStatus.OK) return;
+                    var croprofid = viewres.ObjectId;
+
+                    // These values are read but not used afterwards. The band takes its range from
+                    // the profiles assigned below.
+                    double startstat = survprof.StartingStation;
+                    double endstat = survprof.EndingStation;
+
+
+                    // Last() points to the band added just before it only because Add appends to
+                    // the end of the collection. Each property below changes that new band.
+                    bandcoll.Add(boundStyle.Id);
+                    bandcoll.Last().Gap = 0.000;
+                    bandcoll.Last().ShowLabels = true;
+                    bandcoll.Last().MajorInterval = 100.000;
+                    bandcoll.Last().MinorInterval = 5.0;
+                    // Profile1 is the ground profile and Profile2 is the design profile. Swapping
+                    // them reverses which profile the band measures depth from.
+                    bandcoll.Last().Profile1Id = survprofid;
+                    bandcoll.Last().Profile2Id = croprofid;
+
+                    // Changes to the copy returned by GetBottomBandItems reach the view only after
+                    // it is written back here.
+                    profview.Bands.SetBottomBandItems(bandcoll);
+
+                    tr.Commit();
+                }
+                catch (Autodesk.AutoCAD.Runtime.Exception ex)
+                {
+                    System.Windows.Forms.MessageBox.Show(ex.Message);
+                }
+                {
+
+                    // The regen runs after the try block, even when an error or an early return
+                    // stopped the command. On an early return the id can still be Null.
+                    Autodesk.AutoCAD.Internal.Utils.RegenEntity(profviewId);
+                }
+            }
+
+        }
+    }
+}
