@@ -141,10 +141,16 @@ namespace Microsoft.Office.Interop.Excel
             Math.Max(a.LastRow, b.LastRow), Math.Max(a.LastColumn, b.LastColumn));
 
         /// <summary>The cell at (row, column) counted from this range's corner; setting it sets the cell's value.</summary>
-        public dynamic this[int row, int column]
+        public dynamic this[object row, object column]
         {
-            get => new Range(sheet, Row + row - 1, Column + column - 1, Row + row - 1, Column + column - 1);
-            set => new Range(sheet, Row + row - 1, Column + column - 1, Row + row - 1, Column + column - 1).Value = value;
+            get => Cell(row, column);
+            set => Cell(row, column).Value = value;
+        }
+
+        Range Cell(object row, object column)
+        {
+            int r = Row + Convert.ToInt32(row) - 1, c = Column + Convert.ToInt32(column) - 1;
+            return new Range(sheet, r, c, r, c);
         }
 
         public object Value
@@ -158,6 +164,7 @@ namespace Microsoft.Office.Interop.Excel
             }
         }
 
+        public void set_Value(object RangeValueDataType, object value) { Value = value; }
         public Range Cells => this;
         public Range get_Range(object cell1, object cell2) => Spanning((Range)cell1, (Range)cell2);
         public Style Style { get; } = new Style();
@@ -180,6 +187,7 @@ namespace Microsoft.Office.Interop.Excel
     public class Font
     {
         public object Bold { get; set; }
+        public object Size { get; set; }
     }
 
     public class Interior

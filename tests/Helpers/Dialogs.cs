@@ -8,7 +8,7 @@ namespace Tests.Helpers
 {
     /// <summary>
     /// Answers the modal dialogs a command opens: a timer looks through the open forms; message
-    /// boxes are closed and their text noted, file dialogs get the next path of the queue (null
+    /// boxes are answered with their first button and their text noted, file dialogs get the next path of the queue (null
     /// cancels), and each of the plug-in's own forms is handed once to the test's handler.
     /// </summary>
     public sealed class Dialogs : IDisposable
@@ -22,12 +22,14 @@ namespace Tests.Helpers
             this.files = new Queue<string>(files);
             timer.Tick += (s, e) =>
             {
+                handled.RemoveWhere(f => !f.Visible);
                 foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
                 {
                     if (!form.Visible || !handled.Add(form)) continue;
                     string kind = form.GetType().FullName;
-                    if (kind.EndsWith("MessageBoxForm")) form.BeginInvoke((Action)(() => CloseMessage(form)));
-                    else if (kind.EndsWith("DialogForm")) form.BeginInvoke((Action)(() => AnswerFile(form)));
+                    // A message box or file dialog may be shown again: it is answered each time.
+                    if (kind.EndsWith("MessageBoxForm")) form.BeginInvoke((Action)(() => { CloseMessage(form); handled.Remove(form); }));
+                    else if (kind.EndsWith("DialogForm")) form.BeginInvoke((Action)(() => { AnswerFile(form); handled.Remove(form); }));
                     else form.BeginInvoke((Action)(() => handler(form)));
                 }
             };
@@ -41,7 +43,10 @@ namespace Tests.Helpers
         {
             FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
             Messages.Add((string)text?.GetValue(form) ?? form.Text);
-            form.Close();
+            // The first button: OK, or Yes where the box asks.
+            Button first = All(form).OfType<Button>().FirstOrDefault();
+            if (first != null) first.PerformClick();
+            else form.Close();
         }
 
         void AnswerFile(Form form)

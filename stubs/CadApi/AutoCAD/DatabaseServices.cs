@@ -57,7 +57,10 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public class Database
     {
+        public Database() { BlockTableId = new BlockTable { Database = this }.ObjectId; }
         internal List<DBObject> Objects { get; } = new List<DBObject>();
+        /// <summary>The block table, kept apart from the drawing's objects: model space is the whole drawing.</summary>
+        public ObjectId BlockTableId { get; }
         public string OriginalFileName { get; set; } = "";
         public TransactionManager TransactionManager { get; } = new TransactionManager();
 
@@ -76,6 +79,25 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public DBObject Find(string name) =>
             Objects.LastOrDefault(o => !o.IsErased && string.Equals(o.DrawingName, name, StringComparison.OrdinalIgnoreCase));
+    }
+
+    public class BlockTable : DBObject
+    {
+        readonly BlockTableRecord modelSpace = new BlockTableRecord();
+        public ObjectId this[string name]
+        {
+            get
+            {
+                modelSpace.Database = Database;
+                return modelSpace.ObjectId;
+            }
+        }
+    }
+
+    public class BlockTableRecord : DBObject
+    {
+        public const string ModelSpace = "*Model_Space";
+        public ObjectId AppendEntity(Entity entity) => Database.Add(entity);
     }
 
     public class TransactionManager

@@ -47,4 +47,13 @@ namespace Autodesk.AutoCAD.Runtime
     {
         public static RXClass GetClass(Type type) => RXClass.GetClass(type);
     }
+
+    /// <summary>Shows nothing: the host's progress bar.</summary>
+    public class ProgressMeter
+    {
+        public void Start(string displayString) { }
+        public void SetLimit(int max) { }
+        public void MeterProgress() { }
+        public void Stop() { }
+    }
 }
