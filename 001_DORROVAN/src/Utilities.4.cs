@@ -17,11 +17,7 @@ using Profile = Autodesk.Civil.DatabaseServices.Profile;
 using Entity = Autodesk.Civil.DatabaseServices.Entity;
 using DataTable = Autodesk.AutoCAD.DatabaseServices.DataTable;
 
-using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.Internal;
-using Autodesk.AutoCAD.Windows;
-using Autodesk.Aec.Runtime;
-using Autodesk.Civil.Runtime;
 using Exception = Autodesk.AutoCAD.Runtime.Exception;
 using Microsoft.CSharp;
 

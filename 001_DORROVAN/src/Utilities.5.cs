@@ -10,8 +10,6 @@ using Autodesk.Civil;
 using Autodesk.Civil.ApplicationServices;
 using Autodesk.Civil.DatabaseServices;
 using Autodesk.Civil.DatabaseServices.Styles;
-using Autodesk.Civil.DataShortcuts;
-using Autodesk.AutoCAD.DatabaseServices.Filters;
 using AcAp = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 
 namespace DORROVAN

@@ -12,8 +12,6 @@ using Autodesk.Civil.DatabaseServices;
 using Autodesk.Civil.DatabaseServices.Styles;
 
 using OpenMode = Autodesk.AutoCAD.DatabaseServices.OpenMode;
-using Autodesk.Aec.PropertyData.DatabaseServices;
-using Autodesk.Aec.PropertyData;
 using Autodesk.AutoCAD.GraphicsInterface;
 using Autodesk.AutoCAD.Internal;
 using Autodesk.AutoCAD.Geometry;

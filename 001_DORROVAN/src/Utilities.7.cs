@@ -6,16 +6,13 @@ using System.Windows.Forms;
 // AutoCAD
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
-using Autodesk.AutoCAD.DatabaseServices.Filters;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Runtime;
-using Autodesk.AutoCAD.Windows;
 
 // Civil 3D
 using Civil2 = Autodesk.Civil.DatabaseServices;
 using Civil = Autodesk.Civil;
-using Autodesk.Civil.DataShortcuts;
 using Autodesk.Civil.ApplicationServices;
 using Autodesk.Civil.Settings;
 namespace DORROVAN

@@ -8,8 +8,6 @@ using Autodesk.AutoCAD.GraphicsInterface;
 using System.Windows.Forms;
 using Application = Autodesk.AutoCAD.ApplicationServices.Application;
 using TableStyle = Autodesk.Civil.DatabaseServices.Styles.TableStyle;
-using Autodesk.AutoCAD.PlottingServices;
-using Autodesk.AutoCAD.Windows;
 using System.Linq;
 using Autodesk.Civil;
 using Autodesk.Civil.DatabaseServices.Styles;

@@ -26,7 +26,7 @@ namespace C3D_PipeReport
                 ExportPipeReport exportPipeReport = new ExportPipeReport();
                 exportPipeReport.Export();
             }
-            catch (Exception)
+            catch (System.Exception)
             {
             }
         }

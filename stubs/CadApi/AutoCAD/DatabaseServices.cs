@@ -49,15 +49,22 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public void DowngradeOpen() { }
         public RXClass GetRXClass() => RXClass.GetClass(GetType());
         public void Dispose() { }
+        public void Erase(bool erasing) { IsErased = erasing; }
     }
 
     public class Entity : DBObject
     {
+        /// <summary>Layers are not modelled: Null unless a command sets it.</summary>
+        public ObjectId LayerId { get; set; }
+        public void SetDatabaseDefaults() { }
     }
 
     public class Database
     {
+        public Database() { BlockTableId = new BlockTable { Database = this }.ObjectId; }
         internal List<DBObject> Objects { get; } = new List<DBObject>();
+        /// <summary>The block table, kept apart from the drawing's objects: model space is the whole drawing.</summary>
+        public ObjectId BlockTableId { get; }
         public string OriginalFileName { get; set; } = "";
         public TransactionManager TransactionManager { get; } = new TransactionManager();
 
@@ -71,11 +78,33 @@ namespace Autodesk.AutoCAD.DatabaseServices
             return obj.ObjectId;
         }
 
+        /// <summary>Model space, the only space.</summary>
+        public ObjectId CurrentSpaceId => ((BlockTable)BlockTableId.GetObject(OpenMode.ForRead))[BlockTableRecord.ModelSpace];
+
         /// <summary>The objects of the drawing of a class, in the order they were made.</summary>
         public IEnumerable<T> ObjectsOf<T>() => Objects.Where(o => !o.IsErased).OfType<T>();
 
         public DBObject Find(string name) =>
             Objects.LastOrDefault(o => !o.IsErased && string.Equals(o.DrawingName, name, StringComparison.OrdinalIgnoreCase));
+    }
+
+    public class BlockTable : DBObject
+    {
+        readonly BlockTableRecord modelSpace = new BlockTableRecord();
+        public ObjectId this[string name]
+        {
+            get
+            {
+                modelSpace.Database = Database;
+                return modelSpace.ObjectId;
+            }
+        }
+    }
+
+    public class BlockTableRecord : DBObject
+    {
+        public const string ModelSpace = "*Model_Space";
+        public ObjectId AppendEntity(Entity entity) => Database.Add(entity);
     }
 
     public class TransactionManager

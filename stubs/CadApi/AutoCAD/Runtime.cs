@@ -22,6 +22,12 @@ namespace Autodesk.AutoCAD.Runtime
         public CommandFlags Flags { get; }
     }
 
+    /// <summary>The host's own error, as the plug-ins catch it.</summary>
+    public class Exception : System.Exception
+    {
+        public Exception(string message) : base(message) { }
+    }
+
     /// <summary>The runtime class of a drawing object: one instance a class, so == compares classes.</summary>
     public class RXClass
     {

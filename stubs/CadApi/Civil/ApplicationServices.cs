@@ -21,6 +21,7 @@ namespace Autodesk.Civil.ApplicationServices
         internal CivilDocument(Database database) { this.database = database; }
         public SettingsRoot Settings => new SettingsRoot(database);
         public ObjectIdCollection GetPipeNetworkIds() => new ObjectIdCollection(database.ObjectsOf<Network>().Select(n => n.ObjectId));
+        public Autodesk.Civil.DatabaseServices.Styles.StylesRoot Styles => new Autodesk.Civil.DatabaseServices.Styles.StylesRoot(database);
     }
 }
 
@@ -38,7 +39,36 @@ namespace Autodesk.Civil.Settings
             if (settings == null) database.Add(settings = new T());
             return settings;
         }
+
+        public SettingsDrawing DrawingSettings => GetSettings<SettingsDrawing>();
     }
 
     public class SettingsPipeNetwork : DBObject { }
+
+    /// <summary>The drawing's settings, kept as one object of the drawing.</summary>
+    public class SettingsDrawing : DBObject
+    {
+        public SettingsAmbient AmbientSettings { get; } = new SettingsAmbient();
+    }
+
+    public class SettingsAmbient
+    {
+        public SettingsSlope Slope { get; } = new SettingsSlope();
+    }
+
+    public class SettingsSlope
+    {
+        public Property<SlopeFormatType> Format { get; } = new Property<SlopeFormatType>();
+    }
+}
+
+namespace Autodesk.Civil
+{
+    public enum SlopeFormatType { Decimal, Percent, Ratio, Tangent }
+
+    /// <summary>The civil side's own error, as the plug-ins catch it.</summary>
+    public class CivilException : System.Exception
+    {
+        public CivilException(string message) : base(message) { }
+    }
 }

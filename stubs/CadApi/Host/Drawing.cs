@@ -117,6 +117,9 @@ namespace CadApi
                 list.CopyTo(array, 0);
                 return array;
             }
+            // A value made from one other value, such as a vertex from its location.
+            ConstructorInfo make = type.GetConstructors().FirstOrDefault(c => c.GetParameters().Length == 1);
+            if (make != null) return make.Invoke(new[] { Convert(text, make.GetParameters()[0].ParameterType, db) });
             return System.Convert.ChangeType(text, type, Invariant);
         }
 
