@@ -293,9 +293,8 @@ namespace DORROVAN
                             int rangeCount = Ranges.Count;
                             // PVIs are matched by position, not by station. The first PVI takes
                             // the entry at index Count-1, which has the lowest station, and each
-                            // later PVI takes the next higher one. Only the Count-1 PVIs that come
-                            // first receive a value. Entry 0, which has the highest station, is
-                            // never used.
+                            // later PVI takes the next higher one, down to entry 0, which has the
+                            // highest station.
                             foreach (ProfilePVI pvi in profilePviCol)
                             {
                                 double currPVIsta = pvi.Station;
@@ -303,8 +302,8 @@ namespace DORROVAN
                                 rangeCount = rangeCount-1;
 
                                 // The break makes this loop run at most once, so it acts as an if.
-                                // It is skipped once rangeCount has fallen to zero or below.
-                                while (rangeCount > 0)
+                                // It is skipped once rangeCount has fallen below zero.
+                                while (rangeCount >= 0)
                                 {
                                     double InvertStation = Ranges.Keys.ElementAt(rangeCount);
                                     pvi.Elevation = Ranges.Values.ElementAt(rangeCount);
@@ -415,7 +414,7 @@ namespace DORROVAN
                                 double currPVIelev = pvi.Elevation;
                                 rangeCount = rangeCount - 1;
 
-                                while (rangeCount > 0)
+                                while (rangeCount >= 0)
                                 {
                                     double InvertStation = Ranges.Keys.ElementAt(rangeCount);
                                     pvi.Elevation = Ranges.Values.ElementAt(rangeCount);

@@ -55,7 +55,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public class Entity : DBObject
     {
         /// <summary>Layers are not modelled: Null unless a command sets it.</summary>
-        public ObjectId LayerId { get; set; }
+        public ObjectId LayerId;
         public void SetDatabaseDefaults() { }
     }
 
