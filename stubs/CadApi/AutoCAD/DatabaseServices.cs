@@ -49,10 +49,14 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public void DowngradeOpen() { }
         public RXClass GetRXClass() => RXClass.GetClass(GetType());
         public void Dispose() { }
+        public void Erase(bool erasing) { IsErased = erasing; }
     }
 
     public class Entity : DBObject
     {
+        /// <summary>Layers are not modelled: Null unless a command sets it.</summary>
+        public ObjectId LayerId;
+        public void SetDatabaseDefaults() { }
     }
 
     public class Database
@@ -73,6 +77,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
             Objects.Add(obj);
             return obj.ObjectId;
         }
+
+        /// <summary>Model space, the only space.</summary>
+        public ObjectId CurrentSpaceId => ((BlockTable)BlockTableId.GetObject(OpenMode.ForRead))[BlockTableRecord.ModelSpace];
 
         /// <summary>The objects of the drawing of a class, in the order they were made.</summary>
         public IEnumerable<T> ObjectsOf<T>() => Objects.Where(o => !o.IsErased).OfType<T>();
