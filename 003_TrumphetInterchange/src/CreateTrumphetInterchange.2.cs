@@ -3,7 +3,6 @@ using System.Runtime.InteropServices.ComTypes;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Autodesk.AutoCAD.ApplicationServices;
-using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;

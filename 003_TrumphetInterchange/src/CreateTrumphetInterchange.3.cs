@@ -5,17 +5,13 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.EditorInput;
 using AcApplication = Autodesk.AutoCAD.ApplicationServices.Application;
-using Autodesk.AutoCAD.LayerManager;
 using Autodesk.AutoCAD.Interop;
 using Autodesk.AutoCAD.Interop.Common;
 using Autodesk.Civil.DatabaseServices;
 using Autodesk.Civil.DatabaseServices.Styles;
 using Autodesk.Civil.ApplicationServices;
-using Autodesk.Aec.ApplicationServices;
-using Autodesk.Aec.Interop.Civil;
 using Autodesk.Civil;
 using Autodesk.Civil.Settings;
-using TrumpetInterchange.ComboboxSettings;
 
 namespace TrumphetInterchange
 {
@@ -615,7 +611,7 @@ namespace TrumphetInterchange
                     // The chosen keyword selects one of four quadrant points from di. That point
                     // becomes the mirror point used to place the second ramp.
                     Inputs.pointresForMirror = ed.GetPoint(ptOpts1);
-                    if (Inputs.pointresForMirror.Status == PromptStatus.OK)
+                    if (Inputs.pointresForMirror.Status == PromptStatus.Keyword)
                     {
                         if (Inputs.pointresForMirror.StringResult == "Quadrant1")
                         {
@@ -815,7 +811,7 @@ namespace TrumphetInterchange
                         // The mirror point is projected onto each parent alignment. The stations
                         // found there become the second ramp's connection stations, which ties it
                         // to the chosen quadrant.
-                        if (Inputs.pointresForMirror.Status == PromptStatus.OK)
+                        if (Inputs.pointresForMirror.Status == PromptStatus.Keyword)
                         {
                             double sta1 = 0.0;
                             double sta2 = 0.0;

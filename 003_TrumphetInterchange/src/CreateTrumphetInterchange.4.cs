@@ -14,7 +14,6 @@ namespace TrumphetInterchange
     using Alignment = Autodesk.Civil.DatabaseServices.Alignment;
     using Entity = Autodesk.AutoCAD.DatabaseServices.Entity;
     using DBObject = Autodesk.AutoCAD.DatabaseServices.DBObject;
-    using Line = Autodesk.AutoCAD.DatabaseServices.Line;
     using Application = Autodesk.AutoCAD.ApplicationServices.Application;
 
     #region Class CreateTrumphetInterchange

@@ -10,9 +10,7 @@ using Autodesk.Civil.DatabaseServices;
 using Autodesk.Civil.DatabaseServices.Styles;
 using Civil = Autodesk.Civil.DatabaseServices;
 using Autodesk.Civil.Settings;
-using Civil3DCSharpLib;
 using Autodesk.Civil;
-using Autodesk.Aec.DatabaseServices;
 
 namespace TrumphetInterchange
 {
@@ -322,7 +320,7 @@ namespace TrumphetInterchange
                             foreach (ObjectId pird in surfaceicd1)
                             {
                                 Civil.Profile pr = tr3.GetObject(pird, OpenMode.ForRead) as Civil.Profile;
-                                if (pr.ProfileType != Autodesk.Civil.ProfileType.EG)
+                                if (pr.ProfileType != Autodesk.Civil.DatabaseServices.ProfileType.EG)
                                 {
                                     profile1 = tr3.GetObject(pird, OpenMode.ForRead) as Civil.Profile;
                                 }
@@ -360,7 +358,7 @@ namespace TrumphetInterchange
                             foreach (ObjectId pirdopp in surfaceicdopp1)
                             {
                                 Civil.Profile pr = tr3.GetObject(pirdopp, OpenMode.ForRead) as Civil.Profile;
-                                if (pr.ProfileType != Autodesk.Civil.ProfileType.EG)
+                                if (pr.ProfileType != Autodesk.Civil.DatabaseServices.ProfileType.EG)
                                 {
                                     profile2 = tr3.GetObject(pirdopp, OpenMode.ForRead) as Civil.Profile;
                                 }

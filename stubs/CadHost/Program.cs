@@ -8,7 +8,7 @@ namespace CadHost
 {
     static class Program
     {
-        static readonly string[] PlugIns = { "C3D_PipeReport" };
+        static readonly string[] PlugIns = { "C3D_PipeReport", "TrumphetInterchange" };
 
         [STAThread]
         static void Main(string[] args)

@@ -13,7 +13,7 @@ namespace Tests.Helpers
     {
         static Cad()
         {
-            foreach (string plugIn in new[] { "C3D_PipeReport" })
+            foreach (string plugIn in new[] { "C3D_PipeReport", "TrumphetInterchange" })
                 CadApi.Host.Load(Assembly.Load(plugIn));
         }
 

@@ -45,6 +45,11 @@ namespace Autodesk.AutoCAD.Geometry
         public double Angle { get { double a = Math.Atan2(Y, X); return a < 0 ? a + 2 * Math.PI : a; } }
         public Vector2d GetNormal() => new Vector2d(X / Length, Y / Length);
         public static Vector2d operator *(Vector2d v, double f) => new Vector2d(v.X * f, v.Y * f);
+        /// <summary>The vector turned a quarter turn to the left.</summary>
+        public Vector2d GetPerpendicularVector() => new Vector2d(-Y, X);
+        /// <summary>Same or opposite direction; a zero vector is parallel to nothing.</summary>
+        public bool IsParallelTo(Vector2d v) =>
+            Length > 1e-12 && v.Length > 1e-12 && Math.Abs(X * v.Y - Y * v.X) <= 1e-9 * Length * v.Length;
     }
 
     public struct Vector3d

@@ -21,6 +21,7 @@ namespace Autodesk.Civil.ApplicationServices
         internal CivilDocument(Database database) { this.database = database; }
         public SettingsRoot Settings => new SettingsRoot(database);
         public ObjectIdCollection GetPipeNetworkIds() => new ObjectIdCollection(database.ObjectsOf<Network>().Select(n => n.ObjectId));
+        public Autodesk.Civil.DatabaseServices.Styles.StylesRoot Styles => new Autodesk.Civil.DatabaseServices.Styles.StylesRoot(database);
     }
 }
 
