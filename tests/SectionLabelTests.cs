@@ -11,7 +11,7 @@ namespace Tests
         // Surface z = 100 + 0.1 x + 0.05 y. SL-20 has no section view and is sampled on the
         // surface; SL-60 has a view, and its labels come from the section's points.
         const string Drawing = @"
-TinSurface EG Triangles=-100,-100,85;200,-100,115;200,100,125;-100,-100,85;200,100,125;-100,100,95
+TinSurface EG Points=-100,-100,85;200,-100,115;200,100,125;-100,100,95 Triangles=0;1;2;0;2;3
 Alignment Road
 SampleLineGroup G1 Alignment=Road
 SampleLine SL-20 Group=G1 Station=20 Vertices=20,-12;20,0;20,12

@@ -8,7 +8,7 @@ namespace CadHost
 {
     static class Program
     {
-        static readonly string[] PlugIns = { "DORROVAN", "SectionViewLabel_Table", "C3D_PipeReport" };
+        static readonly string[] PlugIns = { "DORROVAN", "SectionViewLabel_Table", "TrumphetInterchange", "C3D_PipeReport" };
 
         [STAThread]
         static void Main(string[] args)

@@ -1,7 +1,9 @@
 // Stand-in for the CAD host's API (Autodesk.Civil.DatabaseServices): profiles, profile views,
 // their bands and the pipe parts they show. A profile view maps station/elevation to drawing XY
 // from its origin (Location), start station, lowest elevation and its style's vertical
-// exaggeration, one drawing unit a station.
+// exaggeration, one drawing unit a station. A profile's elevation interpolates its PVIs linearly;
+// a profile from a surface samples the surface along the alignment.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.AutoCAD.DatabaseServices;
@@ -9,16 +11,15 @@ using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.GraphicsInterface;
 using Autodesk.Civil.DatabaseServices.Styles;
 
-namespace Autodesk.Civil
-{
-    public enum ElevationRangeType { Automatic, UserSpecified }
-}
-
 namespace Autodesk.Civil.DatabaseServices
 {
+    public enum ProfileType { EG, FG, CurbReturn, File, OffsetProfile, QuickProfile }
+    public enum ElevationRangeType { Automatic, UserSpecified }
+
     public class Profile : Entity
     {
         public ObjectId AlignmentId { get; set; }
+        public ProfileType ProfileType { get; set; } = ProfileType.FG;
         public ObjectId StyleId { get; set; }
         public ObjectId LabelSetId { get; set; }
         /// <summary>The drawing file lists them as station,elevation;station,elevation;...</summary>
@@ -30,6 +31,31 @@ namespace Autodesk.Civil.DatabaseServices
         /// <summary>Adds an empty layout profile on the alignment.</summary>
         public static ObjectId CreateByLayout(string profileName, ObjectId alignmentId, ObjectId layerId, ObjectId styleId, ObjectId labelSetId) =>
             alignmentId.Database.Add(new Profile { Name = profileName, AlignmentId = alignmentId, LayerId = layerId, StyleId = styleId, LabelSetId = labelSetId });
+
+        /// <summary>Linear between the PVIs; outside them, throws.</summary>
+        public double ElevationAt(double station)
+        {
+            for (int i = 0; i + 1 < PVIs.Count; i++)
+                if (PVIs[i].Station <= station && station <= PVIs[i + 1].Station)
+                    return PVIs[i].Elevation + (PVIs[i + 1].Elevation - PVIs[i].Elevation) * (station - PVIs[i].Station) / (PVIs[i + 1].Station - PVIs[i].Station);
+            if (PVIs.Count > 0 && Math.Abs(PVIs[0].Station - station) < 1e-9) return PVIs[0].Elevation;
+            throw new ArgumentException("Station " + station + " is outside the profile " + Name + ".");
+        }
+
+        /// <summary>A ground profile: the surface's elevation every 10 units and at each geometry
+        /// point of the alignment, where the surface has one.</summary>
+        public static ObjectId CreateFromSurface(string profileName, ObjectId alignmentId, ObjectId surfaceId, ObjectId layerId, ObjectId styleId, ObjectId labelSetId)
+        {
+            Alignment alignment = (Alignment)alignmentId.GetObject(OpenMode.ForRead);
+            Surface surface = (Surface)surfaceId.GetObject(OpenMode.ForRead);
+            Profile profile = new Profile { Name = profileName, AlignmentId = alignmentId, ProfileType = ProfileType.EG, LayerId = layerId, StyleId = styleId, LabelSetId = labelSetId };
+            foreach (Station station in alignment.GetStationSet(StationTypes.All, 10))
+            {
+                try { profile.PVIs.AddPVI(station.RawStation, surface.FindElevationAtXY(station.Location.X, station.Location.Y)); }
+                catch (ArgumentException) { }
+            }
+            return alignment.Database.Add(profile);
+        }
     }
 
     public class ProfilePVI
@@ -84,14 +110,17 @@ namespace Autodesk.Civil.DatabaseServices
 
     public class ProfileView : Entity, Drawable
     {
+        public ProfileView() { Bands = new ProfileViewBandSet(this); }
         public ObjectId AlignmentId { get; set; }
         public ObjectId StyleId { get; set; }
+        public ObjectId BandSetStyleId { get; set; }
         /// <summary>The drawing point of (StationStart, ElevationMin).</summary>
         public Point3d Location { get; set; }
         public double StationStart { get; set; }
         public double ElevationMin { get; set; }
+        public double ElevationMax { get; set; }
         public ElevationRangeType ElevationRangeMode { get; set; }
-        public ProfileViewBandSet Bands { get; } = new ProfileViewBandSet();
+        public ProfileViewBandSet Bands { get; }
         public string AlignmentName => (AlignmentId.GetObject(OpenMode.ForRead) as Alignment)?.Name;
 
         double Exaggeration => (StyleId.GetObject(OpenMode.ForRead) as ProfileViewStyle)?.GraphStyle.VerticalExaggeration ?? 1;
@@ -110,6 +139,17 @@ namespace Autodesk.Civil.DatabaseServices
             return true;
         }
 
+        public static ObjectId Create(ObjectId alignmentId, Point3d insertPosition, string profileViewName, ObjectId bandSetId, ObjectId styleId)
+        {
+            Alignment alignment = (Alignment)alignmentId.GetObject(OpenMode.ForRead);
+            ProfileView view = new ProfileView
+            {
+                Name = profileViewName, AlignmentId = alignmentId, Location = insertPosition,
+                StationStart = alignment.StartingStation, BandSetStyleId = bandSetId, StyleId = styleId
+            };
+            return alignment.Database.Add(view);
+        }
+
         /// <summary>The pressure parts drawn in this view.</summary>
         public ObjectIdCollection GetPressureNetworkPartsInGraph() => new ObjectIdCollection(Database.ObjectsOf<ProfileViewPressurePart>()
             .Where(p => p.ProfileViewId == ObjectId).Select(p => p.ObjectId));
@@ -118,6 +158,12 @@ namespace Autodesk.Civil.DatabaseServices
     /// <summary>The view's bands; the bottom ones are handed out and taken back as copies.</summary>
     public class ProfileViewBandSet
     {
+        readonly ProfileView view;
+        internal ProfileViewBandSet(ProfileView view) { this.view = view; }
+
+        /// <summary>A new band set style of that name.</summary>
+        public ObjectId SaveAsBandSetStyle(string name) => view.Database.Add(new ProfileViewBandSetStyle { Name = name });
+
         public List<ProfileViewBandItem> BottomBandItems { get; } = new List<ProfileViewBandItem>();
 
         public ProfileViewBandItemCollection GetBottomBandItems()

@@ -1,4 +1,6 @@
-// Stand-in for the CAD host's API (Autodesk.Civil.DatabaseServices.Styles): styles.
+// Stand-in for the CAD host's API (Autodesk.Civil.DatabaseServices.Styles): the drawing's style
+// collections. Each style is an object of the drawing; a collection lists the objects of its
+// class and, when the drawing has none, makes one named "Standard" (as a new drawing has).
 namespace Autodesk.Civil.DatabaseServices.Styles
 {
     public class StyleBase : Autodesk.AutoCAD.DatabaseServices.DBObject
@@ -50,6 +52,8 @@ namespace Autodesk.Civil.DatabaseServices.Styles
         public int Count => Styles.Count();
         public ObjectId this[int index] => Styles.ElementAt(index).ObjectId;
         public ObjectId this[string name] => Styles.First(s => s.Name == name).ObjectId;
+        /// <summary>The style of that name, or ObjectId.Null.</summary>
+        internal ObjectId Named(string name) => Styles.FirstOrDefault(s => s.Name == name)?.ObjectId ?? ObjectId.Null;
         public bool Contains(string name) => Styles.Any(s => s.Name == name);
 
         public virtual ObjectId Add(string name)
@@ -67,6 +71,10 @@ namespace Autodesk.Civil.DatabaseServices.Styles
     {
         readonly Database database;
         internal StylesRoot(Database database) { this.database = database; }
+        public StyleCollection<AlignmentStyle> AlignmentStyles => new StyleCollection<AlignmentStyle>(database);
+        public ProfileViewStyleCollection ProfileViewStyles => new ProfileViewStyleCollection(database);
+        public ProfileViewBandSetStyleCollection ProfileViewBandSetStyles => new ProfileViewBandSetStyleCollection(database);
+        public MarkerStyleCollection MarkerStyles => new MarkerStyleCollection(database);
         public TableStylesRoot TableStyles => new TableStylesRoot(database);
         public BandStylesRoot BandStyles => new BandStylesRoot(database);
         public StructureStyleCollection StructureStyles => new StructureStyleCollection(database);
@@ -174,13 +182,13 @@ namespace Autodesk.Civil.DatabaseServices.Styles
     {
         readonly Database database;
         internal LabelStylesRoot(Database database) { this.database = database; }
-        public ProfileViewLabelStylesRoot ProfileViewLabelStyles => new ProfileViewLabelStylesRoot(database);
+        public LabelStylesProfileViewRoot ProfileViewLabelStyles => new LabelStylesProfileViewRoot(database);
     }
 
-    public class ProfileViewLabelStylesRoot
+    public class LabelStylesProfileViewRoot
     {
         readonly Database database;
-        internal ProfileViewLabelStylesRoot(Database database) { this.database = database; }
+        internal LabelStylesProfileViewRoot(Database database) { this.database = database; }
         public LabelStyleCollection StationElevationLabelStyles => new LabelStyleCollection(database);
     }
 
@@ -282,8 +290,28 @@ namespace Autodesk.Civil.DatabaseServices.Styles
     {
         readonly Database database;
         internal LabelSetStylesRoot(Database database) { this.database = database; }
+        public StyleCollection<AlignmentLabelSetStyle> AlignmentLabelSetStyles => new StyleCollection<AlignmentLabelSetStyle>(database);
         public StyleCollection<ProfileLabelSetStyle> ProfileLabelSetStyles => new StyleCollection<ProfileLabelSetStyle>(database);
     }
 
     public class ProfileLabelSetStyle : StyleBase { }
+    public class AlignmentStyle : StyleBase { }
+    public class AlignmentLabelSetStyle : StyleBase { }
+    public class ProfileViewBandSetStyle : StyleBase { }
+    public class MarkerStyle : StyleBase { }
+
+    public class MarkerStyleCollection : StyleCollection<MarkerStyle>
+    {
+        internal MarkerStyleCollection(Database database) : base(database) { }
+    }
+
+    public class ProfileViewStyleCollection : StyleCollection<ProfileViewStyle>
+    {
+        internal ProfileViewStyleCollection(Database database) : base(database) { }
+    }
+
+    public class ProfileViewBandSetStyleCollection : StyleCollection<ProfileViewBandSetStyle>
+    {
+        internal ProfileViewBandSetStyleCollection(Database database) : base(database) { }
+    }
 }
