@@ -44,7 +44,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public bool IsErased { get; private set; }
         /// <summary>The name that the drawing file, LIST and the prompts know this object by.</summary>
         internal string DrawingName { get; set; }
-        public void Erase() { IsErased = true; }
         public void UpgradeOpen() { }
         public void DowngradeOpen() { }
         public RXClass GetRXClass() => RXClass.GetClass(GetType());

@@ -258,17 +258,10 @@ namespace Autodesk.Civil.DatabaseServices
     public class AlignmentArc : AlignmentEntity
     {
         internal double sweep;
-        public double Radius => StartPoint.GetDistanceTo(EndPoint) / (2 * Math.Abs(Math.Sin(sweep / 2)));
+        CircularArc2d Arc => new CircularArc2d(StartPoint, EndPoint, Bulge);
+        public double Radius => Arc.Radius;
         public bool Clockwise => sweep < 0;
-        public Point2d CenterPoint
-        {
-            get
-            {
-                Vector2d chord = StartPoint.GetVectorTo(EndPoint);
-                double h = Radius * Math.Cos(sweep / 2) * Math.Sign(sweep) / chord.Length;
-                return new Point2d((StartPoint.X + EndPoint.X) / 2 - chord.Y * h, (StartPoint.Y + EndPoint.Y) / 2 + chord.X * h);
-            }
-        }
+        public Point2d CenterPoint => Arc.Center;
         public override double Length => Radius * Math.Abs(sweep);
         internal override double Bulge => Math.Tan(sweep / 4);
         double StartAngle => CenterPoint.GetVectorTo(StartPoint).Angle;

@@ -215,7 +215,7 @@ namespace Autodesk.Civil.DatabaseServices.Styles
             return Database.Add(component);
         }
 
-        public void RemoveComponent(string name) => Components.First(c => c.Name == name).Erase();
+        public void RemoveComponent(string name) => Components.First(c => c.Name == name).Erase(true);
     }
 
     public class LabelStyleComponent : DBObject

@@ -54,7 +54,7 @@ namespace CadApi
                         info.SetValue(obj, Convert(word.Substring(eq + 1), info.PropertyType, db));
                     }
                 }
-                catch (Exception ex) when (!(ex is FormatException && ex.Message.StartsWith("line")))
+                catch (Exception ex)
                 {
                     throw new FormatException("line " + (i + 1) + ": " + (ex.InnerException ?? ex).Message);
                 }
