@@ -158,6 +158,16 @@ Turnout TO2 TurnoutModelName=60kg-1in8.5-Right TurnoutSide=Right MainAlignment=M
         }
 
         [Fact]
+        public void InsertDepthToInvertBandCancelledAtTheSurfaceProfileLeavesNoInvertProfile()
+        {
+            Database db = Cad.Open(Drawing);
+            Messages("DBAND");
+            Messages("InsertDepthToInvertBand", "PV1", "");
+            Assert.Null(db.Find("Invert Level Profile"));
+            Assert.Empty(Get<ProfileView>(db, "PV1").Bands.GetBottomBandItems());
+        }
+
+        [Fact]
         public void UpdateProfLowersThePointsAtThePickedPipesEnds()
         {
             Database db = Cad.Open(WithCentreLine);

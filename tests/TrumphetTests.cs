@@ -176,6 +176,34 @@ Polyline Path Vertices=-150,-10;10,-10;10,150
         }
 
         [Fact]
+        public void TrumpetSemiDirectRetriedAfterAMissingRadiusFollowsThePath()
+        {
+            Database db = Cad.Open(Drawing);
+            Cad.Run("PLINE", "-150,-10", "10,-10", "10,150", "150,150", "");
+            Dialogs dialogs = Run("Trumpet", new[] { "-200,-800" }, form =>
+            {
+                Show(form, "TabPages", "tabPageSemiDirect");
+                Click(form, "SemiDirectConn");
+            }, form =>
+            {
+                Set(form, "SemiDirectAlignmentName", "Semi");
+                Set(form, "ProfileViewNameSD", "SView");
+                Set(form, "NoOfCurves", "2");
+                Set(form, "Radius1", "30");
+                Click(form, "CreateSemiDirect");
+                Set(form, "Radius2", "20");
+                Click(form, "SemiDirProfView");
+                Click(form, "CreateSemiDirect");
+            });
+
+            Assert.Equal("Please enter radius!", dialogs.Messages[1]);
+            Alignment semi = Named(db, "Semi");
+            Assert.Equal("AlignmentLine AlignmentArc AlignmentLine AlignmentArc AlignmentLine", Kinds(semi));
+            Assert.Equal(new[] { 30.0, 20.0 }, semi.Entities.OfType<AlignmentArc>().Select(a => Math.Round(a.Radius, 6)));
+            Near(new Point2d(150, 150), semi.Entities[4].EndPoint);
+        }
+
+        [Fact]
         public void CloverleafMakesALoopForEachQuadrantPicked()
         {
             Database db = Cad.Open(Drawing);

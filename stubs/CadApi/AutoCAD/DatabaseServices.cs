@@ -1,6 +1,6 @@
 // Stand-in for the CAD host's API (Autodesk.AutoCAD.DatabaseServices): the drawing's objects,
-// their ids and transactions. Plain: a transaction hands out the objects themselves and rolls
-// nothing back.
+// their ids and transactions. Plain: a transaction hands out the objects themselves; one that
+// ends without Commit erases the objects added while it was open, and undoes nothing else.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -65,7 +65,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         /// <summary>The block table, kept apart from the drawing's objects: model space is the whole drawing.</summary>
         public ObjectId BlockTableId { get; }
         public string OriginalFileName { get; set; } = "";
-        public TransactionManager TransactionManager { get; } = new TransactionManager();
+        public TransactionManager TransactionManager => new TransactionManager { Database = this };
 
         /// <summary>Adds an object to the drawing; it keeps the name given or gets its class name and a number.</summary>
         public ObjectId Add(DBObject obj, string name = null)
@@ -108,11 +108,15 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public class TransactionManager
     {
-        public Transaction StartTransaction() => new Transaction();
+        internal Database Database;
+        public Transaction StartTransaction() => new Transaction { database = Database, firstAdded = Database.Objects.Count };
     }
 
     public class Transaction : IDisposable
     {
+        internal Database database;
+        internal int firstAdded;
+        bool committed;
         public DBObject GetObject(ObjectId id, OpenMode mode) => id.Target;
         public DBObject GetObject(ObjectId id, OpenMode mode, bool openErased) => id.Target;
         public DBObject GetObject(ObjectId id, OpenMode mode, bool openErased, bool forceOpenOnLockedLayer) => id.Target;
@@ -120,8 +124,13 @@ namespace Autodesk.AutoCAD.DatabaseServices
         {
             if (add) Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Database.Add(obj);
         }
-        public void Commit() { }
-        public void Abort() { }
-        public void Dispose() { }
+        public void Commit() { committed = true; }
+        public void Abort() { Dispose(); }
+        public void Dispose()
+        {
+            if (committed) return;
+            committed = true;
+            foreach (DBObject obj in database.Objects.Skip(firstAdded)) obj.Erase(true);
+        }
     }
 }
