@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
@@ -96,11 +97,15 @@ Polyline Path Vertices=-150,-10;10,-10;10,150
             Assert.Empty(dialogs.Messages);
         }
 
-        [Fact]
-        public void TrumpetDiagonalMakesBothRampsTheSecondInTheQuadrantChosen()
+        // The second ramp's quadrant: keyword Quadrant3, or a point picked there, which keeps the
+        // point picked for the second diagonal.
+        [Theory]
+        [InlineData("100,100", "Quadrant3")]
+        [InlineData("-250,-250", "7,7")]
+        public void TrumpetDiagonalMakesBothRampsTheSecondInTheQuadrantChosen(string secondDiagonal, string quadrant)
         {
             Database db = Cad.Open(Drawing);
-            Dialogs dialogs = Run("Trumpet", new[] { "-96.5,96.5", "100,100", "0,-1500", "0,-1700", "Quadrant3" }, form =>
+            Dialogs dialogs = Run("Trumpet", new[] { "-96.5,96.5", secondDiagonal, "0,-1500", "0,-1700", quadrant }, form =>
             {
                 Show(form, "TabPages", "tabPageDiagonal");
                 Set(form, "DiagonalAignmentName", "Diag");
@@ -204,18 +209,23 @@ Polyline Path Vertices=-150,-10;10,-10;10,150
         }
 
         [Fact]
-        public void CloverleafMakesALoopForEachQuadrantPicked()
+        public void CloverleafMakesALoopOnThePickedSidesWithItsViewForEachQuadrantPickedInThisRun()
         {
             Database db = Cad.Open(Drawing);
-            Run("Cloverleaf", new[] { "53.5,-53.5", "-53.5,53.5" }, form =>
+            bool lettersTyped = true;
+            Run("Cloverleaf", new[] { "53.5,-53.5", "100,-1500", "-53.5,53.5", "-100,-1700" }, form =>
             {
                 Show(form, "TabPages", "tabPageLoops");
+                KeyPressEventArgs key = new KeyPressEventArgs('a');
+                typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Dialogs.Find<TextBox>(form, "OffsetIn"), new object[] { key });
+                lettersTyped = !key.Handled;
                 Set(form, "LoopAlignmentName", "Clover");
                 Click(form, "SelQuadrant4");
                 Click(form, "SelQuadrant2");
                 Click(form, "CreateLoops");
                 Click(form, "CancelLoops");
             });
+            Assert.False(lettersTyped);
 
             Alignment[] loops = db.ObjectsOf<Alignment>().Where(a => a.Name.StartsWith("Clover")).ToArray();
             Assert.Equal(new[] { "Clover2", "Clover4" }, loops.Select(a => a.Name.Substring(0, 7)));
@@ -224,11 +234,25 @@ Polyline Path Vertices=-150,-10;10,-10;10,150
                 AlignmentArc arc = loop.Entities.OfType<AlignmentArc>().Single();
                 Assert.True(arc.Length > Math.PI * arc.Radius, "more than half a turn");
                 Assert.Equal(100, loop.DesignSpeeds.Single().Value);
+                Assert.NotEmpty(GroundOf(db, loop).PVIs);
             }
-            // No connection overlaps are set here: each loop is its arc alone.
+            // No connection overlaps are set here: each loop is its arc alone, left of both roads
+            // in quadrant 2 and right of both in quadrant 4.
+            Near(new Point2d(-53.5, 3.5), loops[0].Entities[0].StartPoint);
+            Near(new Point2d(-3.5, 53.5), loops[0].Entities[0].EndPoint);
             Near(new Point2d(53.5, -3.5), loops[1].Entities[0].StartPoint);
             Near(new Point2d(3.5, -53.5), loops[1].Entities[0].EndPoint);
-            Assert.DoesNotContain(db.ObjectsOf<ProfileView>(), v => loops.Any(a => a.ObjectId == v.AlignmentId));
+            Assert.Equal(new Point3d(-100, -1700, 0), ViewOf(db, loops[0]).Location);
+            Assert.Equal(new Point3d(100, -1500, 0), ViewOf(db, loops[1]).Location);
+
+            // A second run starts with no quadrant picked.
+            Run("Cloverleaf", new string[0], form =>
+            {
+                Set(form, "LoopAlignmentName", "Again");
+                Click(form, "CreateLoops");
+                Click(form, "CancelLoops");
+            });
+            Assert.DoesNotContain(db.ObjectsOf<Alignment>(), a => a.Name.StartsWith("Again"));
         }
 
         [Fact]
@@ -236,7 +260,7 @@ Polyline Path Vertices=-150,-10;10,-10;10,150
         {
             Database db = Cad.Open(Drawing);
             string reopened = null;
-            Dialogs dialogs = Run("Cloverleaf", new string[0], form =>
+            Dialogs dialogs = Run("Cloverleaf", new[] { "300,-1900" }, form =>
             {
                 Show(form, "TabPages", "tabPageLoops");
                 Dialogs.Find<CheckBox>(form, "OC1").Checked = true;
@@ -253,6 +277,8 @@ Polyline Path Vertices=-150,-10;10,-10;10,150
             Alignment outer = Named(db, "Outer");
             Assert.Equal(new[] { new Point2d(-150, -10), new Point2d(10, -10), new Point2d(10, 150) }, outer.Vertices);
             Assert.Equal("AlignmentLine AlignmentLine", Kinds(outer));
+            Assert.Equal(new Point3d(300, -1900, 0), ViewOf(db, outer).Location);
+            Assert.NotEmpty(GroundOf(db, outer).PVIs);
         }
 
         [Fact]

@@ -112,6 +112,8 @@ namespace TrumphetInterchange
             this.OuterConnection.Click += this.OuterConnection_Click;
             this.CreateOC.Click += this.CreateOC_Click;
             this.CancelOC.Click += this.CancelOC_Click;
+            foreach (TextBox box in new[] { LoopCurveRadius, OffsetIn, OffsetOut, designSpeedLoop })
+                box.KeyPress += TrumphetDesign.AllowOnlyNumDeci;
             this.Name = "CreateCloverleefInterchange";
             this.Text = "Cloverleaf Interchange";
             this.ClientSize = new Size(460, 412);

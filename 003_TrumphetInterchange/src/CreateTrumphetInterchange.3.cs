@@ -608,10 +608,11 @@ namespace TrumphetInterchange
                     ptOpts1.Keywords.Default = "Quadrant1";
                     ptOpts1.AppendKeywordsToMessage = true;
 
-                    // The chosen keyword selects one of four quadrant points from di. That point
-                    // becomes the mirror point used to place the second ramp.
+                    // The chosen keyword selects one of four quadrant points from di; a picked
+                    // point keeps the second-diagonal point. That point becomes the mirror point
+                    // used to place the second ramp.
                     Inputs.pointresForMirror = ed.GetPoint(ptOpts1);
-                    if (Inputs.pointresForMirror.Status == PromptStatus.Keyword)
+                    if (Inputs.pointresForMirror.Status == PromptStatus.Keyword || Inputs.pointresForMirror.Status == PromptStatus.OK)
                     {
                         if (Inputs.pointresForMirror.StringResult == "Quadrant1")
                         {
@@ -811,7 +812,7 @@ namespace TrumphetInterchange
                         // The mirror point is projected onto each parent alignment. The stations
                         // found there become the second ramp's connection stations, which ties it
                         // to the chosen quadrant.
-                        if (Inputs.pointresForMirror.Status == PromptStatus.Keyword)
+                        if (Inputs.pointresForMirror.Status == PromptStatus.Keyword || Inputs.pointresForMirror.Status == PromptStatus.OK)
                         {
                             double sta1 = 0.0;
                             double sta2 = 0.0;
