@@ -60,12 +60,16 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public class Database
     {
-        public Database() { BlockTableId = new BlockTable { Database = this }.ObjectId; }
+        public Database()
+        {
+            BlockTableId = new BlockTable { Database = this }.ObjectId;
+            TransactionManager = new TransactionManager { Database = this };
+        }
         internal List<DBObject> Objects { get; } = new List<DBObject>();
         /// <summary>The block table, kept apart from the drawing's objects: model space is the whole drawing.</summary>
         public ObjectId BlockTableId { get; }
         public string OriginalFileName { get; set; } = "";
-        public TransactionManager TransactionManager => new TransactionManager { Database = this };
+        public TransactionManager TransactionManager { get; }
 
         /// <summary>Adds an object to the drawing; it keeps the name given or gets its class name and a number.</summary>
         public ObjectId Add(DBObject obj, string name = null)
@@ -116,7 +120,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         internal Database database;
         internal int firstAdded;
-        bool committed;
+        bool ended;
         public DBObject GetObject(ObjectId id, OpenMode mode) => id.Target;
         public DBObject GetObject(ObjectId id, OpenMode mode, bool openErased) => id.Target;
         public DBObject GetObject(ObjectId id, OpenMode mode, bool openErased, bool forceOpenOnLockedLayer) => id.Target;
@@ -124,12 +128,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
         {
             if (add) Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Database.Add(obj);
         }
-        public void Commit() { committed = true; }
+        public void Commit() { ended = true; }
         public void Abort() { Dispose(); }
         public void Dispose()
         {
-            if (committed) return;
-            committed = true;
+            if (ended) return;
+            ended = true;
             foreach (DBObject obj in database.Objects.Skip(firstAdded)) obj.Erase(true);
         }
     }
