@@ -165,6 +165,14 @@ namespace Microsoft.Office.Interop.Excel
         }
 
         public void set_Value(object RangeValueDataType, object value) { Value = value; }
+
+        /// <summary>Empties the values of the cells in this range.</summary>
+        public void ClearContents()
+        {
+            foreach (Tuple<int, int> cell in sheet.Values.Keys.Where(k => k.Item1 >= Row && k.Item1 <= LastRow && k.Item2 >= Column && k.Item2 <= LastColumn).ToList())
+                sheet.Values.Remove(cell);
+        }
+
         public Range Cells => this;
         public Range get_Range(object cell1, object cell2) => Spanning((Range)cell1, (Range)cell2);
         public Style Style { get; } = new Style();
