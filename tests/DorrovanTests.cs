@@ -271,6 +271,25 @@ ProfileViewPart PV2-G1 ModelPart=G1 ProfileView=PV2
         }
 
         [Fact]
+        public void RailTurnoutValuesKeepsNoValueOfAnEarlierTurnoutOrRun()
+        {
+            // A third turnout without CM, JT_Main and JT_Diverted.
+            Cad.Open(Drawing + "Turnout TO3 TurnoutModelName=60kg-1in12-Left TurnoutSide=Left MainAlignment=Main DivertedAlignment=Div1 " +
+                "CriticalPoints=JP;PRA CriticalPointStations=1350;1353.4 CriticalPointLocations=1350,500;1353.4,500\n");
+            string path = Path.Combine(Directory.GetCurrentDirectory(), "D:\\Civil 3d SOLTENIX\\Backup code\\TurnOutVal.xlsx");
+            // An earlier run's workbook, with a fourth turnout on row 10.
+            File.WriteAllText(path, "Rail Turnout Report\n\n\n\n\n\n\n\n\n4\t1380\n");
+            try
+            {
+                Cad.Run("RailTurnoutValues", "Main");
+                string[] rows = File.ReadAllLines(path);
+                Assert.Equal("3\t1350\t1350\t1353.4\t0\t0\t0\tLeft", rows[7]);
+                Assert.Equal(8, rows.Length);
+            }
+            finally { File.Delete(path); }
+        }
+
+        [Fact]
         public void TurnoutValuesEndsQuietlyWhenThePickIsCancelled()
         {
             Cad.Open(Drawing);

@@ -59,19 +59,23 @@ namespace DORROVAN
 
                 Microsoft.Office.Interop.Excel.Application Excel = new Microsoft.Office.Interop.Excel.Application();
 
-                // Excel runs hidden and is only closed by Quit at the end of this block.
+                // Excel runs hidden and is closed by Quit at the end of this block, or in the
+                // catch below when anything fails.
                 Excel.Visible = false;
 
-                Microsoft.Office.Interop.Excel.Workbook WB;
+                Microsoft.Office.Interop.Excel.Workbook WB = null;
                 Microsoft.Office.Interop.Excel.Worksheet WS;
+                try
+                {
                 // The report is written into this fixed workbook, and it is overwritten on every
-                // run.
+                // run: the rows of an earlier run are cleared first.
                 WB = Excel.Workbooks.Open("D:\\Civil 3d SOLTENIX\\Backup code\\TurnOutVal.xlsx");
                 WS = WB.Worksheets[1];
+                WS.Cells.ClearContents();
                 Microsoft.Office.Interop.Excel.Style heading = WS.Cells.Style;
                 WS.Cells[1, 1].Value = "Rail Turnout Report";
                 WS.Cells[3, 1].Value = "Turnout No";
-                WS.Cells[3, 1].Style.Font.Bold = true;
+                WS.Cells[3, 1].Font.Bold = true;
                 WS.Cells[3, 2].Value = "Start of Turnout Chainage";
                 WS.Cells[3, 3].Value = "Stock Rail Joint";
                 WS.Cells[3, 4].Value = "Point of Switch";
@@ -95,6 +99,8 @@ namespace DORROVAN
                     foreach (ObjectId item in TurnOutIds)
                     {
                         row = row + 2;
+                        // A critical point this turnout lacks shows 0, not the previous turnout's value.
+                        OneinGrad = JP_sta = Cm_Sta = HeelofFrog = HeeloffrogDiv = PAInLength = 0d;
                         Turnout turnout = tr.GetObject(item, OpenMode.ForWrite) as Turnout;
 
                         String TurnoutModelName = turnout.TurnoutModelName;
@@ -190,6 +196,14 @@ namespace DORROVAN
                 // Passing true saves the changes back to the same file before it is closed.
                 WB.Close(true);
                 Excel.Quit();
+                }
+                catch
+                {
+                    // The workbook is closed unsaved so that the hidden Excel can quit.
+                    if (WB != null) WB.Close(false);
+                    Excel.Quit();
+                    throw;
+                }
             }
         }
     }
