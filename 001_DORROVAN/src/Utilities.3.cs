@@ -88,19 +88,23 @@ namespace DORROVAN
 
                     try
                     {
-                        // The template path is fixed. If the open fails, a message is shown and wb
-                        // stays null, which the next worksheet lookup depends on.
+                        // The template path is fixed. If the open fails, a message is shown, Excel
+                        // quits and the command ends.
                         wb = xlApp.Workbooks.Open(@"C:\ProgramData\Autodesk\C3D 2024\enu\Data\Reports\Rail Turnout Report Template.xlsx");
                     }
 
                     catch (COMException Cex)
                     {
                         System.Windows.Forms.MessageBox.Show(Cex.Message);
+                        xlApp.Quit();
+                        return;
                     }
 
 
 
 
+                    try
+                    {
                     // The sheet name, including its trailing space, must match the tab name in the
                     // template exactly.
                     ws = (Excel.Worksheet)wb.Worksheets["Turnout Report "];
@@ -187,11 +191,12 @@ namespace DORROVAN
                             if (Cp == "JP")
                             {
 
-                                string dblJP = (Math.Round(turnout.GetCriticalPointStation("default", "JP"), 3)).ToString("0.000");
+                                string dblJP = (Math.Round(turnout.GetCriticalPointStation("default", "JP"), 3)).ToString("0000.000");
                                 // Worked example: a station of 1234.567 formats as "1234.567" with
                                 // the point at index 4, so "+" goes in at index 1, giving
                                 // "1+234.567". The source string holds only one point, so the
-                                // insert runs once.
+                                // insert runs once. Zeros pad a lower station: 12.345 gives
+                                // "0+012.345".
                                 for (int z = 0; z < dblJP.Length; z++)
                                 {
                                     if (dblJP[z] == '.')
@@ -223,7 +228,7 @@ namespace DORROVAN
                             {
                                 // Same formatting as the JP station: rounded to three decimals,
                                 // then "+" placed three digits left of the decimal point.
-                                string dblPRA = (Math.Round(turnout.GetCriticalPointStation("default", "PRA"), 3)).ToString("0.000");
+                                string dblPRA = (Math.Round(turnout.GetCriticalPointStation("default", "PRA"), 3)).ToString("0000.000");
                                 for (int z = 0; z < dblPRA.Length; z++)
                                 {
                                     if (dblPRA[z] == '.')
@@ -251,7 +256,7 @@ namespace DORROVAN
                             else if (Cp == "CM")
                             {
                                 // Same formatting as the JP station, applied to CM.
-                                string dblCM = (Math.Round(turnout.GetCriticalPointStation("default", "CM"), 3)).ToString("0.000");
+                                string dblCM = (Math.Round(turnout.GetCriticalPointStation("default", "CM"), 3)).ToString("0000.000");
                                 for (int z = 0; z < dblCM.Length; z++)
                                 {
                                     if (dblCM[z] == '.')
@@ -277,7 +282,7 @@ namespace DORROVAN
                             else if (Cp == "JT_Main")
                             {
                                 // Same formatting as the JP station, applied to JT_Main.
-                                string dblJTmain = (Math.Round(turnout.GetCriticalPointStation("default", "JT_Main"), 3)).ToString("0.000");
+                                string dblJTmain = (Math.Round(turnout.GetCriticalPointStation("default", "JT_Main"), 3)).ToString("0000.000");
                                 for (int z = 0; z < dblJTmain.Length; z++)
                                 {
                                     if (dblJTmain[z] == '.')
@@ -303,7 +308,7 @@ namespace DORROVAN
                             else if (Cp == "JT_Diverted")
                             {
                                 // Same formatting as the JP station, applied to JT_Diverted.
-                                string dblJTdivert = (Math.Round(turnout.GetCriticalPointStation("default", "JT_Diverted"), 3)).ToString("0.000");
+                                string dblJTdivert = (Math.Round(turnout.GetCriticalPointStation("default", "JT_Diverted"), 3)).ToString("0000.000");
                                 for (int z = 0; z < dblJTdivert.Length; z++)
                                 {
                                     if (dblJTdivert[z] == '.')
@@ -341,13 +346,13 @@ namespace DORROVAN
 
 
                             ws.Cells[2, 7].Value = mainAlignmentName.ToString();
-                            // This needs the "exit_curve_type" custom parameter to have been found
-                            // earlier, because ExitCurveType starts as null.
-                            ws.Cells[3, 7].Value = ExitCurveType.ToString();
+                            // The cell stays empty when the turnout has no "exit_curve_type" custom
+                            // parameter, because ExitCurveType starts as null.
+                            ws.Cells[3, 7].Value = ExitCurveType?.ToString();
                             ws.Cells[4, 7].Value = Math.Round(dbldivergingradius, 3);
                             // Left-aligns the radius cell so the number lines up with the text
                             // cells beside it.
-                            ws.Cells[4, 7].Style.HorizontalAlignment = Excel.XlHAlign.xlHAlignLeft;
+                            ws.Cells[4, 7].HorizontalAlignment = Excel.XlHAlign.xlHAlignLeft;
                             ws.Cells[10, 3].Value = dblCounterMarkedStation;
 
                             ws.Cells[10, 4].Value = strcountersmarked;
@@ -389,10 +394,19 @@ namespace DORROVAN
                         p++;
                         trx.Commit();
                     }
+                    }
+                    catch
+                    {
+                        // Any failure before the save closes the workbook unsaved and quits the
+                        // hidden Excel.
+                        wb.Close(false);
+                        xlApp.Quit();
+                        throw;
+                    }
                     try
                     {
-                        // If the dialog is cancelled, nothing is saved and the workbook is not
-                        // closed explicitly before Excel quits.
+                        // If the dialog is cancelled, nothing is saved and the workbook is closed
+                        // unsaved before Excel quits.
                         SaveFileDialog savefiledialog = new SaveFileDialog();
                         savefiledialog.FileName = "Rail Turnout Report";
                         savefiledialog.DefaultExt = "xlsx";
@@ -415,6 +429,10 @@ namespace DORROVAN
                             wb.Close(true, System.Reflection.Missing.Value, System.Reflection.Missing.Value);
 
 
+                        }
+                        else
+                        {
+                            wb.Close(false);
                         }
 
        
