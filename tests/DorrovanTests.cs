@@ -145,6 +145,17 @@ Turnout TO2 TurnoutModelName=60kg-1in8.5-Right TurnoutSide=Right MainAlignment=M
         }
 
         [Fact]
+        public void InsertDtoIAsksAgainWhenAProfileViewIsPickedAsAProfile()
+        {
+            Database db = Cad.Open(Drawing);
+            Messages("NewBand");
+            string output = Cad.Run("InsertDtoI", "PV1", "PV1", "EG", "PV1", "FG");
+            Assert.Contains("..not a Profile, try again.", output);
+            ProfileViewBandItem band = OnlyBand(db);
+            Assert.Equal(new[] { "EG", "FG" }, new[] { Name(band.Profile1Id), Name(band.Profile2Id) });
+        }
+
+        [Fact]
         public void InsertDepthToInvertBandMakesTheInvertProfileFromThePressurePipes()
         {
             Database db = Cad.Open(Drawing);

@@ -179,6 +179,8 @@ namespace DORROVAN
                         catch (Autodesk.AutoCAD.Runtime.Exception ex)
                         {
                             System.Windows.Forms.MessageBox.Show(ex.Message);
+                            // Leaving without Commit discards the half-built style.
+                            return;
                         }
 
 
@@ -234,11 +236,10 @@ namespace DORROVAN
                     if (!profviewBandStyles.Contains("Depth To InvertBand")) return;
                     BandStyle boundStyle = (BandStyle)profviewBandStyles["Depth To InvertBand"].GetObject(OpenMode.ForRead);
 
-                    viewpt.Message = "\nSelect Surface Profile:";
+                    viewpt = new PromptEntityOptions("\nSelect Surface Profile:");
                     viewpt.SetRejectMessage("..not a Profile, try again.");
-                    // The same prompt options are reused for the profile picks. Profile is added
-                    // to the allowed classes next to ProfileView, so a profile view is still
-                    // accepted at these prompts.
+                    // New prompt options for the profile picks, so only a profile is accepted at
+                    // these prompts, not a profile view.
                     viewpt.AddAllowedClass(typeof(Autodesk.Civil.DatabaseServices.Profile), true);
                     viewres = ed.GetEntity(viewpt);
 
