@@ -56,6 +56,9 @@ namespace DORROVAN
                         continue;
                     ed.WriteMessage("\n{0}", mt.Text);
                 }
+                // The exploded pieces belong to no database, so they are disposed here.
+                foreach (DBObject b in coll)
+                    b.Dispose();
             }
         }
         [CommandMethod("DtoIProfile")]
@@ -148,9 +151,9 @@ namespace DORROVAN
                     ObjectId profilestyle = civdoc.Styles.ProfileStyles[0];
                     ObjectId profilelabelset = civdoc.Styles.LabelSetStyles.ProfileLabelSetStyles[0];
 
-                    // The current short time is appended to the name so that profiles made on the
-                    // same alignment in separate runs get different names.
-                    ObjectId myproid = Profile.CreateByLayout(align.Name + "MyProf" + DateTime.Now.ToShortTimeString(), pview.AlignmentId, alignlayer, profilestyle, profilelabelset);
+                    // The current time, to the second, is appended to the name so that profiles
+                    // made on the same alignment in separate runs get different names.
+                    ObjectId myproid = Profile.CreateByLayout(align.Name + "MyProf" + DateTime.Now.ToLongTimeString(), pview.AlignmentId, alignlayer, profilestyle, profilelabelset);
                     Profile pro = tr.GetObject(myproid, OpenMode.ForRead) as Profile;
 
                     //Create a fixed tangent
@@ -306,7 +309,7 @@ namespace DORROVAN
                         ObjectId profilestyle = civdoc.Styles.ProfileStyles[0];
                         ObjectId profilelabelset = civdoc.Styles.LabelSetStyles.ProfileLabelSetStyles[0];
 
-                        ObjectId myproid = Profile.CreateByLayout(align.Name + "MyProf" + DateTime.Now.ToShortTimeString(), pview.AlignmentId, alignlayer, profilestyle, profilelabelset);
+                        ObjectId myproid = Profile.CreateByLayout(align.Name + "MyProf" + DateTime.Now.ToLongTimeString(), pview.AlignmentId, alignlayer, profilestyle, profilelabelset);
                         Profile pro = tr.GetObject(myproid, OpenMode.ForRead) as Profile;
 
                         //Create a fixed tangent
