@@ -28,9 +28,11 @@ namespace Autodesk.Civil.DatabaseServices
         public double StartingStation => PVIs.Count == 0 ? 0 : PVIs.First().Station;
         public double EndingStation => PVIs.Count == 0 ? 0 : PVIs.Last().Station;
 
-        /// <summary>Adds an empty layout profile on the alignment.</summary>
+        /// <summary>Adds an empty layout profile on the alignment; throws when the alignment already
+        /// has a profile of that name.</summary>
         public static ObjectId CreateByLayout(string profileName, ObjectId alignmentId, ObjectId layerId, ObjectId styleId, ObjectId labelSetId) =>
-            alignmentId.Database.Add(new Profile { Name = profileName, AlignmentId = alignmentId, LayerId = layerId, StyleId = styleId, LabelSetId = labelSetId });
+            alignmentId.Database.ObjectsOf<Profile>().Any(p => p.AlignmentId == alignmentId && p.Name == profileName)
+            ? throw new ArgumentException("The profile name " + profileName + " is already used.") : alignmentId.Database.Add(new Profile { Name = profileName, AlignmentId = alignmentId, LayerId = layerId, StyleId = styleId, LabelSetId = labelSetId });
 
         /// <summary>Linear between the PVIs; outside them, throws.</summary>
         public double ElevationAt(double station)
