@@ -123,6 +123,14 @@ Turnout TO2 TurnoutModelName=60kg-1in8.5-Right TurnoutSide=Right MainAlignment=M
         }
 
         [Fact]
+        public void InBandWithoutTheDepthToInvertStyleAddsNoBandAndSaysSo()
+        {
+            Database db = Cad.Open(Drawing);
+            Assert.StartsWith("Band style 'Depth To Invert' not found", Messages("InBand", "PV1").Single());
+            Assert.Empty(Get<ProfileView>(db, "PV1").Bands.GetBottomBandItems());
+        }
+
+        [Fact]
         public void InsertBandAddsTheDepthToInvertBand()
         {
             Database db = Cad.Open(Drawing);

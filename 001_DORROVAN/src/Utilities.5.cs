@@ -238,6 +238,7 @@ namespace DORROVAN
             CivilDocument civDoc = Autodesk.Civil.ApplicationServices.CivilApplication.ActiveDocument;
             Database acCurDb = AcAp.DocumentManager.MdiActiveDocument.Database;
             Editor editor = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Editor;
+            bool added = false;
 
             using (Transaction acTrans = acCurDb.TransactionManager.StartTransaction())
             {
@@ -328,6 +329,7 @@ namespace DORROVAN
                         // Writing the edited collection back is what applies the new band to the
                         // view.
                         profilevw.Bands.SetBottomBandItems(profileBandItemCollection);
+                        added = true;
                         // Only the first style with the matching name is inserted.
                         break;
                     }
@@ -337,7 +339,7 @@ namespace DORROVAN
                 // band changes are kept.
                 acTrans.Commit();
             }
-            MessageBox.Show("'Depth To Invert' band has been successfully added.", "Depth To Invert", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+            MessageBox.Show(added ? "'Depth To Invert' band has been successfully added." : "Band style 'Depth To Invert' not found in current document. Use command 'DBAND' to add it", "Depth To Invert", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
 
         }
 
