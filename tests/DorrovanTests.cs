@@ -43,6 +43,11 @@ Turnout TO2 TurnoutModelName=60kg-1in8.5-Right TurnoutSide=Right MainAlignment=M
         const string WithCentreLine = Drawing + @"Profile ""Invert Level Profile"" Alignment=Road PVIs=10,99.2;90,99;150,98;180,97.9
 ";
 
+        /// <summary>A second view of Road: origin 500,300 is station 10, elevation 90; 4x exaggeration.</summary>
+        const string SecondView = @"ProfileViewStyle Four VerticalExaggeration=4
+ProfileView PV2 Alignment=Road Style=Four Location=500,300 StationStart=10 ElevationMin=90
+";
+
         const string Depth = "<[Profile1 Elevation Minus Profile2 Elevation(Um|P2|RN|AP|GC|UN|Sn|OF)]>";
 
         /// <summary>Runs a command, closing its message boxes; returns their texts.</summary>
@@ -206,6 +211,20 @@ Turnout TO2 TurnoutModelName=60kg-1in8.5-Right TurnoutSide=Right MainAlignment=M
         }
 
         [Fact]
+        public void ReadStationsKeepsTheFirstInvertAtASharedStationAndNamesALaterRunsProfileAnew()
+        {
+            // G2 starts at station 80, where G1 ends.
+            Database db = Cad.Open(Drawing.Replace("StartStation=82", "StartStation=80"));
+            Cad.Run("ReadStations", "PV1");
+            Cad.Run("ReadStations", "PV1");
+            foreach (string name in new[] { "abcd", "abcd1" })
+            {
+                Assert.Equal(new[] { 20.0, 80, 140 }, Get<Profile>(db, name).PVIs.Select(p => p.Station));
+                Assert.Equal(new[] { 98.2, 97.9, 97.5 }, Elevations(Get<Profile>(db, name)));
+            }
+        }
+
+        [Fact]
         public void DtoIProfileTurnsTheDrawnPolylineIntoLayoutEntities()
         {
             Database db = Cad.Open(Drawing);
@@ -227,14 +246,41 @@ Turnout TO2 TurnoutModelName=60kg-1in8.5-Right TurnoutSide=Right MainAlignment=M
         }
 
         [Fact]
+        public void DtoIProfileReadsTheStationsFromTheViewsStartStation()
+        {
+            Database db = Cad.Open(Drawing + SecondView);
+            Cad.Run("DtoIProfile", "500,300", "520,304", "", "PV2");
+            ProfileEntity tangent = db.ObjectsOf<Profile>().Single(p => p.Name.StartsWith("RoadMyProf")).Entities.Single();
+            Assert.Equal(new[] { 10, 90, 30, 91.0 }, new[] { tangent.StartPoint.X, tangent.StartPoint.Y, tangent.EndPoint.X, tangent.EndPoint.Y });
+        }
+
+        [Fact]
+        public void DtoIProfileCancelledLeavesTheLastPolylineAlone()
+        {
+            Database db = Cad.Open(Drawing + "Polyline Sketch Vertices=0,-50;50,-40\n");
+            Cad.Run("DtoIProfile", "", "PV1");
+            Assert.NotNull(db.Find("Sketch"));
+            Assert.DoesNotContain(db.ObjectsOf<Profile>(), p => p.Name.StartsWith("RoadMyProf"));
+        }
+
+        [Fact]
         public void NewStationMakesATangentFromThePressurePipesEnds()
         {
-            Database db = Cad.Open(Drawing);
-            Cad.Run("NewStation", "PV1-W1", "PV1");
+            Database db = Cad.Open(Drawing + SecondView + "ProfileViewPressurePart PV2-W1 ModelPart=W1 ProfileView=PV2\n");
+            Cad.Run("NewStation", "PV2-W1", "PV2");
             ProfileEntity tangent = db.ObjectsOf<Profile>().Single(p => p.Name.StartsWith("RoadMyProf")).Entities.Single();
-            // The pipe's plan ends (y = 3) read in the view: elevation 95 + (3 + 100) / 10.
-            Assert.Equal(new[] { 10, 105.3, 90, 105.3 }, new[] { tangent.StartPoint.X, tangent.StartPoint.Y, tangent.EndPoint.X, tangent.EndPoint.Y });
+            // The pipe's stations and centre-line elevations.
+            Assert.Equal(new[] { 10, 99.2, 90, 99 }, new[] { tangent.StartPoint.X, System.Math.Round(tangent.StartPoint.Y, 6), tangent.EndPoint.X, System.Math.Round(tangent.EndPoint.Y, 6) });
             Assert.Empty(db.ObjectsOf<Polyline>());
+        }
+
+        [Fact]
+        public void NewStationAsksAgainForAPressurePartAndEndsWhenCancelled()
+        {
+            Database db = Cad.Open(Drawing);
+            Assert.DoesNotContain("Select a ProfileView", Cad.Run("NewStation", "", "PV1"));
+            Assert.Contains("is not Pressure Pipe", Cad.Run("NewStation", "PV1-G1", "PV1-W1", "PV1"));
+            Assert.Single(db.ObjectsOf<Profile>(), p => p.Name.StartsWith("RoadMyProf"));
         }
 
         [Fact]
@@ -258,6 +304,7 @@ ProfileViewPart PV2-G1 ModelPart=G1 ProfileView=PV2
         {
             Cad.Open(Drawing);
             Assert.EndsWith("\nSTA 0+100.00\nEL 101.00", Cad.Run("LabelGroupText", "LG1"));
+            Assert.Contains("Not a LABELGROUP", Cad.Run("LabelGroupText", "PV1", "LG1"));
         }
 
         [Fact]

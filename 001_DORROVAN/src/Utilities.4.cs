@@ -32,7 +32,10 @@ namespace DORROVAN
             var docm = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             var db = docm.Database;
             var ed = docm.Editor;
-            PromptEntityResult userselection = ed.GetEntity("\nSelect a LABELGROUP: ");
+            PromptEntityOptions peo = new PromptEntityOptions("\nSelect a LABELGROUP: ");
+            peo.SetRejectMessage("\n Not a LABELGROUP");
+            peo.AddAllowedClass(typeof(LabelGroup), false);
+            PromptEntityResult userselection = ed.GetEntity(peo);
             if (userselection.Status != PromptStatus.OK)
                 return;
             using (Transaction trans = db.TransactionManager.StartTransaction())
@@ -103,13 +106,17 @@ namespace DORROVAN
                 {
                     BlockTable blkTbl = tr.GetObject(db.BlockTableId, OpenMode.ForRead) as BlockTable;
                     BlockTableRecord modelSpaceBlockTableRecord = tr.GetObject(blkTbl[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
+                    // The last entity before the PLINE command, so that a cancelled PLINE is not
+                    // taken for a new polyline.
+                    PromptSelectionResult psr0 = ed.SelectLast();
                     // Runs the PLINE command interactively, so the user draws the polyline before
                     // execution continues.
                     ed.Command("pline");
                     // SelectLast picks the most recently created entity, which is the polyline
-                    // just drawn.
+                    // just drawn, unless it is the entity that was last before the PLINE command.
                     PromptSelectionResult psr = ed.SelectLast();
                     if (psr.Status != PromptStatus.OK) return;
+                    if (psr0.Status == PromptStatus.OK && psr0.Value[0].ObjectId == psr.Value[0].ObjectId) return;
                     // Only a lightweight polyline is accepted, because the segment loop reads its
                     // line and arc segments.
                     if (psr.Value[0].ObjectId.ObjectClass.Name.ToString() != "AcDbPolyline") return;
@@ -178,9 +185,9 @@ namespace DORROVAN
                                     LineSegment2d line2d = polyline.GetLineSegment2dAt(i);
                                     startX = line2d.StartPoint.X;
                                     startY = line2d.StartPoint.Y;
-                                    // The horizontal offset from the view's origin point X is used
-                                    // as the station of the tangent.
-                                    double X1 = startX - X;
+                                    // The horizontal offset from the view's origin point X, added
+                                    // to the view's start station, is the station of the tangent.
+                                    double X1 = startX - X + pview.StationStart;
                                     // Converts a drawing Y to an elevation: the height above the
                                     // view's bottom edge is divided by the vertical exaggeration
                                     // and added to ElevationMin. For example, with Y = 1000,
@@ -190,7 +197,7 @@ namespace DORROVAN
                                     Point2d startPoint = new Point2d(X1, Y1);
                                     endX = line2d.EndPoint.X;
                                     endY = line2d.EndPoint.Y;
-                                    double X2 = endX - X;
+                                    double X2 = endX - X + pview.StationStart;
                                     double Y2 = ((endY - Y) / pvStyle.GraphStyle.VerticalExaggeration) + pview.ElevationMin;
                                     Point2d endPoint = new Point2d(X2, Y2);
                                     ProfileTangent pt6 = pro.Entities.AddFixedTangent(startPoint, endPoint);
@@ -201,15 +208,15 @@ namespace DORROVAN
                                     startY = arc.StartPoint.Y;
                                     endX = arc.EndPoint.X;
                                     endY = arc.EndPoint.Y;
-                                    double X3 = startX - X;
+                                    double X3 = startX - X + pview.StationStart;
                                     double Y3 = ((startY - Y) / pvStyle.GraphStyle.VerticalExaggeration) + pview.ElevationMin;
-                                    double X4 = endX - X;
+                                    double X4 = endX - X + pview.StationStart;
                                     double Y4 = ((endY - Y) / pvStyle.GraphStyle.VerticalExaggeration) + pview.ElevationMin;
                                     // GetSamplePoints(10) returns points spread along the arc.
                                     // Index 6 is an interior point, so start, that point and end
                                     // give the three points that fix the parabola.
                                     Point2dCollection point = arc.GetSamplePoints(10);
-                                    double X5 = point[6].X - X;
+                                    double X5 = point[6].X - X + pview.StationStart;
                                     double Y5 = ((point[6].Y - Y) / pvStyle.GraphStyle.VerticalExaggeration) + pview.ElevationMin;
                                     Point2d pt3 = new Point2d(X5, Y5);
                                     Point2d pt2 = new Point2d(X4, Y4);
@@ -249,18 +256,29 @@ namespace DORROVAN
             {
                 PromptEntityOptions opEnt = new PromptEntityOptions("\n Select Pressure Pipe ");
                 opEnt.SetRejectMessage("\n is not Pressure Pipe");
+                opEnt.AddAllowedClass(typeof(ProfileViewPressurePart), true);
                 PromptEntityResult perEnt = ed.GetEntity(opEnt);
                 ObjectId pEntOid = perEnt.ObjectId;
                 if (perEnt.Status == PromptStatus.OK)
                 {
                     ProfileViewPressurePart ppart = trans.GetObject(pEntOid, OpenMode.ForRead) as ProfileViewPressurePart;
                     PressurePipe pipe = trans.GetObject(ppart.ModelPartId, OpenMode.ForRead) as PressurePipe;
-                    // Only the plan X and Y of the pipe ends are kept. The Z values are dropped,
-                    // because the line is later read in profile view drawing coordinates.
-                    st_pt = new Point2d(pipe.StartPoint.X, pipe.StartPoint.Y);
-                    en_pt = new Point2d(pipe.EndPoint.X, pipe.EndPoint.Y);
+                    // The pipe ends are placed at their stations and elevations in the profile view
+                    // that shows the picked part, because the line is later read in profile view
+                    // drawing coordinates.
+                    ProfileView ppview = null;
+                    foreach (ObjectId pvId in pipe.GetProfileViewsDisplayingMe())
+                        if ((trans.GetObject(pvId, OpenMode.ForRead) as ProfileView).GetPressureNetworkPartsInGraph().Contains(pEntOid))
+                            ppview = trans.GetObject(pvId, OpenMode.ForRead) as ProfileView;
+                    double stX = 0.0, stY = 0.0, enX = 0.0, enY = 0.0;
+                    ppview.FindXYAtStationAndElevation(pipe.StartStation, pipe.StartElevation, ref stX, ref stY);
+                    ppview.FindXYAtStationAndElevation(pipe.EndStation, pipe.EndElevation, ref enX, ref enY);
+                    st_pt = new Point2d(stX, stY);
+                    en_pt = new Point2d(enX, enY);
                     trans.Commit();
                 }
+                else
+                    return;
                 
                 using (Transaction tr = db.TransactionManager.StartTransaction())
                 {
@@ -330,12 +348,12 @@ namespace DORROVAN
                                         LineSegment2d line2d = polyline.GetLineSegment2dAt(i);
                                         startX = line2d.StartPoint.X;
                                         startY = line2d.StartPoint.Y;
-                                        double X1 = startX - X;
+                                        double X1 = startX - X + pview.StationStart;
                                         double Y1 = ((startY - Y) / pvStyle.GraphStyle.VerticalExaggeration) + pview.ElevationMin;
                                         Point2d startPoint = new Point2d(X1, Y1);
                                         endX = line2d.EndPoint.X;
                                         endY = line2d.EndPoint.Y;
-                                        double X2 = endX - X;
+                                        double X2 = endX - X + pview.StationStart;
                                         double Y2 = ((endY - Y) / pvStyle.GraphStyle.VerticalExaggeration) + pview.ElevationMin;
                                         Point2d endPoint = new Point2d(X2, Y2);
                                         ProfileTangent pt6 = pro.Entities.AddFixedTangent(startPoint, endPoint);
@@ -346,12 +364,12 @@ namespace DORROVAN
                                         startY = arc.StartPoint.Y;
                                         endX = arc.EndPoint.X;
                                         endY = arc.EndPoint.Y;
-                                        double X3 = startX - X;
+                                        double X3 = startX - X + pview.StationStart;
                                         double Y3 = ((startY - Y) / pvStyle.GraphStyle.VerticalExaggeration) + pview.ElevationMin;
-                                        double X4 = endX - X;
+                                        double X4 = endX - X + pview.StationStart;
                                         double Y4 = ((endY - Y) / pvStyle.GraphStyle.VerticalExaggeration) + pview.ElevationMin;
                                         Point2dCollection point = arc.GetSamplePoints(10);
-                                        double X5 = point[6].X - X;
+                                        double X5 = point[6].X - X + pview.StationStart;
                                         double Y5 = ((point[6].Y - Y) / pvStyle.GraphStyle.VerticalExaggeration) + pview.ElevationMin;
                                         Point2d pt3 = new Point2d(X5, Y5);
                                         Point2d pt2 = new Point2d(X4, Y4);
@@ -423,8 +441,8 @@ namespace DORROVAN
                             // The invert is the centre-line Z minus half the inner diameter or
                             // width. For example, a centre at Z = 102.0 with a 0.6 inner diameter
                             // gives an invert of 101.7.
-                            dic.Add(pipe.StartStation, pipe.StartPoint.Z - (pipe.InnerDiameterOrWidth / 2));
-                            dic.Add(pipe.EndStation, pipe.EndPoint.Z - (pipe.InnerDiameterOrWidth / 2));
+                            if (!dic.ContainsKey(pipe.StartStation)) dic.Add(pipe.StartStation, pipe.StartPoint.Z - (pipe.InnerDiameterOrWidth / 2));
+                            if (!dic.ContainsKey(pipe.EndStation)) dic.Add(pipe.EndStation, pipe.EndPoint.Z - (pipe.InnerDiameterOrWidth / 2));
                         }
                         catch (Autodesk.AutoCAD.Runtime.Exception)
                         {
@@ -442,7 +460,11 @@ namespace DORROVAN
                 ObjectId labelSetStyle = civdoc.Styles.LabelSetStyles.ProfileLabelSetStyles[0];
                 // The new profile goes on the profile view's layer and is built on the view's
                 // alignment, using the first profile style and the first label set in the drawing.
-                ObjectId existProfId = Profile.CreateByLayout("abcd", pview.AlignmentId, ((Autodesk.AutoCAD.DatabaseServices.Entity)pview).LayerId, profStyle, labelSetStyle);
+                // A later run on the same alignment takes the next free name: abcd1, abcd2 and so on.
+                string profName = "abcd";
+                for (int n = 1; (trans.GetObject(pview.AlignmentId, OpenMode.ForRead) as Alignment).GetProfileIds().Cast<ObjectId>().Any(id => (trans.GetObject(id, OpenMode.ForRead) as Profile).Name == profName); n++)
+                    profName = "abcd" + n;
+                ObjectId existProfId = Profile.CreateByLayout(profName, pview.AlignmentId, ((Autodesk.AutoCAD.DatabaseServices.Entity)pview).LayerId, profStyle, labelSetStyle);
                 Profile existingProf = trans.GetObject(existProfId, OpenMode.ForWrite) as Profile;
                 ObjectId existingProfId = existingProf.ObjectId;
                 // Walking the descending list from its last entry to its first adds the PVIs in
