@@ -43,6 +43,11 @@ namespace TrumphetInterchange
             viewPoint = result.Value;
             if (result.Status == PromptStatus.OK)
             {
+                // The alignments the command opened closed with its transaction, so they are
+                // opened again by their ids.
+                using Transaction tr = db.TransactionManager.StartTransaction();
+                Inputs.firstAlign = tr.GetObject(Inputs.mrper.ObjectId, OpenMode.ForRead) as Alignment;
+                Inputs.SecdAlign = tr.GetObject(Inputs.crper.ObjectId, OpenMode.ForRead) as Alignment;
                 double station = 0;
                 double offset = 10;
                 Inputs.firstAlign.StationOffset(result.Value.X, result.Value.Y, ref station, ref offset);
@@ -124,6 +129,8 @@ namespace TrumphetInterchange
             {
                 try
                 {
+                    Inputs.firstAlign = tr.GetObject(Inputs.mrper.ObjectId, OpenMode.ForRead) as Alignment;
+                    Inputs.SecdAlign = tr.GetObject(Inputs.crper.ObjectId, OpenMode.ForRead) as Alignment;
                     for (int i = 0; i < 4; i++)
                     {
                         if (picks[i] == null || picks[i].Status != PromptStatus.OK) continue;
@@ -179,6 +186,7 @@ namespace TrumphetInterchange
             {
                 try
                 {
+                    Inputs.firstAlign = tr.GetObject(Inputs.mrper.ObjectId, OpenMode.ForRead) as Alignment;
                     PolylineOptions plo = new PolylineOptions();
                     foreach (ObjectId id in ed.SelectLast().Value.GetObjectIds())
                     {

@@ -43,6 +43,11 @@ namespace TrumphetInterchange
                 // The same station and off variables are reused for both alignments, so each
                 // station must be stored before the next StationOffset call overwrites it.
                 double station = 0.0, off = 10.0;
+                // The alignments the command opened closed with its transaction, so they are
+                // opened again by their ids.
+                using Transaction tr = db.TransactionManager.StartTransaction();
+                Inputs.firstAlign = tr.GetObject(Inputs.mrper.ObjectId, OpenMode.ForRead) as Alignment;
+                Inputs.SecdAlign = tr.GetObject(Inputs.crper.ObjectId, OpenMode.ForRead) as Alignment;
                 Inputs.firstAlign.StationOffset(pts.X, pts.Y, ref station, ref off);
 
                 Inputs.connectedAlignmentParams.IncomingParentAlignmentStation = station;

@@ -54,6 +54,7 @@ namespace TrumphetInterchange
                 Alignment crigthalign = null;
                 Alignment dalign = null;
                 Alignment dalign2 = null;
+                ObjectId con = ObjectId.Null, consec = ObjectId.Null;
                 try
                 {
                     // The ramp is committed in its own transaction before the profile view is
@@ -63,6 +64,10 @@ namespace TrumphetInterchange
                     {
                         mralign = tr.GetObject(Inputs.mrper.ObjectId, OpenMode.ForWrite) as Alignment;
                         crigthalign = tr.GetObject(Inputs.crper.ObjectId, OpenMode.ForWrite) as Alignment;
+                        // The alignments the command opened closed with its transaction; each
+                        // transaction here opens what it reads again by its id.
+                        Inputs.firstAlign = tr.GetObject(Inputs.mrper.ObjectId, OpenMode.ForRead) as Alignment;
+                        Inputs.SecdAlign = tr.GetObject(Inputs.crper.ObjectId, OpenMode.ForRead) as Alignment;
 
                         // The radius is needed only for spiral and curve groups. In arc mode, the
                         // arc radii and lengths read further down are used instead.
@@ -243,7 +248,7 @@ namespace TrumphetInterchange
                         Inputs.layerId = Inputs.firstAlign.LayerId;
                         Inputs.styleId = Inputs.firstAlign.StyleId;
 
-                        ObjectId con = Alignment.CreateConnectedAlignment(Inputs.alignName, Inputs.siteId, Inputs.layerId, Inputs.styleId, Inputs.labelsetId, Inputs.connectedAlignmentParams);
+                        con = Alignment.CreateConnectedAlignment(Inputs.alignName, Inputs.siteId, Inputs.layerId, Inputs.styleId, Inputs.labelsetId, Inputs.connectedAlignmentParams);
 
                         dalign = tr.GetObject(con, OpenMode.ForWrite) as Alignment;
 
@@ -271,6 +276,8 @@ namespace TrumphetInterchange
                     {
                         try
                         {
+                            Inputs.firstAlign = tr.GetObject(Inputs.mrper.ObjectId, OpenMode.ForRead) as Alignment;
+                            dalign = tr.GetObject(con, OpenMode.ForRead) as Alignment;
                             ObjectIdCollection pviewids = Inputs.firstAlign.GetProfileViewIds();
                             // This requires the first parent alignment to already have at least
                             // one profile view. Its first view supplies the bands and the style
@@ -313,6 +320,10 @@ namespace TrumphetInterchange
                         try
                         {
                             ProfileView pv = tr.GetObject(Pvid, OpenMode.ForWrite) as ProfileView;
+                            mralign = tr.GetObject(Inputs.mrper.ObjectId, OpenMode.ForRead) as Alignment;
+                            crigthalign = tr.GetObject(Inputs.crper.ObjectId, OpenMode.ForRead) as Alignment;
+                            dalign = tr.GetObject(con, OpenMode.ForRead) as Alignment;
+                            profileView = tr.GetObject(mralign.GetProfileViewIds()[0], OpenMode.ForRead) as ProfileView;
                             // The elevation range is set by hand so that both ramps share the
                             // parent view's top elevation. The bottom elevation is fixed at -2.
                             pv.ElevationRangeMode = ElevationRangeType.UserSpecified;
@@ -614,6 +625,8 @@ namespace TrumphetInterchange
                     Inputs.pointresForMirror = ed.GetPoint(ptOpts1);
                     if (Inputs.pointresForMirror.Status == PromptStatus.Keyword || Inputs.pointresForMirror.Status == PromptStatus.OK)
                     {
+                        using Transaction trq = db.TransactionManager.StartTransaction();
+                        di = new DiagonalQuadrants(trq.GetObject(Inputs.mrper.ObjectId, OpenMode.ForRead) as Alignment, trq.GetObject(Inputs.crper.ObjectId, OpenMode.ForRead) as Alignment);
                         if (Inputs.pointresForMirror.StringResult == "Quadrant1")
                         {
                             Inputs.ptMirror = di.PointOnQuadrant1;
@@ -645,6 +658,8 @@ namespace TrumphetInterchange
                         // The second ramp gets a fresh parameter set, so none of the first ramp's
                         // values carry over except what is read again from the form.
                         Autodesk.Civil.DatabaseServices.ConnectedAlignmentParams Secdparams = new Autodesk.Civil.DatabaseServices.ConnectedAlignmentParams();
+                        Inputs.firstAlign = tr.GetObject(Inputs.mrper.ObjectId, OpenMode.ForRead) as Alignment;
+                        Inputs.SecdAlign = tr.GetObject(Inputs.crper.ObjectId, OpenMode.ForRead) as Alignment;
                         Secdparams.IncomingParentAlignmentId = Inputs.firstAlign.Id;
                         Secdparams.OutgoingParentAlignmentId = Inputs.SecdAlign.Id;
                         if (DiagonalCurveGroupType.Text == Inputs.Arc)
@@ -832,7 +847,7 @@ namespace TrumphetInterchange
                         // The second ramp's name is fixed text with the time appended, and does
                         // not use the name entered on the form.
                         string diAlign = "SecondDiagonal" + DateTime.Now.ToShortTimeString();
-                        ObjectId consec = Alignment.CreateConnectedAlignment(diAlign, Inputs.siteId, Inputs.layerId, Inputs.styleId, Inputs.labelsetId, Secdparams);
+                        consec = Alignment.CreateConnectedAlignment(diAlign, Inputs.siteId, Inputs.layerId, Inputs.styleId, Inputs.labelsetId, Secdparams);
                         dalign2 = tr.GetObject(consec, OpenMode.ForWrite) as Alignment;
                         if (!DiagonalDC.Checked)
                         {
@@ -852,11 +867,13 @@ namespace TrumphetInterchange
                     ObjectId Pvid2 = ObjectId.Null;
                     using (Transaction tr = db.TransactionManager.StartTransaction())
                     {
+                        Inputs.firstAlign = tr.GetObject(Inputs.mrper.ObjectId, OpenMode.ForRead) as Alignment;
+                        dalign2 = tr.GetObject(consec, OpenMode.ForRead) as Alignment;
                         ObjectIdCollection pviewids = Inputs.firstAlign.GetProfileViewIds();
                         profileView2 = tr.GetObject(pviewids[0], OpenMode.ForRead) as ProfileView;
 
                         ObjectId newpvstyle = profileView2.Bands.SaveAsBandSetStyle("TrumphetPvD2" + DateTime.Now.ToShortTimeString());
-                        ObjectId newstyle1 = profileView.StyleId;
+                        ObjectId newstyle1 = profileView2.StyleId;
                         ProfileViewStyle pvstyplot = null;
                         ProfileViewBandSetStyle newstyle = null;
                         ProfileViewStyleCollection profileViewStyleCollection = civildoc.Styles.ProfileViewStyles;
@@ -898,6 +915,12 @@ namespace TrumphetInterchange
                     using (Transaction tr = db.TransactionManager.StartTransaction())
                     {
                         ProfileView pv2 = tr.GetObject(Pvid2, OpenMode.ForWrite) as ProfileView;
+                        Inputs.firstAlign = tr.GetObject(Inputs.mrper.ObjectId, OpenMode.ForRead) as Alignment;
+                        Inputs.SecdAlign = tr.GetObject(Inputs.crper.ObjectId, OpenMode.ForRead) as Alignment;
+                        mralign = tr.GetObject(Inputs.mrper.ObjectId, OpenMode.ForRead) as Alignment;
+                        crigthalign = tr.GetObject(Inputs.crper.ObjectId, OpenMode.ForRead) as Alignment;
+                        dalign2 = tr.GetObject(consec, OpenMode.ForRead) as Alignment;
+                        profileView = tr.GetObject(Inputs.firstAlign.GetProfileViewIds()[0], OpenMode.ForRead) as ProfileView;
                         pv2.ElevationRangeMode = ElevationRangeType.UserSpecified;
                         pv2.ElevationMin = -2;
                         // The top of the second view also comes from the first parent's view, so

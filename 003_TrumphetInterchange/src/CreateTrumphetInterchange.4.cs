@@ -94,11 +94,15 @@ namespace TrumphetInterchange
                     PolylineOptions plo = new PolylineOptions();
                     ProfileView pv = null;
                     ObjectId pvId = ObjectId.Null;
+                    ObjectId alignmntId = ObjectId.Null;
 
                     using (Transaction tr = db.TransactionManager.StartTransaction())
                     {
                         mrAlignment = tr.GetObject(Inputs.mrper.ObjectId, OpenMode.ForRead) as Alignment;
                         crAlignment = tr.GetObject(Inputs.crper.ObjectId, OpenMode.ForRead) as Alignment;
+                        // The alignment the command opened closed with its transaction; each
+                        // transaction here opens what it reads again by its id.
+                        Inputs.firstAlign = tr.GetObject(Inputs.mrper.ObjectId, OpenMode.ForRead) as Alignment;
                                              
                         try
                         {
@@ -157,7 +161,7 @@ namespace TrumphetInterchange
                             string labelSetstyle = labelStlye.Name;
                             // The new alignment takes the site, layer and style of the first
                             // alignment, so the ramp matches the road it leaves.
-                            ObjectId alignmntId = Alignment.Create(civildoc, plo, alignName, alignmentSite, alignmentLayer, alignmentStyle, labelSetstyle);
+                            alignmntId = Alignment.Create(civildoc, plo, alignName, alignmentSite, alignmentLayer, alignmentStyle, labelSetstyle);
                             Inputs.alignment_1 = tr.GetObject(alignmntId, OpenMode.ForRead) as Alignment;
                             
                             AlignmentEntityCollection entCol = Inputs.alignment_1.Entities;
@@ -283,6 +287,8 @@ namespace TrumphetInterchange
 
                             #region Create profile view and add tin surface profile to its
 
+                            Inputs.firstAlign = tr.GetObject(Inputs.mrper.ObjectId, OpenMode.ForRead) as Alignment;
+                            Inputs.alignment_1 = tr.GetObject(alignmntId, OpenMode.ForRead) as Alignment;
                             ObjectIdCollection objidcol1 = Inputs.firstAlign.GetProfileViewIds();
                             // The band set and style are copied from the first profile view of the
                             // first alignment, so that alignment must already have at least one
@@ -333,13 +339,17 @@ namespace TrumphetInterchange
                             // this GetObject throw, and the error is shown instead of labels being
                             // made.
                             Autodesk.Civil.DatabaseServices.ProfileView pvProf1 = tr1.GetObject(pvId, OpenMode.ForWrite) as Autodesk.Civil.DatabaseServices.ProfileView;
+                            mrAlignment = tr1.GetObject(Inputs.mrper.ObjectId, OpenMode.ForRead) as Alignment;
+                            crAlignment = tr1.GetObject(Inputs.crper.ObjectId, OpenMode.ForRead) as Alignment;
+                            Inputs.alignment_1 = tr1.GetObject(alignmntId, OpenMode.ForRead) as Alignment;
+                            pv = tr1.GetObject(mrAlignment.GetProfileViewIds()[0], OpenMode.ForRead) as Autodesk.Civil.DatabaseServices.ProfileView;
                             pvProf1.ElevationRangeMode = ElevationRangeType.UserSpecified;
                             // A fixed range only takes effect once the mode is user-specified, so
                             // the mode is set first.
                             pvProf1.ElevationMin = -2.0;
                             // The upper limit is copied from the first alignment's first profile
-                            // view, read in the previous transaction, so that view sets the
-                            // vertical range of the new one.
+                            // view, opened again above, so that view sets the vertical range of
+                            // the new one.
                             pvProf1.ElevationMax = pv.ElevationMax;
                             Autodesk.Civil.DatabaseServices.ProfileViewBandSet pvBandSet = pvProf1.Bands;
                             #endregion

@@ -616,6 +616,11 @@ namespace TrumphetInterchange
 
                 double station = 0;
                 double offset = 10;
+                // The alignments the command opened closed with its transaction, so they are
+                // opened again by their ids.
+                using Autodesk.AutoCAD.DatabaseServices.Transaction tr = db.TransactionManager.StartTransaction();
+                Inputs.firstAlign = tr.GetObject(Inputs.mrper.ObjectId, Autodesk.AutoCAD.DatabaseServices.OpenMode.ForRead) as Autodesk.Civil.DatabaseServices.Alignment;
+                Inputs.SecdAlign = tr.GetObject(Inputs.crper.ObjectId, Autodesk.AutoCAD.DatabaseServices.OpenMode.ForRead) as Autodesk.Civil.DatabaseServices.Alignment;
                 Inputs.firstAlign.StationOffset(Pt.X, Pt.Y, ref station, ref offset);
                 Inputs.connectedAlignmentParams.IncomingParentAlignmentStation = station;
                 Inputs.SecdAlign.StationOffset(Pt.X, Pt.Y, ref station, ref offset);

@@ -49,6 +49,7 @@ namespace TrumphetInterchange
                     Autodesk.Civil.DatabaseServices.Alignment outgoingAlignment = null;
                     ProfileView pv;
                     ObjectId profileViewId;
+                    ObjectId alignmentid = ObjectId.Null;
                     using (Transaction tr1 = db.TransactionManager.StartTransaction())
                     {
                         // Both parent roads must have been picked before this handler runs; a null
@@ -205,7 +206,7 @@ namespace TrumphetInterchange
                         Inputs.siteId = outgoingAlignment.SiteId;
                         Inputs.layerId = outgoingAlignment.LayerId;
                         Inputs.styleId = outgoingAlignment.StyleId;
-                        ObjectId alignmentid = Autodesk.Civil.DatabaseServices.Alignment.CreateConnectedAlignment(Inputs.alignName, Inputs.siteId, Inputs.layerId, Inputs.styleId, Inputs.labelsetId, Inputs.connectedAlignmentParams);
+                        alignmentid = Autodesk.Civil.DatabaseServices.Alignment.CreateConnectedAlignment(Inputs.alignName, Inputs.siteId, Inputs.layerId, Inputs.styleId, Inputs.labelsetId, Inputs.connectedAlignmentParams);
                         loopAlignment = tr1.GetObject(alignmentid, OpenMode.ForWrite) as Autodesk.Civil.DatabaseServices.Alignment;
                         // Either a single design speed from station 0 is applied, or a design
                         // criteria file chosen with the browse button; the file path is whatever
@@ -235,6 +236,10 @@ namespace TrumphetInterchange
                     {
                         try
                         {
+                            // The objects of the first transaction closed with it; the ones used
+                            // here are opened again by their ids.
+                            outgoingAlignment = tr2.GetObject(Inputs.mrper.ObjectId, OpenMode.ForRead) as Autodesk.Civil.DatabaseServices.Alignment;
+                            loopAlignment = tr2.GetObject(alignmentid, OpenMode.ForRead) as Autodesk.Civil.DatabaseServices.Alignment;
                             // The new profile view copies its band set and style from the first
                             // existing profile view of the outgoing road; if that road has no
                             // profile view, indexing throws, the message is shown and no view or
@@ -271,6 +276,10 @@ namespace TrumphetInterchange
                         try
                         {
                             Civil.ProfileView profileView = tr3.GetObject(profileViewId, OpenMode.ForWrite) as Civil.ProfileView;
+                            outgoingAlignment = tr3.GetObject(Inputs.mrper.ObjectId, OpenMode.ForRead) as Autodesk.Civil.DatabaseServices.Alignment;
+                            incomingAlignment = tr3.GetObject(Inputs.crper.ObjectId, OpenMode.ForRead) as Autodesk.Civil.DatabaseServices.Alignment;
+                            loopAlignment = tr3.GetObject(alignmentid, OpenMode.ForRead) as Autodesk.Civil.DatabaseServices.Alignment;
+                            pv = tr3.GetObject(outgoingAlignment.GetProfileViewIds()[0], OpenMode.ForRead) as ProfileView;
 
                             // A user range is forced so the loop view starts at -2 and tops out at
                             // the same maximum as the parent view, keeping both views vertically

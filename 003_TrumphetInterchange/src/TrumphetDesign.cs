@@ -447,6 +447,11 @@ namespace TrumphetInterchange
             // The starting value 10 is overwritten by StationOffset, and the same variables are
             // reused for both alignments.
             double dspOutgoingOffset = 10;
+            // The alignments the command opened closed with its transaction, so they are opened
+            // again by their ids.
+            using Transaction tr = db.TransactionManager.StartTransaction();
+            Inputs.firstAlign = tr.GetObject(Inputs.mrper.ObjectId, OpenMode.ForRead) as Alignment;
+            Inputs.SecdAlign = tr.GetObject(Inputs.crper.ObjectId, OpenMode.ForRead) as Alignment;
 
             Inputs.firstAlign.StationOffset(pvp.X, pvp.Y, ref dspOutgoingStn, ref dspOutgoingOffset);
             Inputs.connectedAlignmentParams.IncomingParentAlignmentStation = dspOutgoingStn;
