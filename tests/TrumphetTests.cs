@@ -83,7 +83,8 @@ Polyline Path Vertices=-150,-10;10,-10;10,150
             Assert.Equal(100, loop.DesignSpeeds.Single().Value);
 
             ProfileView view = ViewOf(db, loop);
-            Assert.Equal("LoopView", view.Name);
+            // Named with the time, as the loop is, so that a second run by the same name can make its view.
+            Assert.Equal("LoopView" + loop.Name.Substring("Loop".Length), view.Name);
             Assert.Equal(new Point3d(0, -900, 0), view.Location);
             Assert.Equal(-2, view.ElevationMin);
             Assert.Equal(120, view.ElevationMax);
@@ -124,7 +125,7 @@ Polyline Path Vertices=-150,-10;10,-10;10,150
             Assert.Equal(100, ((AlignmentArc)diagonal.Entities[1]).Radius, 6);
             Near(new Point2d(-96.5, -3.5), diagonal.Entities[1].StartPoint);
             Near(new Point2d(3.5, 96.5), diagonal.Entities[1].EndPoint);
-            Assert.Equal("DView", ViewOf(db, diagonal).Name);
+            Assert.Equal("DView" + diagonal.Name.Substring("Diag".Length), ViewOf(db, diagonal).Name);
             Assert.Equal(new Point3d(0, -1500, 0), ViewOf(db, diagonal).Location);
             Assert.NotEmpty(GroundOf(db, diagonal).PVIs);
             // Labelled from the parents' ground profiles (x -122 and -96, y 96 and 122), less 3.5 x 2.5 %.
@@ -135,7 +136,7 @@ Polyline Path Vertices=-150,-10;10,-10;10,150
             Alignment second = Named(db, "SecondDiagonal");
             Near(new Point2d(-250, 3.5), second.Entities[1].StartPoint);
             Near(new Point2d(-3.5, -250), second.Entities[1].EndPoint);
-            Assert.Equal("DView2", ViewOf(db, second).Name);
+            Assert.Equal("DView2" + second.Name.Substring("SecondDiagonal".Length), ViewOf(db, second).Name);
             Assert.Equal(new Point3d(0, -1700, 0), ViewOf(db, second).Location);
             Assert.Equal(120, ViewOf(db, second).ElevationMax);
             Assert.NotEmpty(GroundOf(db, second).PVIs);

@@ -289,7 +289,7 @@ namespace TrumphetInterchange
                             ObjectId newpvstyle = profileView.Bands.SaveAsBandSetStyle("TrumphetPvD1" + DateTime.Now.ToShortTimeString());
                             ObjectId newstyle1 = profileView.StyleId;
 
-                            Pvid = ProfileView.Create(dalign.ObjectId, Inputs.pvpv, DProfileViewName.Text, newpvstyle, newstyle1);
+                            Pvid = ProfileView.Create(dalign.ObjectId, Inputs.pvpv, Inputs.profileviewName, newpvstyle, newstyle1);
                             ObjectId layerid = dalign.LayerId;
 
                             // The first profile style and the first profile label set in the
@@ -894,10 +894,9 @@ namespace TrumphetInterchange
                                 newstyle = profileViewBandSetStyle;
                             }
                         }
-                        // The second view's name is the entered view name plus "2". The first view
-                        // uses the name typed on the form, not the timestamped one stored in
-                        // Inputs.
-                        Pvid2 = ProfileView.Create(dalign2.ObjectId, Inputs.pvpv2, DProfileViewName.Text + "2", newpvstyle, newstyle1);
+                        // The second view's name is the entered view name plus "2" and the time,
+                        // as the first view's is the timestamped one stored in Inputs.
+                        Pvid2 = ProfileView.Create(dalign2.ObjectId, Inputs.pvpv2, DProfileViewName.Text + "2" + DateTime.Now.ToShortTimeString(), newpvstyle, newstyle1);
                         ObjectId layerid = dalign2.LayerId;
 
                         ObjectId profilestyleid2 = civildoc.Styles.ProfileStyles[0];

@@ -251,7 +251,7 @@ namespace TrumphetInterchange
                             // with one saved on an earlier run.
                             ObjectId bandSetStyle = pv.Bands.SaveAsBandSetStyle("TrumphetPv" + System.DateTime.Now.ToShortTimeString());
                             ObjectId pvstyle = pv.StyleId;
-                            profileViewId = ProfileView.Create(loopAlignment.ObjectId, Inputs.pvp, LProfileViewName.Text, bandSetStyle, pvstyle);
+                            profileViewId = ProfileView.Create(loopAlignment.ObjectId, Inputs.pvp, Inputs.profileviewName, bandSetStyle, pvstyle);
                             ObjectId surfaceProfileLayerId = loopAlignment.LayerId;
                             ObjectId surfaceProfileStyleId = civildoc.Styles.ProfileStyles[0];
                             ObjectId surfaceProfileLabelSetStyleId = civildoc.Styles.LabelSetStyles.ProfileLabelSetStyles[0];
