@@ -98,6 +98,26 @@ Polyline Path Vertices=-150,-10;10,-10;10,150
             Assert.Empty(dialogs.Messages);
         }
 
+        // The tangent beside the connected road, the loop's outgoing parent, drops by its own offset
+        // and cross slope: 5 x 2 % below that road's design elevation at y -54 and -28.
+        [Fact]
+        public void TrumpetLoopLabelsBesideTheConnectedRoadUseTheOutgoingOffsetAndThatRoadsSlope()
+        {
+            Database db = Cad.Open(Drawing);
+            Run("Trumpet", new[] { "0,-900", "53.5,-53.5" }, form =>
+            {
+                Set(form, "LoopAlignmentName", "Loop");
+                Set(form, "LProfileViewName", "LoopView");
+                Set(form, "OffsetOut", "5 m");
+                Set(form, "LcrSlope", "2 %");
+                Click(form, "LPromptProfileView");
+                Show(form, "tabControl1", "tabPageParams");
+                Click(form, "SelQuadrantLoop");
+                Click(form, "CreateLoop");
+            });
+            Assert.Equal(new[] { 103.5885, 103.7445, 110.792, 110.844 }, Labels(db, ViewOf(db, Named(db, "Loop")), l => l.Elevation));
+        }
+
         // The second ramp's quadrant: keyword Quadrant3, or a point picked there, which keeps the
         // point picked for the second diagonal.
         [Theory]
@@ -111,6 +131,7 @@ Polyline Path Vertices=-150,-10;10,-10;10,150
                 Show(form, "TabPages", "tabPageDiagonal");
                 Set(form, "DiagonalAignmentName", "Diag");
                 Set(form, "DProfileViewName", "DView");
+                Set(form, "DcrSlope", "2 %");
                 Show(form, "General", "tabPage3");
                 Click(form, "SelQuadrantDiagonal");
                 Show(form, "General", "tabPage5");
@@ -128,8 +149,9 @@ Polyline Path Vertices=-150,-10;10,-10;10,150
             Assert.Equal("DView" + diagonal.Name.Substring("Diag".Length), ViewOf(db, diagonal).Name);
             Assert.Equal(new Point3d(0, -1500, 0), ViewOf(db, diagonal).Location);
             Assert.NotEmpty(GroundOf(db, diagonal).PVIs);
-            // Labelled from the parents' ground profiles (x -122 and -96, y 96 and 122), less 3.5 x 2.5 %.
-            Assert.Equal(new[] { 97.1045, 97.1565, 97.6685, 97.7205 }, Labels(db, ViewOf(db, diagonal), l => l.Elevation));
+            // Labelled from the parents' ground profiles (y 96 and 122, x -122 and -96), less 3.5 x
+            // each road's cross slope (2 % connected, 2.5 % main).
+            Assert.Equal(new[] { 97.122, 97.174, 97.6685, 97.7205 }, Labels(db, ViewOf(db, diagonal), l => l.Elevation));
 
             // Quadrant 3 (behind both roads' starts) is half way to the nearest road end from the
             // crossing, -250,-250; the second ramp keeps to the other sides of the roads.

@@ -561,9 +561,9 @@ namespace TrumphetInterchange
                                                 // round to 850.
                                                 if (Math.Round(p2d.Y, 0) == Math.Round(dp2dstart.Y, 0))
                                                 {
-                                                    string result = ExtractNumericValue(DmrSlope.Text);
+                                                    string result = ExtractNumericValue(DcrSlope.Text);
 
-                                                    string resultOffsetIn = ExtractNumericValue(OffsetInDiiagonal.Text);
+                                                    string resultOffsetIn = ExtractNumericValue(OffsetOutDiagonal.Text);
                                                     double ofIn = Convert.ToDouble(resultOffsetIn) * Convert.ToDouble(result) / 100;
                                                     double elev = prCrexisting.ElevationAt(exelev);
                                                     ObjectId stala = StationElevationLabel.Create(pv.ObjectId, labelStylePV.ObjectId, markerStyle.ObjectId, dstart, elev - ofIn);
@@ -574,9 +574,9 @@ namespace TrumphetInterchange
 
                                                 if (Math.Round(p2d.Y, 0) == Math.Round(dp2dend.Y, 0))
                                                 {
-                                                    string result = ExtractNumericValue(DmrSlope.Text);
+                                                    string result = ExtractNumericValue(DcrSlope.Text);
 
-                                                    string resultOffsetIn = ExtractNumericValue(OffsetInDiiagonal.Text);
+                                                    string resultOffsetIn = ExtractNumericValue(OffsetOutDiagonal.Text);
                                                     double ofIn = Convert.ToDouble(resultOffsetIn) * Convert.ToDouble(result) / 100;
                                                     double elev = prCrexisting.ElevationAt(exelev);
                                                     ObjectId stala = StationElevationLabel.Create(pv.ObjectId, labelStylePV.ObjectId, markerStyle.ObjectId, dend, elev - ofIn);
@@ -1125,9 +1125,9 @@ namespace TrumphetInterchange
                                             Point2d dp2dend = alDLin.EndPoint;
                                             if (Math.Round(p2d.Y, 0) == Math.Round(dp2dstart.Y, 0))
                                             {
-                                                string result = ExtractNumericValue(DmrSlope.Text);
+                                                string result = ExtractNumericValue(DcrSlope.Text);
 
-                                                string resultOffsetIn = ExtractNumericValue(OffsetInDiiagonal.Text);
+                                                string resultOffsetIn = ExtractNumericValue(OffsetOutDiagonal.Text);
                                                 double ofIn = Convert.ToDouble(resultOffsetIn) * Convert.ToDouble(result) / 100;
                                                 double elev = prexisting2.ElevationAt(exelev);
                                                 ObjectId stala = StationElevationLabel.Create(pv2.ObjectId, labelStylePV.ObjectId, markerStyle.ObjectId, dstart, elev - ofIn);
@@ -1138,9 +1138,9 @@ namespace TrumphetInterchange
 
                                             if (Math.Round(p2d.Y, 0) == Math.Round(dp2dend.Y, 0))
                                             {
-                                                string result = ExtractNumericValue(DmrSlope.Text);
+                                                string result = ExtractNumericValue(DcrSlope.Text);
 
-                                                string resultOffsetIn = ExtractNumericValue(OffsetInDiiagonal.Text);
+                                                string resultOffsetIn = ExtractNumericValue(OffsetOutDiagonal.Text);
                                                 double ofIn = Convert.ToDouble(resultOffsetIn) * Convert.ToDouble(result) / 100;
                                                 double elev = prexisting2.ElevationAt(exelev);
                                                 ObjectId stala = StationElevationLabel.Create(pv2.ObjectId, labelStylePV.ObjectId, markerStyle.ObjectId, dend, elev - ofIn);

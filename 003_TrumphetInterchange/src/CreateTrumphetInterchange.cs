@@ -484,7 +484,8 @@ namespace TrumphetInterchange
 
                                         // The same marking for tangents running beside the
                                         // incoming road, but matched by rounded Y instead of X,
-                                        // and still using the OffsetIn value for the drop.
+                                        // and using the OffsetOut value for the drop, as that road
+                                        // is the loop's outgoing parent.
                                         if (secondaryVec.IsParallelTo(vectoropp1))
                                         {
                                             StationElevationLabel labl1c = null;
@@ -503,8 +504,8 @@ namespace TrumphetInterchange
                                                 Point2d stationPointLocation3 = al.EndPoint;
                                                 if (Math.Round(pointLocation1.Y, 0) == Math.Round(stationPointLocation2.Y, 0))
                                                 {
-                                                    string lmrslopenum = ExtractNumericValue(LmrSlope.Text);
-                                                    string offsetinNum = ExtractNumericValue(OffsetIn.Text);
+                                                    string lmrslopenum = ExtractNumericValue(LcrSlope.Text);
+                                                    string offsetinNum = ExtractNumericValue(OffsetOut.Text);
                                                     double offsetin = Convert.ToDouble(offsetinNum) * Convert.ToDouble(lmrslopenum) / 100;
                                                     double newElevation1 = profile2.ElevationAt(rawStation1);
                                                     ObjectId stationElevationLabelId1 = StationElevationLabel.Create(profileView.ObjectId, labelStyle.ObjectId, markerStyle.ObjectId, startStation1, newElevation1 - offsetin);
@@ -513,8 +514,8 @@ namespace TrumphetInterchange
 
                                                 if (Math.Round(pointLocation1.Y, 0) == Math.Round(stationPointLocation3.Y, 0))
                                                 {
-                                                    string lmrslopenum = ExtractNumericValue(LmrSlope.Text);
-                                                    string offsetinNum = ExtractNumericValue(OffsetIn.Text);
+                                                    string lmrslopenum = ExtractNumericValue(LcrSlope.Text);
+                                                    string offsetinNum = ExtractNumericValue(OffsetOut.Text);
                                                     double offsetin = Convert.ToDouble(offsetinNum) * Convert.ToDouble(lmrslopenum) / 100;
                                                     double newElevation1 = profile2.ElevationAt(rawStation1);
                                                     ObjectId stationElevationLabelId1 = StationElevationLabel.Create(profileView.ObjectId, labelStyle.ObjectId, markerStyle.ObjectId, endStation1, newElevation1 - offsetin);
