@@ -756,7 +756,7 @@ namespace TrumphetInterchange
                         }
                         if (!Inputs.IsArc)
                         {
-                            string resultSpiralLengthIn = ExtractNumericValue(SpiralOutDiagonal.Text);
+                            string resultSpiralLengthIn = ExtractNumericValue(SpiralInDiagonal.Text);
                             Secdparams.SpiralInLength = Convert.ToDouble(resultSpiralLengthIn);
 
 

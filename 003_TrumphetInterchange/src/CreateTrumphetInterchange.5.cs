@@ -43,11 +43,11 @@ namespace TrumphetInterchange
             }
             else if (DiagonalCurveGroupType.Text == Inputs.SCSS)
             {
-                // SCSS and SSCS never set groupBoxSPD.Enabled. The panel keeps whatever state an
-                // earlier choice left, so after Arc it stays disabled until SCS or the final
-                // branch runs.
+                // SCSS and SSCS need spirals, so they enable the spiral panel that an earlier Arc
+                // choice disabled.
                 groupBoxArc.Visible = false;
                 groupBoxSPD.Visible = true;
+                groupBoxSPD.Enabled = true;
                 CurveRadiusDiagonal.Enabled = true;
                 Inputs.IsArc = false;
             }
@@ -55,6 +55,7 @@ namespace TrumphetInterchange
             {
                 groupBoxArc.Visible = false;
                 groupBoxSPD.Visible = true;
+                groupBoxSPD.Enabled = true;
                 CurveRadiusDiagonal.Enabled = true;
                 Inputs.IsArc = false;
             }
