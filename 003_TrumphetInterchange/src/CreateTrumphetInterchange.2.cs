@@ -37,8 +37,9 @@ namespace TrumphetInterchange
             {
                 PromptPointOptions ppo = new PromptPointOptions("Select quadrant for Diagonal");
                 Inputs.Ptper = ed.GetPoint(ppo);
-                // Value is read without checking the prompt status, so a cancelled pick lands in
-                // the catch below.
+                // A cancelled pick leaves the stations as they were.
+                if (Inputs.Ptper.Status != PromptStatus.OK)
+                    return;
                 Point3d pts = Inputs.Ptper.Value;
                 // The same station and off variables are reused for both alignments, so each
                 // station must be stored before the next StationOffset call overwrites it.

@@ -44,18 +44,18 @@ namespace TrumphetInterchange
 
             // Prompt for the start point
             Inputs.DPVper = ed.GetPoint(ppo);
-            // Value is read before Status is checked, so the stored point is whatever GetPoint
-            // returned, even when the prompt was cancelled.
-            Inputs.pvpv = Inputs.DPVper.Value;
+            // Status is checked before Value is stored, so a cancelled prompt keeps the point
+            // picked before.
             if (Inputs.DPVper.Status != PromptStatus.OK)
                 return;
+            Inputs.pvpv = Inputs.DPVper.Value;
             PromptPointOptions ppo2 = new PromptPointOptions("Select point for Second Digonal profile view");
 
             // Prompt for the start point
             Inputs.DPVper2 = ed.GetPoint(ppo2);
-            Inputs.pvpv2 = Inputs.DPVper2.Value;
             if (Inputs.DPVper2.Status != PromptStatus.OK)
                 return;
+            Inputs.pvpv2 = Inputs.DPVper2.Value;
         }
 
 
@@ -630,11 +630,11 @@ namespace TrumphetInterchange
 
             // Prompt for the start point
             Inputs.SPVper = ed.GetPoint(ppo);
-            // Value is taken before the status check, so a cancelled prompt still overwrites
-            // SemiPVP, the insertion point of the new profile view.
-            Inputs.SemiPVP = Inputs.SPVper.Value;
+            // The status is checked first, so a cancelled prompt keeps SemiPVP, the insertion
+            // point of the new profile view.
             if (Inputs.SPVper.Status != PromptStatus.OK)
                 return;
+            Inputs.SemiPVP = Inputs.SPVper.Value;
         }
 
 

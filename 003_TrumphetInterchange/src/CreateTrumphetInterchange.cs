@@ -573,10 +573,10 @@ namespace TrumphetInterchange
         private void LPromptProfileView_Click(object sender, EventArgs e)
         {
             PromptPointOptions ptprofview = new PromptPointOptions("Select point for profile view");
-            // A cancelled pick still stores the result; Value is then not a picked point and the
-            // view would be placed at it.
+            // A cancelled pick still stores the result, but keeps the point picked before.
             Inputs.LPVper = ed.GetPoint(ptprofview);
-            Inputs.pvp = Inputs.LPVper.Value;
+            if (Inputs.LPVper.Status == PromptStatus.OK)
+                Inputs.pvp = Inputs.LPVper.Value;
         }
     }
 }

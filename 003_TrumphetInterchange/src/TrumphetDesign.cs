@@ -441,6 +441,8 @@ namespace TrumphetInterchange
         {
             PromptPointOptions Ppor = new PromptPointOptions("Select quadrant for Loop");
             Ptper = ed.GetPoint(Ppor);
+            if (Ptper.Status != PromptStatus.OK)
+                return;
             Point3d pvp = Ptper.Value;
 
             double dspOutgoingStn = 0;
