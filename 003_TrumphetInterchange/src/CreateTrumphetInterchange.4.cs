@@ -33,6 +33,7 @@ namespace TrumphetInterchange
             {
                 Inputs.CriteriaFileLoop = openFileDialog1.FileName;
             }
+            openFileDialog1.Dispose();
         }
 
         #endregion

@@ -568,6 +568,7 @@ namespace TrumphetInterchange
 
                 Inputs.CriteriaFileLoop = openFileDialog.FileName;
             }
+            openFileDialog.Dispose();
         }
 
         private void LPromptProfileView_Click(object sender, EventArgs e)

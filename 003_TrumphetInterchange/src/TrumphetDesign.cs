@@ -94,8 +94,8 @@ namespace TrumphetInterchange
             using (Transaction tr = db.TransactionManager.StartTransaction())
             {
                 // A cancelled prompt returns inside the using block, so the transaction is
-                // disposed without Commit and no dialog opens. An exception is only shown, and
-                // execution then continues to the dialogs.
+                // disposed without Commit and no dialog opens. An exception is shown, and no
+                // dialog opens either.
                 try
                 {
 
@@ -148,6 +148,7 @@ namespace TrumphetInterchange
                 catch (System.Exception e)
                 {
                     System.Windows.Forms.MessageBox.Show(e.Message);
+                    return;
                 }
 
             }
@@ -266,6 +267,7 @@ namespace TrumphetInterchange
                 catch (System.Exception e)
                 {
                     MessageBox.Show(e.Message);
+                    return;
                 }
 
             }
