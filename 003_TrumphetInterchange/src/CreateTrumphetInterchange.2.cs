@@ -37,12 +37,18 @@ namespace TrumphetInterchange
             {
                 PromptPointOptions ppo = new PromptPointOptions("Select quadrant for Diagonal");
                 Inputs.Ptper = ed.GetPoint(ppo);
-                // Value is read without checking the prompt status, so a cancelled pick lands in
-                // the catch below.
+                // A cancelled pick leaves the stations as they were.
+                if (Inputs.Ptper.Status != PromptStatus.OK)
+                    return;
                 Point3d pts = Inputs.Ptper.Value;
                 // The same station and off variables are reused for both alignments, so each
                 // station must be stored before the next StationOffset call overwrites it.
                 double station = 0.0, off = 10.0;
+                // The alignments the command opened closed with its transaction, so they are
+                // opened again by their ids.
+                using Transaction tr = db.TransactionManager.StartTransaction();
+                Inputs.firstAlign = tr.GetObject(Inputs.mrper.ObjectId, OpenMode.ForRead) as Alignment;
+                Inputs.SecdAlign = tr.GetObject(Inputs.crper.ObjectId, OpenMode.ForRead) as Alignment;
                 Inputs.firstAlign.StationOffset(pts.X, pts.Y, ref station, ref off);
 
                 Inputs.connectedAlignmentParams.IncomingParentAlignmentStation = station;

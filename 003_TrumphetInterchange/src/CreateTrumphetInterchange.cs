@@ -49,6 +49,7 @@ namespace TrumphetInterchange
                     Autodesk.Civil.DatabaseServices.Alignment outgoingAlignment = null;
                     ProfileView pv;
                     ObjectId profileViewId;
+                    ObjectId alignmentid = ObjectId.Null;
                     using (Transaction tr1 = db.TransactionManager.StartTransaction())
                     {
                         // Both parent roads must have been picked before this handler runs; a null
@@ -205,7 +206,7 @@ namespace TrumphetInterchange
                         Inputs.siteId = outgoingAlignment.SiteId;
                         Inputs.layerId = outgoingAlignment.LayerId;
                         Inputs.styleId = outgoingAlignment.StyleId;
-                        ObjectId alignmentid = Autodesk.Civil.DatabaseServices.Alignment.CreateConnectedAlignment(Inputs.alignName, Inputs.siteId, Inputs.layerId, Inputs.styleId, Inputs.labelsetId, Inputs.connectedAlignmentParams);
+                        alignmentid = Autodesk.Civil.DatabaseServices.Alignment.CreateConnectedAlignment(Inputs.alignName, Inputs.siteId, Inputs.layerId, Inputs.styleId, Inputs.labelsetId, Inputs.connectedAlignmentParams);
                         loopAlignment = tr1.GetObject(alignmentid, OpenMode.ForWrite) as Autodesk.Civil.DatabaseServices.Alignment;
                         // Either a single design speed from station 0 is applied, or a design
                         // criteria file chosen with the browse button; the file path is whatever
@@ -235,6 +236,10 @@ namespace TrumphetInterchange
                     {
                         try
                         {
+                            // The objects of the first transaction closed with it; the ones used
+                            // here are opened again by their ids.
+                            outgoingAlignment = tr2.GetObject(Inputs.mrper.ObjectId, OpenMode.ForRead) as Autodesk.Civil.DatabaseServices.Alignment;
+                            loopAlignment = tr2.GetObject(alignmentid, OpenMode.ForRead) as Autodesk.Civil.DatabaseServices.Alignment;
                             // The new profile view copies its band set and style from the first
                             // existing profile view of the outgoing road; if that road has no
                             // profile view, indexing throws, the message is shown and no view or
@@ -246,7 +251,7 @@ namespace TrumphetInterchange
                             // with one saved on an earlier run.
                             ObjectId bandSetStyle = pv.Bands.SaveAsBandSetStyle("TrumphetPv" + System.DateTime.Now.ToShortTimeString());
                             ObjectId pvstyle = pv.StyleId;
-                            profileViewId = ProfileView.Create(loopAlignment.ObjectId, Inputs.pvp, LProfileViewName.Text, bandSetStyle, pvstyle);
+                            profileViewId = ProfileView.Create(loopAlignment.ObjectId, Inputs.pvp, Inputs.profileviewName, bandSetStyle, pvstyle);
                             ObjectId surfaceProfileLayerId = loopAlignment.LayerId;
                             ObjectId surfaceProfileStyleId = civildoc.Styles.ProfileStyles[0];
                             ObjectId surfaceProfileLabelSetStyleId = civildoc.Styles.LabelSetStyles.ProfileLabelSetStyles[0];
@@ -271,6 +276,10 @@ namespace TrumphetInterchange
                         try
                         {
                             Civil.ProfileView profileView = tr3.GetObject(profileViewId, OpenMode.ForWrite) as Civil.ProfileView;
+                            outgoingAlignment = tr3.GetObject(Inputs.mrper.ObjectId, OpenMode.ForRead) as Autodesk.Civil.DatabaseServices.Alignment;
+                            incomingAlignment = tr3.GetObject(Inputs.crper.ObjectId, OpenMode.ForRead) as Autodesk.Civil.DatabaseServices.Alignment;
+                            loopAlignment = tr3.GetObject(alignmentid, OpenMode.ForRead) as Autodesk.Civil.DatabaseServices.Alignment;
+                            pv = tr3.GetObject(outgoingAlignment.GetProfileViewIds()[0], OpenMode.ForRead) as ProfileView;
 
                             // A user range is forced so the loop view starts at -2 and tops out at
                             // the same maximum as the parent view, keeping both views vertically
@@ -475,7 +484,8 @@ namespace TrumphetInterchange
 
                                         // The same marking for tangents running beside the
                                         // incoming road, but matched by rounded Y instead of X,
-                                        // and still using the OffsetIn value for the drop.
+                                        // and using the OffsetOut value for the drop, as that road
+                                        // is the loop's outgoing parent.
                                         if (secondaryVec.IsParallelTo(vectoropp1))
                                         {
                                             StationElevationLabel labl1c = null;
@@ -494,8 +504,8 @@ namespace TrumphetInterchange
                                                 Point2d stationPointLocation3 = al.EndPoint;
                                                 if (Math.Round(pointLocation1.Y, 0) == Math.Round(stationPointLocation2.Y, 0))
                                                 {
-                                                    string lmrslopenum = ExtractNumericValue(LmrSlope.Text);
-                                                    string offsetinNum = ExtractNumericValue(OffsetIn.Text);
+                                                    string lmrslopenum = ExtractNumericValue(LcrSlope.Text);
+                                                    string offsetinNum = ExtractNumericValue(OffsetOut.Text);
                                                     double offsetin = Convert.ToDouble(offsetinNum) * Convert.ToDouble(lmrslopenum) / 100;
                                                     double newElevation1 = profile2.ElevationAt(rawStation1);
                                                     ObjectId stationElevationLabelId1 = StationElevationLabel.Create(profileView.ObjectId, labelStyle.ObjectId, markerStyle.ObjectId, startStation1, newElevation1 - offsetin);
@@ -504,8 +514,8 @@ namespace TrumphetInterchange
 
                                                 if (Math.Round(pointLocation1.Y, 0) == Math.Round(stationPointLocation3.Y, 0))
                                                 {
-                                                    string lmrslopenum = ExtractNumericValue(LmrSlope.Text);
-                                                    string offsetinNum = ExtractNumericValue(OffsetIn.Text);
+                                                    string lmrslopenum = ExtractNumericValue(LcrSlope.Text);
+                                                    string offsetinNum = ExtractNumericValue(OffsetOut.Text);
                                                     double offsetin = Convert.ToDouble(offsetinNum) * Convert.ToDouble(lmrslopenum) / 100;
                                                     double newElevation1 = profile2.ElevationAt(rawStation1);
                                                     ObjectId stationElevationLabelId1 = StationElevationLabel.Create(profileView.ObjectId, labelStyle.ObjectId, markerStyle.ObjectId, endStation1, newElevation1 - offsetin);
@@ -558,15 +568,16 @@ namespace TrumphetInterchange
 
                 Inputs.CriteriaFileLoop = openFileDialog.FileName;
             }
+            openFileDialog.Dispose();
         }
 
         private void LPromptProfileView_Click(object sender, EventArgs e)
         {
             PromptPointOptions ptprofview = new PromptPointOptions("Select point for profile view");
-            // A cancelled pick still stores the result; Value is then not a picked point and the
-            // view would be placed at it.
+            // A cancelled pick still stores the result, but keeps the point picked before.
             Inputs.LPVper = ed.GetPoint(ptprofview);
-            Inputs.pvp = Inputs.LPVper.Value;
+            if (Inputs.LPVper.Status == PromptStatus.OK)
+                Inputs.pvp = Inputs.LPVper.Value;
         }
     }
 }

@@ -94,8 +94,8 @@ namespace TrumphetInterchange
             using (Transaction tr = db.TransactionManager.StartTransaction())
             {
                 // A cancelled prompt returns inside the using block, so the transaction is
-                // disposed without Commit and no dialog opens. An exception is only shown, and
-                // execution then continues to the dialogs.
+                // disposed without Commit and no dialog opens. An exception is shown, and no
+                // dialog opens either.
                 try
                 {
 
@@ -148,6 +148,7 @@ namespace TrumphetInterchange
                 catch (System.Exception e)
                 {
                     System.Windows.Forms.MessageBox.Show(e.Message);
+                    return;
                 }
 
             }
@@ -266,6 +267,7 @@ namespace TrumphetInterchange
                 catch (System.Exception e)
                 {
                     MessageBox.Show(e.Message);
+                    return;
                 }
 
             }
@@ -441,12 +443,19 @@ namespace TrumphetInterchange
         {
             PromptPointOptions Ppor = new PromptPointOptions("Select quadrant for Loop");
             Ptper = ed.GetPoint(Ppor);
+            if (Ptper.Status != PromptStatus.OK)
+                return;
             Point3d pvp = Ptper.Value;
 
             double dspOutgoingStn = 0;
             // The starting value 10 is overwritten by StationOffset, and the same variables are
             // reused for both alignments.
             double dspOutgoingOffset = 10;
+            // The alignments the command opened closed with its transaction, so they are opened
+            // again by their ids.
+            using Transaction tr = db.TransactionManager.StartTransaction();
+            Inputs.firstAlign = tr.GetObject(Inputs.mrper.ObjectId, OpenMode.ForRead) as Alignment;
+            Inputs.SecdAlign = tr.GetObject(Inputs.crper.ObjectId, OpenMode.ForRead) as Alignment;
 
             Inputs.firstAlign.StationOffset(pvp.X, pvp.Y, ref dspOutgoingStn, ref dspOutgoingOffset);
             Inputs.connectedAlignmentParams.IncomingParentAlignmentStation = dspOutgoingStn;
