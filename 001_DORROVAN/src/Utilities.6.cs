@@ -53,7 +53,7 @@ namespace DORROVAN
                     // This sets the shared profileView field, which UpdateProfile later reads.
                     // InsertBand therefore has to run first in the session.
                     profileView
-                            = trans.GetObject(idProfileView, OpenMode.ForRead)
+                            = trans.GetObject(idProfileView, OpenMode.ForWrite)
                                     as ProfileView;
                 }
                 catch (Autodesk.Civil.CivilException e)
