@@ -145,16 +145,44 @@ Turnout TO2 TurnoutModelName=60kg-1in8.5-Right TurnoutSide=Right MainAlignment=M
         }
 
         [Fact]
-        public void InsertDepthToInvertBandMakesTheInvertProfileFromThePressurePipes()
+        public void InsertDepthToInvertBandMakesTheInvertProfileFromThePressureAndGravityPipes()
         {
             Database db = Cad.Open(Drawing);
             Messages("DBAND");
             Assert.Empty(Messages("InsertDepthToInvertBand", "PV1", "EG"));
             Profile invert = Get<Profile>(db, "Invert Level Profile");
-            Assert.Equal(new[] { 10.0, 90.0 }, invert.PVIs.Select(p => p.Station));
-            Assert.Equal(new[] { 99.05, 98.85 }, Elevations(invert));
+            Assert.Equal(new[] { 10.0, 20, 80, 82, 90, 140 }, invert.PVIs.Select(p => p.Station));
+            Assert.Equal(new[] { 99.05, 98.2, 97.9, 97.8, 98.85, 97.5 }, Elevations(invert));
             ProfileViewBandItem band = OnlyBand(db);
             Assert.Equal(new[] { "Depth To Invert", "EG", "Invert Level Profile" }, new[] { Name(band.BandStyleId), Name(band.Profile1Id), Name(band.Profile2Id) });
+        }
+
+        [Fact]
+        public void InsertDepthToInvertBandKeepsOnePointWhereConnectedPipesShareAStation()
+        {
+            // W2 starts where W1 ends (90), G2 where G1 ends (80).
+            Database db = Cad.Open(Drawing.Replace("StartStation=82", "StartStation=80") + @"PressurePipe W2 StartStation=90 EndStation=150 StartPoint=90,3,98.9 EndPoint=150,3,98.5 InnerDiameter=0.3
+ProfileViewPressurePart PV1-W2 ModelPart=W2 ProfileView=PV1
+");
+            Messages("DBAND");
+            Assert.Empty(Messages("InsertDepthToInvertBand", "PV1", "EG"));
+            Profile invert = Get<Profile>(db, "Invert Level Profile");
+            Assert.Equal(new[] { 10.0, 20, 80, 90, 140, 150 }, invert.PVIs.Select(p => p.Station));
+            Assert.Equal(new[] { 99.05, 98.2, 97.8, 98.75, 97.5, 98.35 }, Elevations(invert));
+            Assert.Equal("Invert Level Profile", Name(OnlyBand(db).Profile2Id));
+        }
+
+        [Fact]
+        public void InsertDepthToInvertBandWithGravityPipesOnlyBindsTheBandToThisDrawingsInvertProfile()
+        {
+            Cad.Open(Drawing);
+            Messages("DBAND");
+            Messages("InsertDepthToInvertBand", "PV1", "EG");
+            // Another drawing, whose pressure pipe is in no view and whose invert profile has points.
+            Database db = Cad.Open(WithCentreLine.Replace("ProfileViewPressurePart", "#"));
+            Messages("DBAND");
+            Assert.Empty(Messages("InsertDepthToInvertBand", "PV1", "EG"));
+            Assert.Equal(db.Find("Invert Level Profile").ObjectId, OnlyBand(db).Profile2Id);
         }
 
         [Fact]

@@ -25,22 +25,22 @@ namespace DORROVAN
         /// </summary>
         public static Civil2.ProfileView profileView = null;
         /// <summary>
-        /// Also static. The band step reads it and only proceeds when it is not null, so a profile
-        /// set during an earlier run still counts.
+        /// Also static. Each run sets it to the drawing's invert profile, and the band step reads it
+        /// and only proceeds when it is not null.
         /// </summary>
         public static Civil2.Profile newProf = null;
         
        [Autodesk.AutoCAD.Runtime.CommandMethod("InsertDepthToInvertBand")]
         public static void InsertDTIInvertBand()
         {
-            // Any exception not handled by an inner catch, including an ArgumentException from a
-            // duplicate station key, ends up in the message box at the bottom.
+            // Any exception not handled by an inner catch ends up in the message box at the bottom.
             try
             {
                 Civil.ApplicationServices.CivilDocument cDoc = Civil.ApplicationServices.CivilApplication.ActiveDocument;
                 Autodesk.AutoCAD.DatabaseServices.Database database = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Database;
                 Editor editor = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Editor;
                 bool isPipeModification = false;
+                bool isInvertProfileFilled = false;
                 PromptEntityResult entityResult = null;
                 ObjectId profileViewObjId=ObjectId.Null;
                 // This outer transaction encloses the other two. They are nested inside it, so
@@ -73,9 +73,9 @@ namespace DORROVAN
                     Autodesk.AutoCAD.DatabaseServices.ObjectIdCollection objectIds = profileView.GetPressureNetworkPartsInGraph();
                     if (objectIds.Count != 0)
                     {
-                        // Keys are stations and values are invert elevations. Each station may
-                        // appear only once, because Add throws on a repeated key, as happens when
-                        // two pipes share an end station.
+                        // Keys are stations and values are invert elevations. Each station
+                        // appears only once: where two pipes share an end station, the value set
+                        // last is kept.
                         Dictionary<double, double> stationsAndElevations = new Dictionary<double, double>();
                         for (int i = 0; i < objectIds.Count; i++)
                         {
@@ -108,8 +108,8 @@ namespace DORROVAN
                                     {
                                         // The invert is the centreline elevation minus half the
                                         // inner diameter. For example, 100.0 − 0.6 / 2 = 99.7.
-                                        stationsAndElevations.Add(pressurePipe.StartStation, pressurePipe.StartElevation - pressurePipe.InnerDiameter / 2.0);
-                                        stationsAndElevations.Add(pressurePipe.EndStation, pressurePipe.EndElevation - pressurePipe.InnerDiameter / 2.0);
+                                        stationsAndElevations[pressurePipe.StartStation] = pressurePipe.StartElevation - pressurePipe.InnerDiameter / 2.0;
+                                        stationsAndElevations[pressurePipe.EndStation] = pressurePipe.EndElevation - pressurePipe.InnerDiameter / 2.0;
                                     }
                                     catch (Civil.CivilException ex)
                                     {
@@ -190,6 +190,7 @@ namespace DORROVAN
                             // profile that already has PVIs is kept as it is.
                             if (invertProfile.PVIs.Count == 0)
                             {
+                                isInvertProfileFilled = true;
                                 for (int i = sortedDictionary.Count - 1; i >= 0; --i)
                                 {
                                         invertProfile.PVIs.AddPVI(sortedDictionary.ElementAt(i).Key, sortedDictionary.ElementAt(i).Value);
@@ -238,7 +239,7 @@ namespace DORROVAN
 
 
                             // This is a fresh station map for gravity pipes, with the same
-                            // duplicate-key rule as the pressure pipe map.
+                            // shared-station rule as the pressure pipe map.
                             Dictionary<double, double> stationsAndElevations = new Dictionary<double, double>();
                             for (int i = 0; i < networkAtDSectionViewIds.Count; i++)
                             {
@@ -268,8 +269,8 @@ namespace DORROVAN
                                             // The gravity pipe invert uses the Z of the end point
                                             // less half the inner diameter or width. For example,
                                             // a Z of 52.4 with a width of 0.3 gives 52.25.
-                                            stationsAndElevations.Add(pipe.StartStation, pipe.StartPoint.Z - pipe.InnerDiameterOrWidth / 2.0);
-                                            stationsAndElevations.Add(pipe.EndStation, pipe.EndPoint.Z - pipe.InnerDiameterOrWidth / 2.0);
+                                            stationsAndElevations[pipe.StartStation] = pipe.StartPoint.Z - pipe.InnerDiameterOrWidth / 2.0;
+                                            stationsAndElevations[pipe.EndStation] = pipe.EndPoint.Z - pipe.InnerDiameterOrWidth / 2.0;
                                         }
                                         catch (Civil.CivilException cex)
                                         {
@@ -347,18 +348,19 @@ namespace DORROVAN
                             }
                             Civil2.Profile invertProfile = null; 
                             invertProfile = trans2.GetObject(invertProfileId, OpenMode.ForWrite) as Civil2.Profile;
+                            // Points to this drawing's invert profile, and the band step uses it
+                            // as the second profile.
+                            newProf = invertProfile;
                             // The rule is the same as before: PVIs are only written into an empty
-                            // profile, in ascending station order.
-                            if (invertProfile.PVIs.Count == 0)
+                            // profile, or the one the pressure pipes filled in this run, in
+                            // ascending station order.
+                            if (invertProfile.PVIs.Count == 0 || isInvertProfileFilled)
                             {
                                 for (int i = sortedDictionary.Count - 1; i >= 0; --i)
                                 {
                                     try
                                     {
                                         invertProfile.PVIs.AddPVI(sortedDictionary.ElementAt(i).Key, sortedDictionary.ElementAt(i).Value);
-                                            // Points to the profile that has just been filled, and
-                                            // the band step uses it as the second profile.
-                                            newProf = invertProfile;
                                     }
                                     catch (Civil.CivilException ex)
                                     {
