@@ -216,6 +216,35 @@ ProfileViewPressurePart PV1-W2 ModelPart=W2 ProfileView=PV1
         }
 
         [Fact]
+        public void UpdateProfileKeepsOnePointWhereConnectedPipesShareAStation()
+        {
+            // W2 starts where W1 ends (90), G2 where G1 ends (80).
+            Database db = Cad.Open(WithCentreLine.Replace("StartStation=82", "StartStation=80") + @"PressurePipe W2 StartStation=90 EndStation=150 StartPoint=90,3,98.9 EndPoint=150,3,98.5 InnerDiameter=0.3
+ProfileViewPressurePart PV1-W2 ModelPart=W2 ProfileView=PV1
+");
+            Messages("DBAND");
+            Messages("InsertDepthToInvertBand", "PV1", "EG");
+            Assert.Empty(Messages("UpdateProfile"));
+            // Three gravity stations for the first three points; the fourth is left as it was.
+            Assert.Equal(new[] { 98.2, 97.8, 97.5, 97.9 }, Elevations(Get<Profile>(db, "Invert Level Profile")));
+        }
+
+        [Fact]
+        public void UpdateProfileReadsOnlyThePipesInTheChosenView()
+        {
+            // PV2 shows G1 again and G4, which is in no other view.
+            Database db = Cad.Open(WithCentreLine + @"ProfileView PV2 Alignment=Road Location=0,-300 StationStart=0 ElevationMin=90
+Pipe G4 Network=Storm StartStation=0 EndStation=10 StartPoint=0,0,95 EndPoint=10,0,94 InnerDiameterOrWidth=0.6
+ProfileViewPart PV2-G1 ModelPart=G1 ProfileView=PV2
+ProfileViewPart PV2-G4 ModelPart=G4 ProfileView=PV2
+");
+            Messages("DBAND");
+            Messages("InsertDepthToInvertBand", "PV1", "EG");
+            Assert.Empty(Messages("UpdateProfile"));
+            Assert.Equal(new[] { 98.2, 97.9, 97.8, 97.5 }, Elevations(Get<Profile>(db, "Invert Level Profile")));
+        }
+
+        [Fact]
         public void ReadStationsPutsAPointAtTheInvertOfEachEndOfThePipesInTheView()
         {
             Database db = Cad.Open(Drawing);

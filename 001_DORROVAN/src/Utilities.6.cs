@@ -252,14 +252,13 @@ namespace DORROVAN
 
                                 //Start and end stations and invert ranges are added to dictionary
 
-                                InvertRanges.Add(ppPressurePipe.StartStation, ppPressurePipe.StartElevation - ppPressurePipe.InnerDiameter / 2);
+                                InvertRanges[ppPressurePipe.StartStation] = ppPressurePipe.StartElevation - ppPressurePipe.InnerDiameter / 2;
                                 // The invert is the given elevation minus half the inner diameter.
                                 // For example, 100.0 with a 0.6 diameter gives 99.7.
-                                // Dictionary.Add throws ArgumentException when a station key
-                                // already exists, for example where one pipe ends at the station
-                                // where the next one starts. The Runtime.Exception catches do not
-                                // handle that exception.
-                                InvertRanges.Add(ppPressurePipe.EndStation, ppPressurePipe.EndElevation - ppPressurePipe.InnerDiameter / 2);
+                                // A station already in the dictionary, for example where one pipe
+                                // ends at the station where the next one starts, keeps one entry:
+                                // the value set last.
+                                InvertRanges[ppPressurePipe.EndStation] = ppPressurePipe.EndElevation - ppPressurePipe.InnerDiameter / 2;
 
                             }
 
@@ -349,8 +348,8 @@ namespace DORROVAN
                         }
                        
                         ObjectIdCollection pvPartsCol = new ObjectIdCollection();
-                        // This pass reads every pipe network in the drawing, not just the parts
-                        // shown in this view. The only filter is the per-view loop below.
+                        // This pass reads every pipe network in the drawing; only the pipes shown
+                        // in this view add entries, filtered below.
                         ObjectIdCollection pipeNetIds = civDoc.GetPipeNetworkIds();
                         if (pipeNetIds.Count != 0)
                         {
@@ -364,10 +363,9 @@ namespace DORROVAN
                                 {
                                     p = tran.GetObject(pipeIds[j], OpenMode.ForRead) as Pipe;
                                     ObjectIdCollection pvPartIds = p.GetProfileViewsDisplayingMe();
-                                    // The entries are added once for every profile view that
-                                    // displays the pipe. A pipe shown in two views adds the same
-                                    // stations twice, which makes Add throw.
-                                    for (int k = 0; k < pvPartIds.Count; k++)
+                                    // The entries are added only when this profile view displays
+                                    // the pipe.
+                                    if (pvPartIds.Contains(profileView.Id))
                                     {
                                         string pName = p.Name;
                                         double pStartStation = p.StartStation;
@@ -378,8 +376,8 @@ namespace DORROVAN
                                         // The gravity invert uses the end point Z minus half of
                                         // InnerDiameterOrWidth. For example, Z 50.0 with a width
                                         // of 1.2 gives 49.4.
-                                        InvertRanges.Add(p.StartStation, p.StartPoint.Z - p.InnerDiameterOrWidth / 2);
-                                        InvertRanges.Add(p.EndStation, p.EndPoint.Z - p.InnerDiameterOrWidth / 2);
+                                        InvertRanges[p.StartStation] = p.StartPoint.Z - p.InnerDiameterOrWidth / 2;
+                                        InvertRanges[p.EndStation] = p.EndPoint.Z - p.InnerDiameterOrWidth / 2;
 
                                     }
                                 }
