@@ -86,5 +86,17 @@ Network Empty
                 Cad.Run("TrenchExcavationReport");
             Assert.Empty(Directory.GetFiles(folder));
         }
+
+        [Fact]
+        public void FailedWriteShowsTheErrorAndWritesNothing()
+        {
+            Cad.Open(Drawing);
+            string path = Path.Combine(Path.GetDirectoryName(Cad.TempFile("unused")), "missing", "report.html");
+            Dialogs dialogs;
+            using (dialogs = new Dialogs(form => Choose(form, "Storm"), path))
+                Cad.Run("TrenchExcavationReport");
+            Assert.False(File.Exists(path));
+            Assert.Contains(dialogs.Messages, m => m.Contains(path));
+        }
     }
 }

@@ -15,8 +15,8 @@ namespace C3D_PipeReport
         }
 
         /// <summary>
-        /// Runs the export under a modal command. Any exception thrown inside is caught here, so
-        /// the command ends without a message.
+        /// Runs the export under a modal command. Any exception that leaves the export is caught
+        /// here, so the command ends without a message.
         /// </summary>
         [CommandMethod("TrenchExcavationReport", CommandFlags.Modal)]
         public void ExportPipeTrenchDetails()

@@ -27,7 +27,7 @@ namespace C3D_PipeReport
         /// <summary>
         /// Builds the whole report as one string, then writes it to filePath in a single call. Only
         /// the file name part of ProjectFilePath appears in the header. If anything throws before
-        /// the write, the catch below ends the method and no report is written.
+        /// the write, no report is written and the exception goes on to the caller.
         /// </summary>
         public void CreateFileNEW(string filePath,
             string ProjectFilePath,
@@ -42,7 +42,7 @@ namespace C3D_PipeReport
                 filename = System.IO.Path.GetFileName(ProjectFilePath);
 
                 string html_text = "<html <head><title>Test Table</title>";
-                html_text += "<style type=\"text/css\">div{width: 10.5in;font - family:Verdana;}th{font - size:12pt;text - align:center;text - decoration:underline;}td{padding: 0.02in 0.15in;text - align:right;}tr{font - size:10pt;}</style></head>";
+                html_text += "<style type=\"text/css\">div{width: 10.5in;font-family:Verdana;}th{font-size:12pt;text-align:center;text-decoration:underline;}td{padding: 0.02in 0.15in;text-align:right;}tr{font-size:10pt;}</style></head>";
                 html_text += "<body><div><center ><h1> Your Company Name</h1><h2> 123 Main Street</h2><h2> Suite #321</h2><h2> City, State 01234 </h2></center>";
                 html_text += "<hr>";
                 html_text += "<table border = \"0\" width = \"100%\"><tr><td><b> Pipe Trench Excavation Report </b></td><td align = \"right\" ><b> Client: </b> Client Company </td></tr><tr><td align = \"left\"><b> File Name: " +
@@ -202,6 +202,7 @@ namespace C3D_PipeReport
             }
             catch (Exception)
             {
+                throw;
             }
 
         }

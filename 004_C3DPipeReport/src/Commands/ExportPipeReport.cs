@@ -46,7 +46,7 @@ namespace C3D_PipeReport.Commands
             return outFile;
         }
         /// <summary>
-        /// Any exception is caught and dropped, so a failed export ends silently.
+        /// Any exception is caught and shown in a message box, and no report is opened.
         /// </summary>
         public void Export()
         {
@@ -68,8 +68,8 @@ namespace C3D_PipeReport.Commands
                 }
                 OriginalDWGName = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Database.OriginalFileName;
                 pipeNetworks = new List<PipeNetwork>();
-                // The document is locked and a single read transaction spans all networks, since
-                // the Network and Pipe objects are read only while it is open.
+                // The document is locked and a single read transaction spans all networks and the
+                // report, since the Network and Pipe objects are read only while it is open.
                 using (Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.LockDocument())
                 {
                     using (Transaction myT = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Database.TransactionManager.StartTransaction())
@@ -107,70 +107,71 @@ namespace C3D_PipeReport.Commands
                                 pipeNetworks.Add(pipeNetwork);
                             }
                         }
-                    }
-                }
 
-                if (pipeNetworks.Count > 0)
-                {
-                    List<PipeTrenchDetails> pipeNTrenches = new List<PipeTrenchDetails>();
-
-                    foreach (var pnw in pipeNetworks)
-                    {
-                        // A new PipeTrenchDetails per network, all tagged with the same drawing
-                        // file name; the field is left holding the last one built.
-                        pipeNetTrench = new PipeTrenchDetails(OriginalDWGName);
-                        pipeNetTrench.PipeDetails = new List<PipeDetails>();
-                        pipeNetTrench.PipeNetworkName = pnw.Name;
-                        // PipesCivil stays unset when GetPipeIds returned null, and iterating a
-                        // null list throws here, ending the whole export through the outer catch.
-                        foreach (var pipe in pnw.PipesCivil)
+                        if (pipeNetworks.Count > 0)
                         {
-                            PipeDetails pipeDetails = new PipeDetails(pipe);
-                            pipeNetTrench.PipeDetails.Add(pipeDetails);
-                        }
-                        pipeNTrenches.Add(pipeNetTrench);
-                    }
+                            List<PipeTrenchDetails> pipeNTrenches = new List<PipeTrenchDetails>();
 
-                    frmSelectPipeNws frmSelectPNW = new frmSelectPipeNws(pipeNTrenches);
-                    frmSelectPNW.ShowDialog();
-
-                    if (frmSelectPNW.DialogResult == DialogResult.OK)
-                    {
-                        htmlFilePath = GetFileSaveName();
-
-                        // An empty path means the save dialog was cancelled, so nothing is
-                        // written.
-                        if (string.IsNullOrEmpty(htmlFilePath))
-                            return;
-                        CreateHTML createHTML = new CreateHTML();
-                        createHTML.CreateFileNEW(this.htmlFilePath, OriginalDWGName, frmSelectPNW.SelectedPNW);
-                        try
-                        {
-                            // The launch only runs when CreateFileNEW actually left a file at the
-                            // chosen path; any failure to start a viewer is swallowed so the
-                            // export still counts as done.
-                            if (File.Exists(htmlFilePath))
+                            foreach (var pnw in pipeNetworks)
                             {
-                                System.Diagnostics.ProcessStartInfo myProcInfo = new System.Diagnostics.ProcessStartInfo("IExplore.exe");
-                                myProcInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Minimized;
-                                System.Threading.Thread.Sleep(200);
-                                myProcInfo.Arguments = htmlFilePath;
-                                // Starting the path itself opens the report in the default handler
-                                // for .html; the "_blank" argument goes to that handler, and
-                                // myProcInfo is not used by this call.
-                                System.Diagnostics.Process.Start(htmlFilePath, "_blank");
+                                // A new PipeTrenchDetails per network, all tagged with the same drawing
+                                // file name; the field is left holding the last one built.
+                                pipeNetTrench = new PipeTrenchDetails(OriginalDWGName);
+                                pipeNetTrench.PipeDetails = new List<PipeDetails>();
+                                pipeNetTrench.PipeNetworkName = pnw.Name;
+                                // PipesCivil stays unset when GetPipeIds returned null, and iterating a
+                                // null list throws here, ending the whole export through the outer catch.
+                                foreach (var pipe in pnw.PipesCivil)
+                                {
+                                    PipeDetails pipeDetails = new PipeDetails(pipe);
+                                    pipeNetTrench.PipeDetails.Add(pipeDetails);
+                                }
+                                pipeNTrenches.Add(pipeNetTrench);
                             }
-                        }
-                        catch (Exception ex)
-                        {
 
+                            frmSelectPipeNws frmSelectPNW = new frmSelectPipeNws(pipeNTrenches);
+                            frmSelectPNW.ShowDialog();
+                            frmSelectPNW.Dispose();
+
+                            if (frmSelectPNW.DialogResult == DialogResult.OK)
+                            {
+                                htmlFilePath = GetFileSaveName();
+
+                                // An empty path means the save dialog was cancelled, so nothing is
+                                // written.
+                                if (string.IsNullOrEmpty(htmlFilePath))
+                                    return;
+                                CreateHTML createHTML = new CreateHTML();
+                                createHTML.CreateFileNEW(this.htmlFilePath, OriginalDWGName, frmSelectPNW.SelectedPNW);
+                                try
+                                {
+                                    // The launch only runs when CreateFileNEW actually left a file at the
+                                    // chosen path; any failure to start a viewer is swallowed so the
+                                    // export still counts as done.
+                                    if (File.Exists(htmlFilePath))
+                                    {
+                                        System.Diagnostics.ProcessStartInfo myProcInfo = new System.Diagnostics.ProcessStartInfo("IExplore.exe");
+                                        myProcInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Minimized;
+                                        System.Threading.Thread.Sleep(200);
+                                        myProcInfo.Arguments = htmlFilePath;
+                                        // Starting the path itself opens the report in the default handler
+                                        // for .html; the "_blank" argument goes to that handler, and
+                                        // myProcInfo is not used by this call.
+                                        System.Diagnostics.Process.Start(htmlFilePath, "_blank");
+                                    }
+                                }
+                                catch (Exception ex)
+                                {
+
+                                }
+                            }
                         }
                     }
                 }
             }
             catch (Exception ex)
             {
-
+                System.Windows.Forms.MessageBox.Show(ex.Message, "Export Pipe Trench Details", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
     }
