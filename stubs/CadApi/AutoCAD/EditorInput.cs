@@ -45,6 +45,8 @@ namespace Autodesk.AutoCAD.EditorInput
     public class PromptDoubleOptions : PromptOptions
     {
         public PromptDoubleOptions(string message) : base(message) { }
+        public bool AllowZero { get; set; } = true;
+        public bool AllowNegative { get; set; } = true;
     }
 
     public class PromptResult
@@ -147,9 +149,11 @@ namespace Autodesk.AutoCAD.EditorInput
             {
                 string text = Ask(options.Text);
                 if (string.IsNullOrEmpty(text)) return new PromptDoubleResult { Status = PromptStatus.Cancel };
-                if (double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out double value))
-                    return new PromptDoubleResult { Status = PromptStatus.OK, Value = value };
-                WriteMessage("\nRequires numeric value.");
+                if (!double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out double value))
+                    WriteMessage("\nRequires numeric value.");
+                else if ((value == 0 && !options.AllowZero) || (value < 0 && !options.AllowNegative))
+                    WriteMessage("\nValue must be positive and nonzero.");
+                else return new PromptDoubleResult { Status = PromptStatus.OK, Value = value };
             }
         }
 

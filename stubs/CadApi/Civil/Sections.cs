@@ -37,12 +37,17 @@ namespace Autodesk.Civil.DatabaseServices
 
         public ObjectIdCollection GetSectionIds() =>
             new ObjectIdCollection(Database.ObjectsOf<Section>().Where(s => s.SampleLineId == ObjectId).Select(s => s.ObjectId));
+
+        /// <summary>The section of this sample line cut from that source (a surface).</summary>
+        public ObjectId GetSectionId(ObjectId sourceId) =>
+            Database.ObjectsOf<Section>().First(s => s.SampleLineId == ObjectId && s.SourceId == sourceId).ObjectId;
     }
 
     /// <summary>A section cut along a sample line: its points as offset,elevation, left to right.</summary>
     public class Section : Entity
     {
         public ObjectId SampleLineId { get; set; }
+        public ObjectId SourceId { get; set; }
         public List<Point2d> Points { get; set; } = new List<Point2d>();
 
         internal double ElevationAt(double offset)
