@@ -9,15 +9,22 @@ namespace Tests
     public class SectionLabelTests
     {
         // Surface z = 100 + 0.1 x + 0.05 y. SL-20 has no section view and is sampled on the
-        // surface; SL-60 has a view, and its labels come from the section's points.
+        // surface; SL-60 has a view, and its labels come from the points of its section on the
+        // chosen surface (EG, not FG). SL-90, in a second group, has only its two ends; Bare has no
+        // sample lines.
         const string Drawing = @"
 TinSurface EG Points=-100,-100,85;200,-100,115;200,100,125;-100,100,95 Triangles=0;1;2;0;2;3
-Alignment Road
+TinSurface FG Points=-100,-100,200;200,-100,200;200,100,200;-100,100,200 Triangles=0;1;2;0;2;3
+Alignment Road Vertices=0,0;200,0
+Alignment Bare
 SampleLineGroup G1 Alignment=Road
 SampleLine SL-20 Group=G1 Station=20 Vertices=20,-12;20,0;20,12
 SampleLine SL-60 Group=G1 Station=60 Vertices=60,-10;60,0;60,10
-Section SEC-60 SampleLine=SL-60 Points=-10,105.5;0,106;10,106.5
+Section SEC-60-FG SampleLine=SL-60 Source=FG Points=-10,200;0,200;10,200
+Section SEC-60 SampleLine=SL-60 Source=EG Points=-10,105.5;0,106;10,106.5
 SectionView SV-60 SampleLine=SL-60 Location=500,0 OffsetMin=-10 ElevationMin=100
+SampleLineGroup G2 Alignment=Road
+SampleLine SL-90 Group=G2 Station=90 Vertices=90,-5;90,5
 ";
 
         static string[][] Sheet(string path) => File.ReadAllLines(path).Select(l => l.Split('\t')).ToArray();
@@ -39,6 +46,9 @@ SectionView SV-60 SampleLine=SL-60 Location=500,0 OffsetMin=-10 ElevationMin=100
             Assert.Equal("SL-60", rows[11][1]);
             Assert.Equal(new[] { "-10", "-5", "0", "5", "10" }, rows[13].Skip(1).Take(5));
             Assert.Equal(new[] { "105.5", "105.75", "106", "106.25", "106.5" }, rows[14].Skip(1).Take(5));
+            // The second group's line follows the first group's lines, centred where it crosses Road.
+            Assert.Equal("SL-90", rows[18][1]);
+            Assert.Equal(new[] { "108.75", "109", "109.25" }, rows[21].Skip(1).Take(3));
         }
 
         [Fact]
@@ -49,16 +59,30 @@ SectionView SV-60 SampleLine=SL-60 Location=500,0 OffsetMin=-10 ElevationMin=100
             Assert.Equal("0+005", plugin.FormatNumber(5));
             Assert.Equal("12+345", plugin.FormatNumber(12345));
             Assert.Equal("1+234.5", plugin.FormatNumber(1234.5));
+            Assert.Equal("0+012.5", plugin.FormatNumber(12.5));
+            Assert.Equal("123+456", plugin.FormatNumber(123456));
         }
 
-        [Fact]
-        public void CancelledIntervalEndsBeforeTheSaveDialog()
+        [Theory]
+        [InlineData("EG", "")]
+        [InlineData("", "5")]
+        public void CancelledSurfaceOrIntervalEndsBeforeTheSaveDialog(string surface, string interval)
         {
             Cad.Open(Drawing);
             string path = Cad.TempFile("levels.xlsx");
             using (new Dialogs(form => { }, path))
-                Cad.Run("GroundLevelReport", "EG", "Road", "");
+                Cad.Run("GroundLevelReport", surface, "Road", interval);
             Assert.False(File.Exists(path));
+        }
+
+        [Fact]
+        public void ZeroOrNegativeIntervalIsAskedAgain()
+        {
+            Cad.Open(Drawing);
+            string output;
+            using (new Dialogs(form => { }, new string[] { null }))
+                output = Cad.Run("GroundLevelReport", "EG", "Bare", "0", "-5", "");
+            Assert.Equal(3, output.Split(new[] { "Enter the Offset interval value" }, System.StringSplitOptions.None).Length - 1);
         }
 
         [Fact]

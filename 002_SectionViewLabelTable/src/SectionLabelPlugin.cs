@@ -28,15 +28,15 @@ namespace SectionViewLabel_Table
         public int workbook_count = 1;
         public string FormatNumber(double number)
         {
-            // The number is padded to four digits and a "+" goes in after the first digit, or
-            // after the second one above 9999. For example, 1234 gives "1+234", 5 gives "0+005"
-            // and 12345 gives "12+345". ToString uses the current culture and keeps any decimals,
-            // so 1234.5 gives "1+234.5".
-            var numberString = number.ToString().PadLeft(4, '0');
+            // The whole part is padded to four digits and a "+" goes in before its last three
+            // digits. For example, 1234 gives "1+234", 5 gives "0+005", 12.5 gives "0+012.5" and
+            // 123456 gives "123+456". The current culture is used and any decimals are kept, so
+            // 1234.5 gives "1+234.5".
+            var numberString = number.ToString("0000.###############");
             var withPlus = numberString.Insert(1, "+");
             if (number > 9999)
             {
-                withPlus = numberString.Insert(2, "+");
+                withPlus = numberString.Insert(Math.Truncate(number).ToString().Length - 3, "+");
             }
 
             return withPlus;
@@ -64,6 +64,8 @@ namespace SectionViewLabel_Table
             oWB = oXL.Workbooks.Add(misValue);
             oSheet = (Excel.Worksheet)oWB.Worksheets.get_Item(1);
             Excel.Style style = oSheet.Cells.Style as Excel.Style;
+            try
+            {
             double _space = 0;
             double _offset = 0;
 
@@ -80,6 +82,8 @@ namespace SectionViewLabel_Table
             ObjectId alignment_id = res2.ObjectId;
 
             PromptDoubleOptions pLineOpt = new PromptDoubleOptions("Enter the Offset interval value: ");
+            pLineOpt.AllowZero = false;
+            pLineOpt.AllowNegative = false;
             PromptDoubleResult pLineRes = ed.GetDouble(pLineOpt);
             if (pLineRes.Status == PromptStatus.OK)
             {
@@ -91,9 +95,8 @@ namespace SectionViewLabel_Table
                 return;
             }
 
-            // Only the alignment prompt status is checked here. The surface id is used as
-            // returned.
-            if (res2.Status == PromptStatus.OK)
+            // Both the surface and the alignment must have been picked.
+            if (res.Status == PromptStatus.OK && res2.Status == PromptStatus.OK)
             {
             using (Transaction Tx = acCurDb.TransactionManager.StartTransaction())
             {
@@ -112,6 +115,10 @@ namespace SectionViewLabel_Table
                         ObjectIdCollection sampleLineGroups = alignment2.GetSampleLineGroupIds();
                         if (sampleLineGroups != null)
                         {
+                            // Each sample line gets a block of five rows starting at rw. rw starts at
+                            // 4, because rows 1 and 2 are used for the merged title, and runs on
+                            // through every sample line group.
+                            int rw = 4;
                             foreach (ObjectId id in sampleLineGroups)
                             {
                                 Entity sampleLineGrup = Tx.GetObject(id, OpenMode.ForRead) as Entity;
@@ -121,10 +128,6 @@ namespace SectionViewLabel_Table
                                 {
                                     SampleLineGroup sampleLineGroup1 = Tx.GetObject(id, OpenMode.ForRead) as SampleLineGroup;
                                     ObjectIdCollection sampleLineIds = sampleLineGroup1.GetSampleLineIds();
-                                    // Each sample line gets a block of five rows starting at rw.
-                                    // rw restarts at 4 for every sample line group, because rows 1
-                                    // and 2 are used for the merged title.
-                                    int rw = 4;
                                     int cl = 1;
                                     int count12 = 0;
                                     // There is one progress meter per sample line group, and its
@@ -205,10 +208,10 @@ namespace SectionViewLabel_Table
                                                         SectionView sec_view = Tx.GetObject(sectionViewId, OpenMode.ForRead) as SectionView;
 
                                                         ObjectIdCollection secLineIds = Sample_line.GetSectionIds(); //get Seaction Ids of the Sample line
-                                                        // Only the first section of the sample line is used.
+                                                        // The section cut from the chosen surface is used.
                                                         // It is opened for write because a label group is
                                                         // created against it.
-                                                        var section_line = Tx.GetObject(secLineIds[0], OpenMode.ForWrite) as Section;
+                                                        var section_line = Tx.GetObject(Sample_line.GetSectionId(surface_id), OpenMode.ForWrite) as Section;
                                                         // Majar Interval Added
                                                         ObjectId Offset_label_Ids = SectionOffsetLabelGroup.CreateMajor(sec_view.ObjectId, section_line.ObjectId, _space);
                                                         ObjectIdCollection OffsetLabelIds = sec_view.GetSectionOffsetLabelGroupIds();
@@ -217,10 +220,9 @@ namespace SectionViewLabel_Table
 
                                                         int count = 1;
                                                         // The number of label sub-entities sets the width of
-                                                        // the title merge. _offset keeps the value from the
-                                                        // last section view processed and stays 0 if none is
-                                                        // processed.
-                                                        _offset = sectionOffsetLabelGroup.SubEntityCount; // Add the count of section point to store in Int Cloumn position from Excel                     
+                                                        // the title merge. _offset keeps the widest row of
+                                                        // values, from either branch.
+                                                        _offset = Math.Max(_offset, sectionOffsetLabelGroup.SubEntityCount); // Add the count of section point to store in Int Cloumn position from Excel                     
 
                                                         foreach (LabelGroupSubEntity id1 in sectionOffsetLabelGroup.SubEntities)
                                                         {
@@ -257,13 +259,20 @@ namespace SectionViewLabel_Table
 
                                             else
                                             {
-                                                // This branch expects the sample line to have at
-                                                // least three vertices. Vertex 1 is taken as the
-                                                // centre on the alignment, and vertices 0 and 2 are
-                                                // the two ends.
+                                                // Vertex 1 is taken as the centre on the alignment,
+                                                // and vertices 0 and 2 are the two ends. A sample line
+                                                // of two vertices has them as its ends, and its centre
+                                                // is where it crosses the alignment.
                                                 Point2d startPoint = new Point2d(Sample_line.Vertices[0].Location.X, Sample_line.Vertices[0].Location.Y);
                                                 Point2d middlePoint = new Point2d(Sample_line.Vertices[1].Location.X, Sample_line.Vertices[1].Location.Y);
-                                                Point2d endPoint = new Point2d(Sample_line.Vertices[2].Location.X, Sample_line.Vertices[2].Location.Y);
+                                                Point2d endPoint = new Point2d(Sample_line.Vertices[Math.Min(2, Sample_line.Vertices.Count - 1)].Location.X, Sample_line.Vertices[Math.Min(2, Sample_line.Vertices.Count - 1)].Location.Y);
+                                                if (Sample_line.Vertices.Count == 2)
+                                                {
+                                                    double station0 = 0, offset0 = 0, offset1 = 0;
+                                                    alignment2.StationOffset(startPoint.X, startPoint.Y, ref station0, ref offset0);
+                                                    alignment2.StationOffset(endPoint.X, endPoint.Y, ref station0, ref offset1);
+                                                    middlePoint = startPoint + startPoint.GetVectorTo(endPoint) * (offset0 / (offset0 - offset1));
+                                                }
 
                                                 double ZendPoint;
                                                 try
@@ -401,6 +410,7 @@ namespace SectionViewLabel_Table
                                                     oRng.HorizontalAlignment = Excel.XlHAlign.xlHAlignLeft;                                                   
                                                     count1++;                                                   
                                                 }
+                                                _offset = Math.Max(_offset, z_value_236.Count);
 
                                             }
 
@@ -472,6 +482,14 @@ namespace SectionViewLabel_Table
                 Tx.Commit();
             }
 
+            }
+            }
+            finally
+            {
+                // However the command ends, the workbook is closed (a chosen file was already
+                // written by SaveAs) and the hidden Excel is quit.
+                oWB.Close(false, misValue, misValue);
+                oXL.Quit();
             }
 
         }
