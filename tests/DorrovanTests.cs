@@ -48,6 +48,11 @@ Turnout TO2 TurnoutModelName=60kg-1in8.5-Right TurnoutSide=Right MainAlignment=M
 ProfileView PV2 Alignment=Road Style=Four Location=500,300 StationStart=10 ElevationMin=90
 ";
 
+        /// <summary>The drawing with connected pipes: W2 starts where W1 ends (90), G2 where G1 ends (80).</summary>
+        static string Connected(string drawing) => drawing.Replace("StartStation=82", "StartStation=80") + @"PressurePipe W2 StartStation=90 EndStation=150 StartPoint=90,3,98.9 EndPoint=150,3,98.5 InnerDiameter=0.3
+ProfileViewPressurePart PV1-W2 ModelPart=W2 ProfileView=PV1
+";
+
         const string Depth = "<[Profile1 Elevation Minus Profile2 Elevation(Um|P2|RN|AP|GC|UN|Sn|OF)]>";
 
         /// <summary>Runs a command, closing its message boxes; returns their texts.</summary>
@@ -184,10 +189,7 @@ ProfileView PV2 Alignment=Road Style=Four Location=500,300 StationStart=10 Eleva
         [Fact]
         public void InsertDepthToInvertBandKeepsOnePointWhereConnectedPipesShareAStation()
         {
-            // W2 starts where W1 ends (90), G2 where G1 ends (80).
-            Database db = Cad.Open(Drawing.Replace("StartStation=82", "StartStation=80") + @"PressurePipe W2 StartStation=90 EndStation=150 StartPoint=90,3,98.9 EndPoint=150,3,98.5 InnerDiameter=0.3
-ProfileViewPressurePart PV1-W2 ModelPart=W2 ProfileView=PV1
-");
+            Database db = Cad.Open(Connected(Drawing));
             Messages("DBAND");
             Assert.Empty(Messages("InsertDepthToInvertBand", "PV1", "EG"));
             Profile invert = Get<Profile>(db, "Invert Level Profile");
@@ -242,10 +244,7 @@ ProfileViewPressurePart PV1-W2 ModelPart=W2 ProfileView=PV1
         [Fact]
         public void UpdateProfileKeepsOnePointWhereConnectedPipesShareAStation()
         {
-            // W2 starts where W1 ends (90), G2 where G1 ends (80).
-            Database db = Cad.Open(WithCentreLine.Replace("StartStation=82", "StartStation=80") + @"PressurePipe W2 StartStation=90 EndStation=150 StartPoint=90,3,98.9 EndPoint=150,3,98.5 InnerDiameter=0.3
-ProfileViewPressurePart PV1-W2 ModelPart=W2 ProfileView=PV1
-");
+            Database db = Cad.Open(Connected(WithCentreLine));
             Messages("DBAND");
             Messages("InsertDepthToInvertBand", "PV1", "EG");
             Assert.Empty(Messages("UpdateProfile"));

@@ -271,8 +271,11 @@ namespace DORROVAN
                     // drawing coordinates.
                     ProfileView ppview = null;
                     foreach (ObjectId pvId in pipe.GetProfileViewsDisplayingMe())
-                        if ((trans.GetObject(pvId, OpenMode.ForRead) as ProfileView).GetPressureNetworkPartsInGraph().Contains(pEntOid))
-                            ppview = trans.GetObject(pvId, OpenMode.ForRead) as ProfileView;
+                    {
+                        ProfileView view = trans.GetObject(pvId, OpenMode.ForRead) as ProfileView;
+                        if (view.GetPressureNetworkPartsInGraph().Contains(pEntOid))
+                            ppview = view;
+                    }
                     double stX = 0.0, stY = 0.0, enX = 0.0, enY = 0.0;
                     ppview.FindXYAtStationAndElevation(pipe.StartStation, pipe.StartElevation, ref stX, ref stY);
                     ppview.FindXYAtStationAndElevation(pipe.EndStation, pipe.EndElevation, ref enX, ref enY);
@@ -464,8 +467,9 @@ namespace DORROVAN
                 // The new profile goes on the profile view's layer and is built on the view's
                 // alignment, using the first profile style and the first label set in the drawing.
                 // A later run on the same alignment takes the next free name: abcd1, abcd2 and so on.
+                List<string> profNames = (trans.GetObject(pview.AlignmentId, OpenMode.ForRead) as Alignment).GetProfileIds().Cast<ObjectId>().Select(id => (trans.GetObject(id, OpenMode.ForRead) as Profile).Name).ToList();
                 string profName = "abcd";
-                for (int n = 1; (trans.GetObject(pview.AlignmentId, OpenMode.ForRead) as Alignment).GetProfileIds().Cast<ObjectId>().Any(id => (trans.GetObject(id, OpenMode.ForRead) as Profile).Name == profName); n++)
+                for (int n = 1; profNames.Contains(profName); n++)
                     profName = "abcd" + n;
                 ObjectId existProfId = Profile.CreateByLayout(profName, pview.AlignmentId, ((Autodesk.AutoCAD.DatabaseServices.Entity)pview).LayerId, profStyle, labelSetStyle);
                 Profile existingProf = trans.GetObject(existProfId, OpenMode.ForWrite) as Profile;

@@ -265,7 +265,8 @@ namespace SectionViewLabel_Table
                                                 // is where it crosses the alignment.
                                                 Point2d startPoint = new Point2d(Sample_line.Vertices[0].Location.X, Sample_line.Vertices[0].Location.Y);
                                                 Point2d middlePoint = new Point2d(Sample_line.Vertices[1].Location.X, Sample_line.Vertices[1].Location.Y);
-                                                Point2d endPoint = new Point2d(Sample_line.Vertices[Math.Min(2, Sample_line.Vertices.Count - 1)].Location.X, Sample_line.Vertices[Math.Min(2, Sample_line.Vertices.Count - 1)].Location.Y);
+                                                int endVertex = Math.Min(2, Sample_line.Vertices.Count - 1);
+                                                Point2d endPoint = new Point2d(Sample_line.Vertices[endVertex].Location.X, Sample_line.Vertices[endVertex].Location.Y);
                                                 if (Sample_line.Vertices.Count == 2)
                                                 {
                                                     double station0 = 0, offset0 = 0, offset1 = 0;
