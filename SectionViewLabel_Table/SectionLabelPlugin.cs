@@ -129,7 +129,6 @@ namespace SectionViewLabel_Table
                                     SampleLineGroup sampleLineGroup1 = Tx.GetObject(id, OpenMode.ForRead) as SampleLineGroup;
                                     ObjectIdCollection sampleLineIds = sampleLineGroup1.GetSampleLineIds();
                                     int cl = 1;
-                                    int count12 = 0;
                                     // There is one progress meter per sample line group, and its
                                     // limit is the number of sample lines in that group.
                                     ProgressMeter pm = new ProgressMeter();
@@ -213,9 +212,9 @@ namespace SectionViewLabel_Table
                                                         // created against it.
                                                         var section_line = Tx.GetObject(Sample_line.GetSectionId(surface_id), OpenMode.ForWrite) as Section;
                                                         // Majar Interval Added
-                                                        ObjectId Offset_label_Ids = SectionOffsetLabelGroup.CreateMajor(sec_view.ObjectId, section_line.ObjectId, _space);
+                                                        ObjectId Offset_label_Id = SectionOffsetLabelGroup.CreateMajor(sec_view.ObjectId, section_line.ObjectId, _space);
                                                         ObjectIdCollection OffsetLabelIds = sec_view.GetSectionOffsetLabelGroupIds();
-                                                        SectionOffsetLabelGroup sectionOffsetLabelGroup = Tx.GetObject(Offset_label_Ids, OpenMode.ForRead)
+                                                        SectionOffsetLabelGroup sectionOffsetLabelGroup = Tx.GetObject(Offset_label_Id, OpenMode.ForRead)
                                                                           as SectionOffsetLabelGroup; // add Majar label Interval section view
 
                                                         int count = 1;
@@ -224,10 +223,10 @@ namespace SectionViewLabel_Table
                                                         // values, from either branch.
                                                         _offset = Math.Max(_offset, sectionOffsetLabelGroup.SubEntityCount); // Add the count of section point to store in Int Cloumn position from Excel                     
 
-                                                        foreach (LabelGroupSubEntity id1 in sectionOffsetLabelGroup.SubEntities)
+                                                        foreach (LabelGroupSubEntity subEntity in sectionOffsetLabelGroup.SubEntities)
                                                         {
-                                                            double X = id1.LabelLocation.X;
-                                                            double Y = id1.LabelLocation.Y;
+                                                            double X = subEntity.LabelLocation.X;
+                                                            double Y = subEntity.LabelLocation.Y;
                                                             // NaN is written to the cells if the lookup leaves
                                                             // these values unchanged.
                                                             double offset1 = double.NaN;
@@ -275,14 +274,26 @@ namespace SectionViewLabel_Table
                                                     middlePoint = startPoint + startPoint.GetVectorTo(endPoint) * (offset0 / (offset0 - offset1));
                                                 }
 
-                                                double ZendPoint;
+                                                double ZmiddlePoint;
                                                 try
                                                 {
-                                                    // ZendPoint holds the elevation at the middle
+                                                    // ZmiddlePoint holds the elevation at the middle
                                                     // vertex, and 0 is written when the surface lookup
                                                     // throws, for example when the point lies outside
                                                     // the surface.
-                                                    ZendPoint = surface.FindElevationAtXY(middlePoint.X, middlePoint.Y);
+                                                    ZmiddlePoint = surface.FindElevationAtXY(middlePoint.X, middlePoint.Y);
+                                                }
+                                                catch (System.Exception)
+                                                {
+                                                    ZmiddlePoint = 0;
+                                                }
+
+                                                double ZendPoint;
+                                                try
+                                                {
+                                                    // ZendPoint holds the rounded elevation at vertex
+                                                    // 2, which is the far end of the right arm.
+                                                    ZendPoint = Math.Round(surface.FindElevationAtXY(endPoint.X, endPoint.Y), 3);
                                                 }
                                                 catch (System.Exception)
                                                 {
@@ -292,32 +303,20 @@ namespace SectionViewLabel_Table
                                                 double ZstartPoint;
                                                 try
                                                 {
-                                                    // ZstartPoint holds the rounded elevation at vertex
-                                                    // 2, which is the far end of the right arm.
-                                                    ZstartPoint = Math.Round(surface.FindElevationAtXY(endPoint.X, endPoint.Y), 3);
+                                                    // ZstartPoint holds the elevation at vertex 0,
+                                                    // which is the far end of the left arm.
+                                                    ZstartPoint = surface.FindElevationAtXY(startPoint.X, startPoint.Y);
                                                 }
                                                 catch (System.Exception)
                                                 {
                                                     ZstartPoint = 0;
                                                 }
 
-                                                double ZmiddlePoint;
-                                                try
-                                                {
-                                                    // ZmiddlePoint holds the elevation at vertex 0,
-                                                    // which is the far end of the left arm.
-                                                    ZmiddlePoint = surface.FindElevationAtXY(startPoint.X, startPoint.Y);
-                                                }
-                                                catch (System.Exception)
-                                                {
-                                                    ZmiddlePoint = 0;
-                                                }
-
                                                 // Add the left side offsets up to the centre
-                                                List<double> z_value_236 = new List<double>();
-                                                List<double> offset_value_237 = new List<double>();
+                                                List<double> z_values = new List<double>();
+                                                List<double> offset_values = new List<double>();
                                                 var distance1 = middlePoint.GetDistanceTo(startPoint);
-                                                double value1 = -1 * _space;
+                                                double offsetStep = -1 * _space;
                                                 int i = 1;
                                                 // This loop ends only when _space is positive. It
                                                 // samples every _space along the left arm, strictly
@@ -341,29 +340,29 @@ namespace SectionViewLabel_Table
                                                         z1 = 0;
                                                     }
 
-                                                    z_value_236.Add(Math.Round(z1, 3));
-                                                    offset_value_237.Add(value1 * i);
+                                                    z_values.Add(Math.Round(z1, 3));
+                                                    offset_values.Add(offsetStep * i);
                                                     i++;
                                                 }
 
                                                 // The arm end is added at its rounded length, so
                                                 // with the example above the last offset is -17.
-                                                z_value_236.Add(Math.Round(ZmiddlePoint, 3));
-                                                offset_value_237.Add(-1 * (int)Math.Round(distance1));
+                                                z_values.Add(Math.Round(ZstartPoint, 3));
+                                                offset_values.Add(-1 * (int)Math.Round(distance1));
                                                 // The left side is collected from the centre
                                                 // outwards. Reversing it makes the row read from the
                                                 // far left to the centre, for example -17, -15, -10,
                                                 // -5.
-                                                z_value_236.Reverse();
-                                                offset_value_237.Reverse();
+                                                z_values.Reverse();
+                                                offset_values.Reverse();
 
                                                 // Offset 0 takes the elevation of the middle vertex.
-                                                z_value_236.Add(Math.Round(ZendPoint, 3));
-                                                offset_value_237.Add(0);
+                                                z_values.Add(Math.Round(ZmiddlePoint, 3));
+                                                offset_values.Add(0);
 
                                                 // Add the right side offsets from the centre
                                                 distance1 = middlePoint.GetDistanceTo(endPoint);
-                                                value1 = _space;
+                                                offsetStep = _space;
                                                 i = 1;
 
                                                 // Same stepping as the left side, but towards vertex
@@ -383,43 +382,42 @@ namespace SectionViewLabel_Table
                                                         z1 = 0;
                                                     }
 
-                                                    z_value_236.Add(Math.Round(z1, 3));
-                                                    offset_value_237.Add(value1 * i);
+                                                    z_values.Add(Math.Round(z1, 3));
+                                                    offset_values.Add(offsetStep * i);
                                                     i++;
                                                 }
 
-                                                z_value_236.Add(Math.Round(ZstartPoint, 3));
+                                                z_values.Add(Math.Round(ZendPoint, 3));
                                                 // The right arm end is added at its rounded length
                                                 // with the elevation of vertex 2.
-                                                offset_value_237.Add((int)Math.Round(distance1));
+                                                offset_values.Add((int)Math.Round(distance1));
 
                                                 int count1 = 1;
                                                 // Column 2 onwards holds one offset and elevation
                                                 // pair per sample, in the order the lists now have.
-                                                for (int r = 0; r < z_value_236.Count; r++)
+                                                for (int r = 0; r < z_values.Count; r++)
                                                 {
-                                                    oSheet.Cells[(rw + 3), (cl + count1)] = offset_value_237[r];
+                                                    oSheet.Cells[(rw + 3), (cl + count1)] = offset_values[r];
                                                     oRng = oSheet.get_Range(oSheet.Cells[rw + 3, cl + count1], oSheet.Cells[rw + 3, cl + count1]);
                                                     oRng.Borders.LineStyle = Excel.XlLineStyle.xlContinuous;
                                                     oRng.Borders.Weight = Excel.XlBorderWeight.xlThin;
                                                     oRng.HorizontalAlignment = Excel.XlHAlign.xlHAlignLeft;
 
-                                                    oSheet.Cells[(rw + 4), (cl + count1)] = z_value_236[r];
+                                                    oSheet.Cells[(rw + 4), (cl + count1)] = z_values[r];
                                                     oRng = oSheet.get_Range(oSheet.Cells[rw + 4, cl + count1], oSheet.Cells[rw + 4, cl + count1]);
                                                     oRng.Borders.LineStyle = Excel.XlLineStyle.xlContinuous;
                                                     oRng.Borders.Weight = Excel.XlBorderWeight.xlThin;
                                                     oRng.HorizontalAlignment = Excel.XlHAlign.xlHAlignLeft;                                                   
                                                     count1++;                                                   
                                                 }
-                                                _offset = Math.Max(_offset, z_value_236.Count);
+                                                _offset = Math.Max(_offset, z_values.Count);
 
                                             }
 
                                         }
                                         // Advancing by 7 leaves two empty rows between the
                                         // five-row blocks: 4, 11, 18 and so on.
-                                        var a = rw + 7;
-                                        rw = a;
+                                        rw = rw + 7;
                                         pm.MeterProgress();
                                         // This pumps Windows messages so the progress meter can
                                         // repaint during the long Excel calls.
