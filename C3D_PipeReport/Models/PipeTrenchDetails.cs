@@ -58,8 +58,8 @@ namespace C3D_PipeReport.Models
                 double total = 0;
                 if (this.PipeDetails != null)
                 {
-                    var pipeLength = this.PipeDetails.Select(n => n.PipeVolume).ToList();
-                    foreach (double item in pipeLength)
+                    var pipeVolume = this.PipeDetails.Select(n => n.PipeVolume).ToList();
+                    foreach (double item in pipeVolume)
                     {
                         total += item;
                     }
@@ -76,8 +76,8 @@ namespace C3D_PipeReport.Models
                 double total = 0;
                 if (this.PipeDetails != null)
                 {
-                    var pipeLength = this.PipeDetails.Select(n => n.Beddingvolume).ToList();
-                    foreach (double item in pipeLength)
+                    var beddingVolume = this.PipeDetails.Select(n => n.Beddingvolume).ToList();
+                    foreach (double item in beddingVolume)
                     {
                         total += item;
                     }
@@ -93,8 +93,8 @@ namespace C3D_PipeReport.Models
                 double total = 0;
                 if (this.PipeDetails != null)
                 {
-                    var pipeLength = this.PipeDetails.Select(n => n.TrenchExcavationVol).ToList();
-                    foreach (double item in pipeLength)
+                    var trenchExcavationVol = this.PipeDetails.Select(n => n.TrenchExcavationVol).ToList();
+                    foreach (double item in trenchExcavationVol)
                     {
                         total += item;
                     }
@@ -110,8 +110,8 @@ namespace C3D_PipeReport.Models
                 double total = 0;
                 if (this.PipeDetails!=null)
                 {
-                    var pipeLength = this.PipeDetails.Select(n => n.TrenchBackfillVol).ToList();
-                    foreach (double item in pipeLength)
+                    var trenchBackfillVol = this.PipeDetails.Select(n => n.TrenchBackfillVol).ToList();
+                    foreach (double item in trenchBackfillVol)
                     {
                         total += item;
                     }
