@@ -142,9 +142,7 @@ namespace DORROVAN
                         // type. If the name appears more than once, the last value is kept.
                         foreach (string info in custominfo)
                         {
-                            String temp = null;
-                            temp = "exit_curve_type";
-                            if (info == temp)
+                            if (info == "exit_curve_type")
                             {
                                 ExitCurveType = turnout.GetCustomParameterValue(info);
                             }

@@ -471,7 +471,7 @@ namespace DORROVAN
                 string profName = "abcd";
                 for (int n = 1; profNames.Contains(profName); n++)
                     profName = "abcd" + n;
-                ObjectId existProfId = Profile.CreateByLayout(profName, pview.AlignmentId, ((Autodesk.AutoCAD.DatabaseServices.Entity)pview).LayerId, profStyle, labelSetStyle);
+                ObjectId existProfId = Profile.CreateByLayout(profName, pview.AlignmentId, pview.LayerId, profStyle, labelSetStyle);
                 Profile existingProf = trans.GetObject(existProfId, OpenMode.ForWrite) as Profile;
                 ObjectId existingProfId = existingProf.ObjectId;
                 // Walking the descending list from its last entry to its first adds the PVIs in

@@ -62,13 +62,13 @@ namespace DORROVAN
                     {
                         // The point drops by half the inner diameter. For example, a start
                         // elevation of 100.00 with an inner diameter of 0.30 gives 99.85.
-                        pvi.Elevation = pipeEnt.StartElevation - (double)pipeEnt.InnerDiameter / 2;
+                        pvi.Elevation = pipeEnt.StartElevation - pipeEnt.InnerDiameter / 2;
                     }
                     else if (pvi.Station == pipeEnt.EndStation && pvi.Elevation == pipeEnt.EndElevation)
                     {
                         // Same half-diameter drop at the end station. A point matching both ends
                         // only takes the start branch.
-                        pvi.Elevation = pipeEnt.EndElevation - (double)pipeEnt.InnerDiameter / 2;
+                        pvi.Elevation = pipeEnt.EndElevation - pipeEnt.InnerDiameter / 2;
                     }
                 }
 

@@ -270,16 +270,14 @@ namespace DORROVAN
                             // holds the lowest.
                             foreach (var item in InvertRanges.OrderByDescending(x => x.Key)) Ranges.Add(item.Key, item.Value);
 
-                            Profile newProfile = null;
                             try
                             {
                                 // newProf is a field and must refer to a profile before this
                                 // command runs. The profile is opened for write so that the PVI
                                 // elevations below can be changed.
-                                newProfile
+                                newProf
                                     = tran.GetObject(newProf.Id, OpenMode.ForWrite)
                                             as Profile;
-                                newProf = newProfile;
                             }
                             catch (Autodesk.AutoCAD.Runtime.Exception e)
                             {
@@ -333,13 +331,11 @@ namespace DORROVAN
 
                 try
                 {
-                    ProfileView pvGravity = null;
                     using (Transaction tran = db.TransactionManager.StartTransaction())
                     {
                         try
                         {
-                            pvGravity = tran.GetObject(profileView.Id, OpenMode.ForWrite) as ProfileView;
-                            profileView = pvGravity;
+                            profileView = tran.GetObject(profileView.Id, OpenMode.ForWrite) as ProfileView;
                         }
                         catch (Autodesk.AutoCAD.Runtime.Exception e)
                         {
@@ -388,13 +384,11 @@ namespace DORROVAN
 
                             foreach (var item in InvertRanges.OrderByDescending(x => x.Key)) Ranges.Add(item.Key, item.Value);
 
-                            Profile newProfile = null;
                             try
                             {
-                                newProfile
+                                newProf
                                     = tran.GetObject(newProf.Id, OpenMode.ForWrite)
                                             as Profile;
-                                newProf = newProfile;
                             }
                             catch (Autodesk.AutoCAD.Runtime.Exception e)
                             {

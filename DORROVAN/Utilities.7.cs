@@ -205,7 +205,7 @@ namespace DORROVAN
                         {
                             // The view is opened again under the inner transaction so that its
                             // bands can be edited within it.
-                            profileView = trans2.GetObject(((Autodesk.AutoCAD.GraphicsInterface.Drawable)profileView).Id, OpenMode.ForWrite) as Civil2.ProfileView;
+                            profileView = trans2.GetObject(profileView.Id, OpenMode.ForWrite) as Civil2.ProfileView;
                         }
                         catch (Civil.CivilException ex)
                         {
@@ -446,23 +446,23 @@ namespace DORROVAN
 
 
                                             //Specify where to place the band item
-                                            profileViewBandItemCollection.Last<Civil2.ProfileViewBandItem>().Gap = 0;
+                                            profileViewBandItemCollection.Last().Gap = 0;
 
                                             //Show labels
-                                            profileViewBandItemCollection.Last<Civil2.ProfileViewBandItem>().ShowLabels = true;
+                                            profileViewBandItemCollection.Last().ShowLabels = true;
 
                                             //Major interval
-                                            profileViewBandItemCollection.Last<Civil2.ProfileViewBandItem>().MajorInterval =
+                                            profileViewBandItemCollection.Last().MajorInterval =
                                                 profileViewBandItemCollection[0].MajorInterval;
 
                                             //Minor interval
-                                            profileViewBandItemCollection.Last<Civil2.ProfileViewBandItem>().MinorInterval = 10.0;
+                                            profileViewBandItemCollection.Last().MinorInterval = 10.0;
 
                                             //Profile1
-                                            profileViewBandItemCollection.Last<Civil2.ProfileViewBandItem>().Profile1Id = p.ObjectId;
+                                            profileViewBandItemCollection.Last().Profile1Id = p.ObjectId;
 
                                             //Profile2
-                                            profileViewBandItemCollection.Last<Civil2.ProfileViewBandItem>().Profile2Id = newProf.ObjectId;
+                                            profileViewBandItemCollection.Last().Profile2Id = newProf.ObjectId;
 
                                             //Set profile view bands
                                             profileView.Bands.SetBottomBandItems(profileViewBandItemCollection);
