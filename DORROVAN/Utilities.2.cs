@@ -43,14 +43,14 @@ namespace DORROVAN
             PromptEntityResult perAlign = ed.GetEntity(peopt);
             ObjectIdCollection TurnOutIds = null;
             ObjectId alnObjId = perAlign.ObjectId;
-            double OneinGrad = 0d;
+            double StartChainage = 0d;
             double JP_sta = 0d;
             double Cm_Sta = 0d;
             double HeelofFrog = 0d;
             double HeeloffrogDiv = 0d;
-            double PAInLength = 0d;
+            double PRA_sta = 0d;
 
-            TurnoutSideType Side1 = default(TurnoutSideType);
+            TurnoutSideType Side = default(TurnoutSideType);
 
 
             // On cancel or any other status nothing runs and Excel is never started.
@@ -100,7 +100,7 @@ namespace DORROVAN
                     {
                         row = row + 2;
                         // A critical point this turnout lacks shows 0, not the previous turnout's value.
-                        OneinGrad = JP_sta = Cm_Sta = HeelofFrog = HeeloffrogDiv = PAInLength = 0d;
+                        StartChainage = JP_sta = Cm_Sta = HeelofFrog = HeeloffrogDiv = PRA_sta = 0d;
                         Turnout turnout = tr.GetObject(item, OpenMode.ForWrite) as Turnout;
 
                         String TurnoutModelName = turnout.TurnoutModelName;
@@ -118,24 +118,24 @@ namespace DORROVAN
 
                         double startsta = AlignmentRef.StartingStation;
                         // get all critical points from Turnout Modal
-                        IList<string> criticalPoint = turnout.GetCriticalPoints("default");
+                        IList<string> criticalPoints = turnout.GetCriticalPoints("default");
 
 
                         // The whole row is rewritten on each pass through this loop, so it ends up
                         // holding every value read up to the last critical point.
-                        foreach (string point in criticalPoint)
+                        foreach (string point in criticalPoints)
                         {
                             if (point == "JP")
                             {
                                 JP_sta = turnout.GetCriticalPointStation("default", "JP");
-                                // OneinGrad is the rounded JP station, so columns 2 and 3 show the
+                                // StartChainage is the rounded JP station, so columns 2 and 3 show the
                                 // same chainage.
-                                OneinGrad = Math.Round(JP_sta, 3);
+                                StartChainage = Math.Round(JP_sta, 3);
                             }
                             else if (point == "PRA")
                             {
 
-                                PAInLength = turnout.GetCriticalPointStation("default", "PRA");
+                                PRA_sta = turnout.GetCriticalPointStation("default", "PRA");
 
 
 
@@ -165,16 +165,16 @@ namespace DORROVAN
                             }
                             // The side comes from the turnout itself, so it is the same for every
                             // critical point.
-                            Side1 = turnout.TurnoutSide;
+                            Side = turnout.TurnoutSide;
 
                             WS.Cells[row, 1].Value = Count;
-                            WS.Cells[row, 2].Value = Math.Round(OneinGrad, 3);
+                            WS.Cells[row, 2].Value = Math.Round(StartChainage, 3);
                             WS.Cells[row, 3].Value = Math.Round(JP_sta, 3);
-                            WS.Cells[row, 4].Value = Math.Round(PAInLength, 3);
+                            WS.Cells[row, 4].Value = Math.Round(PRA_sta, 3);
                             WS.Cells[row, 5].Value = Math.Round(Cm_Sta, 3);
                             WS.Cells[row, 6].Value = Math.Round(HeelofFrog, 3);
                             WS.Cells[row, 7].Value = Math.Round(HeeloffrogDiv, 3);
-                            WS.Cells[row, 8].Value = Side1.ToString();
+                            WS.Cells[row, 8].Value = Side.ToString();
 
 
                         }

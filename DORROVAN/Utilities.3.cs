@@ -35,7 +35,7 @@ namespace DORROVAN
             PromptEntityResult id_pr = ed.GetEntity(peo_pad);
             ObjectId id = id_pr.ObjectId;
 
-            double dblreferencestation = 0;
+            double dblstartstation = 0;
 
             string dblJunctionpointStation = string.Empty;
             string dblPointRpecursorApproachStation = string.Empty;
@@ -125,13 +125,13 @@ namespace DORROVAN
                         // second segment as the turnout model.
                         string[] words = name.Split('-');
                         string TO_m = words[1];
-                        string curve = turnout.TurnoutSide.ToString();
+                        string side = turnout.TurnoutSide.ToString();
 
 
 
-                        ObjectId id02 = turnout.MainAlignmentId;
+                        ObjectId mainAlignmentId = turnout.MainAlignmentId;
 
-                        Alignment mainALign = trx.GetObject(id02, OpenMode.ForRead) as Alignment;
+                        Alignment mainALign = trx.GetObject(mainAlignmentId, OpenMode.ForRead) as Alignment;
                         string mainAlignmentName = mainALign.Name;
 
 
@@ -153,17 +153,17 @@ namespace DORROVAN
 
                         // "default" is used here and for every critical point lookup below, so all
                         // stations and locations come from that same configuration.
-                        ObjectId id1 = turnout.GetDivertedAlignmentId("default");
-                        Alignment diverstartalign = trx.GetObject(id1, OpenMode.ForRead) as Alignment;
-                        AlignmentEntityCollection entit00 = diverstartalign.Entities;
+                        ObjectId divertedAlignmentId = turnout.GetDivertedAlignmentId("default");
+                        Alignment diverstartalign = trx.GetObject(divertedAlignmentId, OpenMode.ForRead) as Alignment;
+                        AlignmentEntityCollection divertedEntities = diverstartalign.Entities;
 
                         // Every arc overwrites the radius, so the report shows the radius of the
                         // last arc in entity order. If there is no arc, the radius stays 0.
-                        foreach (AlignmentEntity entit01 in entit00)
+                        foreach (AlignmentEntity entity in divertedEntities)
                         {
-                            if (entit01.EntityType == AlignmentEntityType.Arc)
+                            if (entity.EntityType == AlignmentEntityType.Arc)
                             {
-                                AlignmentArc arc = (AlignmentArc)entit01;
+                                AlignmentArc arc = (AlignmentArc)entity;
 
                                 dbldivergingradius = arc.Radius;
                             }
@@ -175,18 +175,16 @@ namespace DORROVAN
 
 
 
-                        // The names are swapped relative to the properties: dblreferencestation
-                        // holds StartingStation and dblstartstation holds ReferencePointStation.
-                        // Neither is written to the sheet.
-                        dblreferencestation = diverstartalign.StartingStation;
-                        double dblstartstation = diverstartalign.ReferencePointStation;
+                        // Neither station is written to the sheet.
+                        dblstartstation = diverstartalign.StartingStation;
+                        double dblreferencestation = diverstartalign.ReferencePointStation;
                         // Only the names JP, PRA, CM, JT_Main and JT_Diverted are handled. Any
                         // other critical point name still triggers the sheet write below without
                         // changing a value.
-                        IList<string> cp = turnout.GetCriticalPoints("default");
-                        foreach (string Cp in cp)
+                        IList<string> criticalPoints = turnout.GetCriticalPoints("default");
+                        foreach (string point in criticalPoints)
                         {
-                            if (Cp == "JP")
+                            if (point == "JP")
                             {
 
                                 string dblJP = (Math.Round(turnout.GetCriticalPointStation("default", "JP"), 3)).ToString("0000.000");
@@ -222,7 +220,7 @@ namespace DORROVAN
                                 dblJPSPY = JunctionPoint.Y;
 
                             }
-                            else if (Cp == "PRA")
+                            else if (point == "PRA")
                             {
                                 // Same formatting as the JP station: rounded to three decimals,
                                 // then "+" placed three digits left of the decimal point.
@@ -251,7 +249,7 @@ namespace DORROVAN
                                 dblPRASPy = PointRecursorApproachPoint.Y;
 
                             }
-                            else if (Cp == "CM")
+                            else if (point == "CM")
                             {
                                 // Same formatting as the JP station, applied to CM.
                                 string dblCM = (Math.Round(turnout.GetCriticalPointStation("default", "CM"), 3)).ToString("0000.000");
@@ -277,7 +275,7 @@ namespace DORROVAN
                                 dblCMSPy = CounterMarkedPoint.Y;
 
                             }
-                            else if (Cp == "JT_Main")
+                            else if (point == "JT_Main")
                             {
                                 // Same formatting as the JP station, applied to JT_Main.
                                 string dblJTmain = (Math.Round(turnout.GetCriticalPointStation("default", "JT_Main"), 3)).ToString("0000.000");
@@ -303,7 +301,7 @@ namespace DORROVAN
                                 dblJTmainSPx = _JTmain.X;
                                 dblJTmainSPy = _JTmain.Y;
                             }
-                            else if (Cp == "JT_Diverted")
+                            else if (point == "JT_Diverted")
                             {
                                 // Same formatting as the JP station, applied to JT_Diverted.
                                 string dblJTdivert = (Math.Round(turnout.GetCriticalPointStation("default", "JT_Diverted"), 3)).ToString("0000.000");

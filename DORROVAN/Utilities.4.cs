@@ -203,7 +203,7 @@ namespace DORROVAN
                                     double X2 = endX - X + pview.StationStart;
                                     double Y2 = ((endY - Y) / pvStyle.GraphStyle.VerticalExaggeration) + pview.ElevationMin;
                                     Point2d endPoint = new Point2d(X2, Y2);
-                                    ProfileTangent pt6 = pro.Entities.AddFixedTangent(startPoint, endPoint);
+                                    ProfileTangent tangent = pro.Entities.AddFixedTangent(startPoint, endPoint);
                                     break;
                                 case SegmentType.Arc:
                                     CircularArc2d arc = polyline.GetArcSegment2dAt(i);
@@ -221,12 +221,12 @@ namespace DORROVAN
                                     Point2dCollection point = arc.GetSamplePoints(10);
                                     double X5 = point[6].X - X + pview.StationStart;
                                     double Y5 = ((point[6].Y - Y) / pvStyle.GraphStyle.VerticalExaggeration) + pview.ElevationMin;
-                                    Point2d pt3 = new Point2d(X5, Y5);
-                                    Point2d pt2 = new Point2d(X4, Y4);
-                                    Point2d pt1 = new Point2d(X3, Y3);
+                                    Point2d arcMid = new Point2d(X5, Y5);
+                                    Point2d arcEnd = new Point2d(X4, Y4);
+                                    Point2d arcStart = new Point2d(X3, Y3);
                                     // The parabola is passed start, interior point and end, in
                                     // that order. The interior point goes in the middle argument.
-                                    ProfileParabolaSymmetric ppp1 = pro.Entities.AddFixedSymmetricParabolaByThreePoints(pt1, pt3, pt2);
+                                    ProfileParabolaSymmetric parabola = pro.Entities.AddFixedSymmetricParabolaByThreePoints(arcStart, arcMid, arcEnd);
                                     break;
                             }
                         }
@@ -362,7 +362,7 @@ namespace DORROVAN
                                         double X2 = endX - X + pview.StationStart;
                                         double Y2 = ((endY - Y) / pvStyle.GraphStyle.VerticalExaggeration) + pview.ElevationMin;
                                         Point2d endPoint = new Point2d(X2, Y2);
-                                        ProfileTangent pt6 = pro.Entities.AddFixedTangent(startPoint, endPoint);
+                                        ProfileTangent tangent = pro.Entities.AddFixedTangent(startPoint, endPoint);
                                         break;
                                     case SegmentType.Arc:
                                         CircularArc2d arc = polyline.GetArcSegment2dAt(i);
@@ -377,10 +377,10 @@ namespace DORROVAN
                                         Point2dCollection point = arc.GetSamplePoints(10);
                                         double X5 = point[6].X - X + pview.StationStart;
                                         double Y5 = ((point[6].Y - Y) / pvStyle.GraphStyle.VerticalExaggeration) + pview.ElevationMin;
-                                        Point2d pt3 = new Point2d(X5, Y5);
-                                        Point2d pt2 = new Point2d(X4, Y4);
-                                        Point2d pt1 = new Point2d(X3, Y3);
-                                        ProfileParabolaSymmetric ppp1 = pro.Entities.AddFixedSymmetricParabolaByThreePoints(pt1, pt3, pt2);
+                                        Point2d arcMid = new Point2d(X5, Y5);
+                                        Point2d arcEnd = new Point2d(X4, Y4);
+                                        Point2d arcStart = new Point2d(X3, Y3);
+                                        ProfileParabolaSymmetric parabola = pro.Entities.AddFixedSymmetricParabolaByThreePoints(arcStart, arcMid, arcEnd);
                                         break;
                                 }
                                 newpline.Erase(true);//set up bool parameter: true for 'erase' and false for 'unerase'

@@ -242,26 +242,26 @@ namespace DORROVAN
 
             using (Transaction acTrans = acCurDb.TransactionManager.StartTransaction())
             {
-                bool flag = false;
-                PromptEntityResult profileView = null;
-                while (!flag)
+                bool viewPicked = false;
+                PromptEntityResult ent = null;
+                while (!viewPicked)
                 {
-                    profileView = editor.GetEntity("Select profile view");
-                    if (profileView.Status != PromptStatus.OK)
+                    ent = editor.GetEntity("Select profile view");
+                    if (ent.Status != PromptStatus.OK)
                         return;
-                    Autodesk.AutoCAD.DatabaseServices.DBObject profileViewEntity = profileView.ObjectId.GetObject(Autodesk.AutoCAD.DatabaseServices.OpenMode.ForRead);
+                    Autodesk.AutoCAD.DatabaseServices.DBObject profileViewEntity = ent.ObjectId.GetObject(Autodesk.AutoCAD.DatabaseServices.OpenMode.ForRead);
                     string type = profileViewEntity.GetType().Name;
 
                     // The exact runtime type name is compared, so a subclass of ProfileView is
                     // rejected as well. The prompt repeats until a match or a cancel.
                     if (type != "ProfileView")
                         editor.WriteMessage("Invalid selection! Please select profile view only");
-                    else flag = true;
+                    else viewPicked = true;
                 }
 
                 System.Threading.Thread.Sleep(2000);
 
-                ProfileView profilevw = profileView.ObjectId.GetObject(Autodesk.AutoCAD.DatabaseServices.OpenMode.ForWrite) as ProfileView;
+                ProfileView profilevw = ent.ObjectId.GetObject(Autodesk.AutoCAD.DatabaseServices.OpenMode.ForWrite) as ProfileView;
 
                 ProfileViewBandItemCollection profileBandItemCollection;
 
@@ -289,42 +289,42 @@ namespace DORROVAN
                         profileBandItemCollection.Last().MajorInterval = 100.0;
                         profileBandItemCollection.Last().MinorInterval = 10.0;
 
-                        bool flag1 = false;
-                        profileView = null;
-                        while (!flag1)
+                        bool profile1Picked = false;
+                        ent = null;
+                        while (!profile1Picked)
                         {
-                            profileView = editor.GetEntity("Select profile 1");
-                            if (profileView.Status != PromptStatus.OK)
+                            ent = editor.GetEntity("Select profile 1");
+                            if (ent.Status != PromptStatus.OK)
                                 return;
-                            Autodesk.AutoCAD.DatabaseServices.DBObject profileEntity = profileView.ObjectId.GetObject(Autodesk.AutoCAD.DatabaseServices.OpenMode.ForRead);
+                            Autodesk.AutoCAD.DatabaseServices.DBObject profileEntity = ent.ObjectId.GetObject(Autodesk.AutoCAD.DatabaseServices.OpenMode.ForRead);
                             string type = profileEntity.GetType().Name;
 
                             // An exact type-name match is required. Cancelling here returns before
                             // the commit, so the band is not kept.
                             if (type != "Profile")
                                 editor.WriteMessage("Invalid selection! Please select profile only");
-                            else flag1 = true;
+                            else profile1Picked = true;
                         }
 
                         System.Threading.Thread.Sleep(2000);
                         // Profile 1 is the minuend in the band's label expression.
-                        profileBandItemCollection.Last().Profile1Id = profileView.ObjectId;
+                        profileBandItemCollection.Last().Profile1Id = ent.ObjectId;
 
-                        bool flag2 = false;
-                        profileView = null;
-                        while (!flag2)
+                        bool profile2Picked = false;
+                        ent = null;
+                        while (!profile2Picked)
                         {
-                            profileView = editor.GetEntity("Select profile 2");
-                            if (profileView.Status != PromptStatus.OK)
+                            ent = editor.GetEntity("Select profile 2");
+                            if (ent.Status != PromptStatus.OK)
                                 return;
-                            Autodesk.AutoCAD.DatabaseServices.DBObject profileEntity = profileView.ObjectId.GetObject(Autodesk.AutoCAD.DatabaseServices.OpenMode.ForRead);
+                            Autodesk.AutoCAD.DatabaseServices.DBObject profileEntity = ent.ObjectId.GetObject(Autodesk.AutoCAD.DatabaseServices.OpenMode.ForRead);
                             string type = profileEntity.GetType().Name;
 
                             if (type != "Profile")
                                 editor.WriteMessage("Invalid selection! Please select profile only");
-                            else flag2 = true;
+                            else profile2Picked = true;
                         }
-                        profileBandItemCollection.Last().Profile2Id = profileView.ObjectId;
+                        profileBandItemCollection.Last().Profile2Id = ent.ObjectId;
 
                         // Writing the edited collection back is what applies the new band to the
                         // view.

@@ -22,7 +22,7 @@ namespace DORROVAN
     public partial class Utilities : IExtensionApplication
     {
         [CommandMethod("InsertBand")]
-        public static void insertLabels()
+        public static void InsertBand()
         {
             //the command to insert a band to the pv
             CivilDocument civDoc = CivilApplication.ActiveDocument;
@@ -358,10 +358,10 @@ namespace DORROVAN
                                 for (int j = 0; j < pipeIds.Count; j++)
                                 {
                                     p = tran.GetObject(pipeIds[j], OpenMode.ForRead) as Pipe;
-                                    ObjectIdCollection pvPartIds = p.GetProfileViewsDisplayingMe();
+                                    ObjectIdCollection pvIds = p.GetProfileViewsDisplayingMe();
                                     // The entries are added only when this profile view displays
                                     // the pipe.
-                                    if (pvPartIds.Contains(profileView.Id))
+                                    if (pvIds.Contains(profileView.Id))
                                     {
                                         string pName = p.Name;
                                         double pStartStation = p.StartStation;

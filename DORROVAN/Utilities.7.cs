@@ -213,13 +213,13 @@ namespace DORROVAN
                         }
 
 
-                        ObjectIdCollection networkAtDSectionViewIds = new ObjectIdCollection();
+                        ObjectIdCollection pipeIds = new ObjectIdCollection();
                         // Every pipe network in the drawing is scanned, and the pipes are filtered
                         // by view further down.
-                        ObjectIdCollection IdCol = cDoc.GetPipeNetworkIds(); 
-                        if (IdCol.Count != 0)
+                        ObjectIdCollection networkIds = cDoc.GetPipeNetworkIds(); 
+                        if (networkIds.Count != 0)
                         {
-                            foreach (ObjectId networkId in IdCol)
+                            foreach (ObjectId networkId in networkIds)
                             {
                                 Civil2.Network network = null;
                                 try
@@ -231,9 +231,9 @@ namespace DORROVAN
                                     MessageBox.Show(ex.Message);
                                 }
                                 
-                                foreach (ObjectId networkObj in network.GetPipeIds())
+                                foreach (ObjectId pipeId in network.GetPipeIds())
                                 {
-                                    networkAtDSectionViewIds.Add(networkObj);
+                                    pipeIds.Add(pipeId);
                                 }
                             }
 
@@ -241,13 +241,13 @@ namespace DORROVAN
                             // This is a fresh station map for gravity pipes, with the same
                             // shared-station rule as the pressure pipe map.
                             Dictionary<double, double> stationsAndElevations = new Dictionary<double, double>();
-                            for (int i = 0; i < networkAtDSectionViewIds.Count; i++)
+                            for (int i = 0; i < pipeIds.Count; i++)
                             {
                                 Civil2.Pipe pipe = null;
                                     
                                 try
                                 {
-                                    pipe = trans2.GetObject(networkAtDSectionViewIds[i], OpenMode.ForRead) as Civil2.Pipe;
+                                    pipe = trans2.GetObject(pipeIds[i], OpenMode.ForRead) as Civil2.Pipe;
                                 }
                                 catch (Civil.CivilException ex)
                                 {

@@ -44,8 +44,8 @@ namespace DORROVAN
                 Editor ed = Application.DocumentManager.MdiActiveDocument.Editor;
                 using (Transaction tr = db.TransactionManager.StartTransaction())
                 {
-                    TableStylesRoot bandStyleRoot = cdoc.Styles.TableStyles;
-                    TableStyleCollection tblStyles = bandStyleRoot.AlignmentSegmentTableStyles;
+                    TableStylesRoot tableStylesRoot = cdoc.Styles.TableStyles;
+                    TableStyleCollection tblStyles = tableStylesRoot.AlignmentSegmentTableStyles;
                     for (int i = 0; i < tblStyles.Count; i++)
                     {
                         TableStyle st = null;
@@ -69,17 +69,17 @@ namespace DORROVAN
                         }
                     }
                     tblStyles.Add("Tablestyle 02");
-                    TableStyle newBandStyle = null;
+                    TableStyle newTableStyle = null;
                     try
                     {
-                        newBandStyle = tblStyles["Tablestyle 02"].GetObject(OpenMode.ForWrite) as TableStyle;
+                        newTableStyle = tblStyles["Tablestyle 02"].GetObject(OpenMode.ForWrite) as TableStyle;
                     }
                     catch (Autodesk.AutoCAD.Runtime.Exception ex)
                     {
                         System.Windows.Forms.MessageBox.Show(ex.Message);
                     }
-                    newBandStyle.Title = "Alignment Geometry For <[Name(CP)]>";
-                    ColumnStyleCollection colstyles = newBandStyle.ColumnStyles;
+                    newTableStyle.Title = "Alignment Geometry For <[Name(CP)]>";
+                    ColumnStyleCollection colstyles = newTableStyle.ColumnStyles;
                     // Column 0 is kept and only the others are removed, because the loop stops
                     // before index 0. A fresh style with, say, 4 columns is reduced to 1, and the
                     // seven columns added below become columns 1 to 7.
@@ -100,10 +100,10 @@ namespace DORROVAN
                     // only candidate is column 0.
                     for (int i = 0; i < colstyles.Count; i++)
                     {
-                        object stylpr = colstyles[i];
-                        if (stylpr.GetType().ToString().Contains("SegmentColumnStyle"))
+                        object colstyle = colstyles[i];
+                        if (colstyle.GetType().ToString().Contains("SegmentColumnStyle"))
                         {
-                            defstyle = stylpr as SegmentColumnStyle;
+                            defstyle = colstyle as SegmentColumnStyle;
                         }
                     }
                     {
@@ -114,67 +114,67 @@ namespace DORROVAN
                             // created.
                             colstyles.Add();
                             colstyles[colstyles.Count - 1].HeaderStringFormatted = "PT";
-                            SegmentColumnStyle defstyl = colstyles[colstyles.Count - 1] as SegmentColumnStyle;
+                            SegmentColumnStyle ptColumn = colstyles[colstyles.Count - 1] as SegmentColumnStyle;
                             // Each column sets one content string for each segment kind: tangent,
                             // curve or spiral, and spiral-curve-spiral. An empty string leaves
                             // that cell blank for that kind.
-                            defstyl.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataString, "PT");
-                            defstyl.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataCurveOrSpiral, "PC");
-                            defstyl.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataSpiralCurveSpiral, "");
+                            ptColumn.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataString, "PT");
+                            ptColumn.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataCurveOrSpiral, "PC");
+                            ptColumn.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataSpiralCurveSpiral, "");
                             colstyles.Add();
                             colstyles[colstyles.Count - 1].HeaderStringFormatted = "Chainage";
-                            SegmentColumnStyle defstyle1 = colstyles[colstyles.Count - 1] as SegmentColumnStyle;
-                            defstyle1.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataString, "Start = <[Start Station(Uft|FS|P2|RN|AP|Sn|TP|B2|EN|W0|OF)]> \nEnd = <[End Station(Uft|FS|P2|RN|AP|Sn|TP|B2|EN|W0|OF)]>");
-                            defstyle1.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataCurveOrSpiral, "Start = <[Start Station(Uft|FS|P2|RN|AP|Sn|TP|B2|EN|W0|OF)]> \nEnd = <[End Station(Uft|FS|P2|RN|AP|Sn|TP|B2|EN|W0|OF)]>");
-                            defstyle1.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataSpiralCurveSpiral, "Start = <[Start Station(Uft|FS|P2|RN|AP|Sn|TP|B2|EN|W0|OF)]> \nEnd = <[End Station(Uft|FS|P2|RN|AP|Sn|TP|B2|EN|W0|OF)]>");
+                            SegmentColumnStyle chainageColumn = colstyles[colstyles.Count - 1] as SegmentColumnStyle;
+                            chainageColumn.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataString, "Start = <[Start Station(Uft|FS|P2|RN|AP|Sn|TP|B2|EN|W0|OF)]> \nEnd = <[End Station(Uft|FS|P2|RN|AP|Sn|TP|B2|EN|W0|OF)]>");
+                            chainageColumn.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataCurveOrSpiral, "Start = <[Start Station(Uft|FS|P2|RN|AP|Sn|TP|B2|EN|W0|OF)]> \nEnd = <[End Station(Uft|FS|P2|RN|AP|Sn|TP|B2|EN|W0|OF)]>");
+                            chainageColumn.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataSpiralCurveSpiral, "Start = <[Start Station(Uft|FS|P2|RN|AP|Sn|TP|B2|EN|W0|OF)]> \nEnd = <[End Station(Uft|FS|P2|RN|AP|Sn|TP|B2|EN|W0|OF)]>");
 
 
                             colstyles.Add();
                             colstyles[colstyles.Count - 1].HeaderStringFormatted = "Easting";
-                            SegmentColumnStyle defstyle2 = colstyles[colstyles.Count - 1] as SegmentColumnStyle;
-                            defstyle2.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataString, "<[Start Easting(Uft|P4|RN|AP|GC|UN|Sn|OF)]>");
-                            defstyle2.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataCurveOrSpiral, "<[Start Easting(Uft|P4|RN|AP|GC|UN|Sn|OF)]>");
-                            defstyle2.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataSpiralCurveSpiral, "<[Start Easting(Uft|P4|RN|AP|GC|UN|Sn|OF)]>");
+                            SegmentColumnStyle eastingColumn = colstyles[colstyles.Count - 1] as SegmentColumnStyle;
+                            eastingColumn.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataString, "<[Start Easting(Uft|P4|RN|AP|GC|UN|Sn|OF)]>");
+                            eastingColumn.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataCurveOrSpiral, "<[Start Easting(Uft|P4|RN|AP|GC|UN|Sn|OF)]>");
+                            eastingColumn.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataSpiralCurveSpiral, "<[Start Easting(Uft|P4|RN|AP|GC|UN|Sn|OF)]>");
 
 
                             colstyles.Add();
                             colstyles[colstyles.Count - 1].HeaderStringFormatted = "Northing";
-                            SegmentColumnStyle defstyle3 = colstyles[colstyles.Count - 1] as SegmentColumnStyle;
-                            defstyle3.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataString, "<[Start Northing(Uft|P4|RN|AP|GC|UN|Sn|OF)]>");
-                            defstyle3.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataCurveOrSpiral, "<[Start Northing(Uft|P4|RN|AP|GC|UN|Sn|OF)]>");
-                            defstyle3.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataSpiralCurveSpiral, "<[Start Northing(Uft|P4|RN|AP|GC|UN|Sn|OF)]>");
+                            SegmentColumnStyle northingColumn = colstyles[colstyles.Count - 1] as SegmentColumnStyle;
+                            northingColumn.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataString, "<[Start Northing(Uft|P4|RN|AP|GC|UN|Sn|OF)]>");
+                            northingColumn.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataCurveOrSpiral, "<[Start Northing(Uft|P4|RN|AP|GC|UN|Sn|OF)]>");
+                            northingColumn.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataSpiralCurveSpiral, "<[Start Northing(Uft|P4|RN|AP|GC|UN|Sn|OF)]>");
 
                             colstyles.Add();
                             colstyles[colstyles.Count - 1].HeaderStringFormatted = "Length";
-                            SegmentColumnStyle defstyle4 = colstyles[colstyles.Count - 1] as SegmentColumnStyle;
-                            defstyle4.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataString, "<[Length(Uft|P2|RN|AP|GC|UN|Sn|OF)]>");
-                            defstyle4.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataCurveOrSpiral, "<[Length(Uft|P2|RN|AP|GC|UN|Sn|OF)]>");
-                            defstyle4.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataSpiralCurveSpiral, "<[Length(Uft|P2|RN|AP|GC|UN|Sn|OF)]>");
+                            SegmentColumnStyle lengthColumn = colstyles[colstyles.Count - 1] as SegmentColumnStyle;
+                            lengthColumn.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataString, "<[Length(Uft|P2|RN|AP|GC|UN|Sn|OF)]>");
+                            lengthColumn.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataCurveOrSpiral, "<[Length(Uft|P2|RN|AP|GC|UN|Sn|OF)]>");
+                            lengthColumn.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataSpiralCurveSpiral, "<[Length(Uft|P2|RN|AP|GC|UN|Sn|OF)]>");
                             colstyles.Add();
 
                             colstyles[colstyles.Count - 1].HeaderStringFormatted = "Bearing";
-                            SegmentColumnStyle defstyle5 = colstyles[colstyles.Count - 1] as SegmentColumnStyle;
-                            defstyle5.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataString, "<[Tangent Direction(Udeg|FDMSdSp|MB|P4|RN|DSn|CU|AP|EN|DZY|OF)]>");
+                            SegmentColumnStyle bearingColumn = colstyles[colstyles.Count - 1] as SegmentColumnStyle;
+                            bearingColumn.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataString, "<[Tangent Direction(Udeg|FDMSdSp|MB|P4|RN|DSn|CU|AP|EN|DZY|OF)]>");
                             // Tangents show their own direction, while curves and spirals show the
                             // chord direction, because a curve has no single tangent direction.
-                            defstyle5.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataCurveOrSpiral, "<[Chord Direction(Udeg|FDMSdSp|MB|P4|RN|DSn|CU|AP|EN|DZY|OF)]>");
-                            defstyle5.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataSpiralCurveSpiral, "");
+                            bearingColumn.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataCurveOrSpiral, "<[Chord Direction(Udeg|FDMSdSp|MB|P4|RN|DSn|CU|AP|EN|DZY|OF)]>");
+                            bearingColumn.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataSpiralCurveSpiral, "");
 
                             colstyles.Add();
 
                             colstyles[colstyles.Count - 1].HeaderStringFormatted = "Spiral Offset";
-                            SegmentColumnStyle defstyle6 = colstyles[colstyles.Count - 1] as SegmentColumnStyle;
-                            defstyle6.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataString, "");
-                            defstyle6.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataCurveOrSpiral, "");
+                            SegmentColumnStyle spiralOffsetColumn = colstyles[colstyles.Count - 1] as SegmentColumnStyle;
+                            spiralOffsetColumn.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataString, "");
+                            spiralOffsetColumn.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataCurveOrSpiral, "");
                             // Only spiral-curve-spiral groups get a value in this column, taken
                             // from their P property. The other segment kinds stay blank.
-                            defstyle6.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataSpiralCurveSpiral, "<[P(Uft|P2|RN|AP|GC|UN|Sn|OF)]>");
+                            spiralOffsetColumn.SetContentStringFormatted(TableSegmentDataType.aecTableSegmentDataSpiralCurveSpiral, "<[P(Uft|P2|RN|AP|GC|UN|Sn|OF)]>");
 
                             // This index counts the column kept from the default style, so 3 is
                             // the third added column, Easting, not Northing. Adding or removing
                             // columns above shifts which column the table sorts on.
-                            newBandStyle.SortingColumn = 3;
-                            TableSortingOrderType order = newBandStyle.SortingOrder;
+                            newTableStyle.SortingColumn = 3;
+                            TableSortingOrderType order = newTableStyle.SortingOrder;
                         }
                         catch (Autodesk.AutoCAD.Runtime.Exception ex)
                         {
