@@ -347,7 +347,7 @@ namespace TrumphetInterchange
                             // pts[0] assumes the two parent roads cross at least once. If they do
                             // not cross, indexing throws, and the catch below shows the message,
                             // so no labels are committed for this view.
-                            mralign.IntersectWith(crigthalign, 0, pts, IntPtr.Zero, IntPtr.Zero);
+                            mralign.IntersectWith(crigthalign, Intersect.OnBothOperands, pts, IntPtr.Zero, IntPtr.Zero);
                             mralign.StationOffset(pts[0].X, pts[0].Y, ref sta1, ref off1);
 
                             // The parent line whose station range strictly contains the crossing
@@ -389,7 +389,7 @@ namespace TrumphetInterchange
                             double stasec = 0.0;
                             double offsec = 0.0;
                             Point3dCollection ptsec = new Point3dCollection();
-                            crigthalign.IntersectWith(mralign, 0, ptsec, IntPtr.Zero, IntPtr.Zero);
+                            crigthalign.IntersectWith(mralign, Intersect.OnBothOperands, ptsec, IntPtr.Zero, IntPtr.Zero);
                             crigthalign.StationOffset(ptsec[0].X, ptsec[0].Y, ref stasec, ref offsec);
 
                             AlignmentEntityCollection optAliEnts = crigthalign.Entities;
@@ -937,7 +937,7 @@ namespace TrumphetInterchange
                         // The crossing station is still measured on the main road. The direction
                         // search below walks the first parent's lines, so the two must run along
                         // the same road for a line to match.
-                        mralign.IntersectWith(crigthalign, 0, pts, IntPtr.Zero, IntPtr.Zero);
+                        mralign.IntersectWith(crigthalign, Intersect.OnBothOperands, pts, IntPtr.Zero, IntPtr.Zero);
                         mralign.StationOffset(pts[0].X, pts[0].Y, ref sta1, ref off1);
 
                         foreach (AlignmentEntity aliEnt in Inputs.firstAlign.Entities)
@@ -972,7 +972,7 @@ namespace TrumphetInterchange
                         double stasec = 0.0;
                         double offsec = 0.0;
                         Point3dCollection ptsec = new Point3dCollection();
-                        crigthalign.IntersectWith(mralign, 0, ptsec, IntPtr.Zero, IntPtr.Zero);
+                        crigthalign.IntersectWith(mralign, Intersect.OnBothOperands, ptsec, IntPtr.Zero, IntPtr.Zero);
                         crigthalign.StationOffset(ptsec[0].X, ptsec[0].Y, ref stasec, ref offsec);
 
                         // The direction for crossing-road labels comes from the second parent's
