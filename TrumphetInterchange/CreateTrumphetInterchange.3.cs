@@ -286,10 +286,10 @@ namespace TrumphetInterchange
 
                             // The band set is saved as a new band set style. Its name carries the
                             // time so that it does not collide with styles saved in earlier runs.
-                            ObjectId newpvstyle = profileView.Bands.SaveAsBandSetStyle("TrumphetPvD1" + DateTime.Now.ToShortTimeString());
-                            ObjectId newstyle1 = profileView.StyleId;
+                            ObjectId bandSetStyle = profileView.Bands.SaveAsBandSetStyle("TrumphetPvD1" + DateTime.Now.ToShortTimeString());
+                            ObjectId pvstyle = profileView.StyleId;
 
-                            Pvid = ProfileView.Create(dalign.ObjectId, Inputs.pvpv, Inputs.profileviewName, newpvstyle, newstyle1);
+                            Pvid = ProfileView.Create(dalign.ObjectId, Inputs.pvpv, Inputs.profileviewName, bandSetStyle, pvstyle);
                             ObjectId layerid = dalign.LayerId;
 
                             // The first profile style and the first profile label set in the
@@ -490,7 +490,7 @@ namespace TrumphetInterchange
                                             }
                                             foreach (Station sta in stas)
                                             {
-                                                double exelev = sta.RawStation;
+                                                double exsta = sta.RawStation;
                                                 Point2d p2d = sta.Location;
                                                 Point2d dp2dstart = alDLin.StartPoint;
                                                 Point2d dp2dend = alDLin.EndPoint;
@@ -511,7 +511,7 @@ namespace TrumphetInterchange
                                                     // 100 = 0.2, so the label is placed 0.2 below the
                                                     // parent's existing elevation.
                                                     double ofIn = Convert.ToDouble(resultOffsetIn) * Convert.ToDouble(result) / 100;
-                                                    double elev = prmrexisting.ElevationAt(exelev);
+                                                    double elev = prmrexisting.ElevationAt(exsta);
                                                     // Labels are placed at the ramp's own start or end
                                                     // station. The elevation comes from the parent
                                                     // profile at the matching parent station.
@@ -526,7 +526,7 @@ namespace TrumphetInterchange
 
                                                     string resultOffsetIn = ExtractNumericValue(OffsetInDiiagonal.Text);
                                                     double ofIn = Convert.ToDouble(resultOffsetIn) * Convert.ToDouble(result) / 100;
-                                                    double elev = prmrexisting.ElevationAt(exelev);
+                                                    double elev = prmrexisting.ElevationAt(exsta);
                                                     ObjectId stala = StationElevationLabel.Create(pv.ObjectId, labelStylePV.ObjectId, markerStyle.ObjectId, dend, elev - ofIn);
                                                     statlabelD = tr.GetObject(stala, OpenMode.ForWrite) as StationElevationLabel;
 
@@ -551,7 +551,7 @@ namespace TrumphetInterchange
                                             }
                                             foreach (Station sta in prCstas)
                                             {
-                                                double exelev = sta.RawStation;
+                                                double exsta = sta.RawStation;
                                                 Point2d p2d = sta.Location;
                                                 Point2d dp2dstart = alDLin.StartPoint;
                                                 Point2d dp2dend = alDLin.EndPoint;
@@ -563,10 +563,10 @@ namespace TrumphetInterchange
                                                 {
                                                     string result = ExtractNumericValue(DcrSlope.Text);
 
-                                                    string resultOffsetIn = ExtractNumericValue(OffsetOutDiagonal.Text);
-                                                    double ofIn = Convert.ToDouble(resultOffsetIn) * Convert.ToDouble(result) / 100;
-                                                    double elev = prCrexisting.ElevationAt(exelev);
-                                                    ObjectId stala = StationElevationLabel.Create(pv.ObjectId, labelStylePV.ObjectId, markerStyle.ObjectId, dstart, elev - ofIn);
+                                                    string resultOffsetOut = ExtractNumericValue(OffsetOutDiagonal.Text);
+                                                    double ofOut = Convert.ToDouble(resultOffsetOut) * Convert.ToDouble(result) / 100;
+                                                    double elev = prCrexisting.ElevationAt(exsta);
+                                                    ObjectId stala = StationElevationLabel.Create(pv.ObjectId, labelStylePV.ObjectId, markerStyle.ObjectId, dstart, elev - ofOut);
                                                     statlabelD = tr.GetObject(stala, OpenMode.ForWrite) as StationElevationLabel;
 
 
@@ -576,10 +576,10 @@ namespace TrumphetInterchange
                                                 {
                                                     string result = ExtractNumericValue(DcrSlope.Text);
 
-                                                    string resultOffsetIn = ExtractNumericValue(OffsetOutDiagonal.Text);
-                                                    double ofIn = Convert.ToDouble(resultOffsetIn) * Convert.ToDouble(result) / 100;
-                                                    double elev = prCrexisting.ElevationAt(exelev);
-                                                    ObjectId stala = StationElevationLabel.Create(pv.ObjectId, labelStylePV.ObjectId, markerStyle.ObjectId, dend, elev - ofIn);
+                                                    string resultOffsetOut = ExtractNumericValue(OffsetOutDiagonal.Text);
+                                                    double ofOut = Convert.ToDouble(resultOffsetOut) * Convert.ToDouble(result) / 100;
+                                                    double elev = prCrexisting.ElevationAt(exsta);
+                                                    ObjectId stala = StationElevationLabel.Create(pv.ObjectId, labelStylePV.ObjectId, markerStyle.ObjectId, dend, elev - ofOut);
                                                     statlabelD = tr.GetObject(stala, OpenMode.ForWrite) as StationElevationLabel;
 
 
@@ -872,8 +872,8 @@ namespace TrumphetInterchange
                         ObjectIdCollection pviewids = Inputs.firstAlign.GetProfileViewIds();
                         profileView2 = tr.GetObject(pviewids[0], OpenMode.ForRead) as ProfileView;
 
-                        ObjectId newpvstyle = profileView2.Bands.SaveAsBandSetStyle("TrumphetPvD2" + DateTime.Now.ToShortTimeString());
-                        ObjectId newstyle1 = profileView2.StyleId;
+                        ObjectId bandSetStyle = profileView2.Bands.SaveAsBandSetStyle("TrumphetPvD2" + DateTime.Now.ToShortTimeString());
+                        ObjectId pvstyle = profileView2.StyleId;
                         ProfileViewStyle pvstyplot = null;
                         ProfileViewBandSetStyle newstyle = null;
                         ProfileViewStyleCollection profileViewStyleCollection = civildoc.Styles.ProfileViewStyles;
@@ -896,7 +896,7 @@ namespace TrumphetInterchange
                         }
                         // The second view's name is the entered view name plus "2" and the time,
                         // as the first view's is the timestamped one stored in Inputs.
-                        Pvid2 = ProfileView.Create(dalign2.ObjectId, Inputs.pvpv2, DProfileViewName.Text + "2" + DateTime.Now.ToShortTimeString(), newpvstyle, newstyle1);
+                        Pvid2 = ProfileView.Create(dalign2.ObjectId, Inputs.pvpv2, DProfileViewName.Text + "2" + DateTime.Now.ToShortTimeString(), bandSetStyle, pvstyle);
                         ObjectId layerid = dalign2.LayerId;
 
                         ObjectId profilestyleid2 = civildoc.Styles.ProfileStyles[0];
@@ -1075,7 +1075,7 @@ namespace TrumphetInterchange
                                         }
                                         foreach (Station sta in stas)
                                         {
-                                            double exelev = sta.RawStation;
+                                            double exsta = sta.RawStation;
                                             Point2d p2d = sta.Location;
                                             Point2d dp2dstart = alDLin.StartPoint;
                                             Point2d dp2dend = alDLin.EndPoint;
@@ -1085,7 +1085,7 @@ namespace TrumphetInterchange
 
                                                 string resultOffsetIn = ExtractNumericValue(OffsetInDiiagonal.Text);
                                                 double ofIn = Convert.ToDouble(resultOffsetIn) * Convert.ToDouble(result) / 100;
-                                                double elev = prmrexisting.ElevationAt(exelev);
+                                                double elev = prmrexisting.ElevationAt(exsta);
                                                 ObjectId stala = StationElevationLabel.Create(pv2.ObjectId, labelStylePV.ObjectId, markerStyle.ObjectId, dstart, elev - ofIn);
                                                 statlabelD = tr.GetObject(stala, OpenMode.ForWrite) as StationElevationLabel;
 
@@ -1097,7 +1097,7 @@ namespace TrumphetInterchange
 
                                                 string resultOffsetIn = ExtractNumericValue(OffsetInDiiagonal.Text);
                                                 double ofIn = Convert.ToDouble(resultOffsetIn) * Convert.ToDouble(result) / 100;
-                                                double elev = prmrexisting.ElevationAt(exelev);
+                                                double elev = prmrexisting.ElevationAt(exsta);
                                                 ObjectId stala = StationElevationLabel.Create(pv2.ObjectId, labelStylePV.ObjectId, markerStyle.ObjectId, dend, elev - ofIn);
                                                 statlabelD = tr.GetObject(stala, OpenMode.ForWrite) as StationElevationLabel;
 
@@ -1119,7 +1119,7 @@ namespace TrumphetInterchange
                                         }
                                         foreach (Station sta in stasecond1)
                                         {
-                                            double exelev = sta.RawStation;
+                                            double exsta = sta.RawStation;
                                             Point2d p2d = sta.Location;
                                             Point2d dp2dstart = alDLin.StartPoint;
                                             Point2d dp2dend = alDLin.EndPoint;
@@ -1127,10 +1127,10 @@ namespace TrumphetInterchange
                                             {
                                                 string result = ExtractNumericValue(DcrSlope.Text);
 
-                                                string resultOffsetIn = ExtractNumericValue(OffsetOutDiagonal.Text);
-                                                double ofIn = Convert.ToDouble(resultOffsetIn) * Convert.ToDouble(result) / 100;
-                                                double elev = prexisting2.ElevationAt(exelev);
-                                                ObjectId stala = StationElevationLabel.Create(pv2.ObjectId, labelStylePV.ObjectId, markerStyle.ObjectId, dstart, elev - ofIn);
+                                                string resultOffsetOut = ExtractNumericValue(OffsetOutDiagonal.Text);
+                                                double ofOut = Convert.ToDouble(resultOffsetOut) * Convert.ToDouble(result) / 100;
+                                                double elev = prexisting2.ElevationAt(exsta);
+                                                ObjectId stala = StationElevationLabel.Create(pv2.ObjectId, labelStylePV.ObjectId, markerStyle.ObjectId, dstart, elev - ofOut);
                                                 statlabelD = tr.GetObject(stala, OpenMode.ForWrite) as StationElevationLabel;
 
 
@@ -1140,10 +1140,10 @@ namespace TrumphetInterchange
                                             {
                                                 string result = ExtractNumericValue(DcrSlope.Text);
 
-                                                string resultOffsetIn = ExtractNumericValue(OffsetOutDiagonal.Text);
-                                                double ofIn = Convert.ToDouble(resultOffsetIn) * Convert.ToDouble(result) / 100;
-                                                double elev = prexisting2.ElevationAt(exelev);
-                                                ObjectId stala = StationElevationLabel.Create(pv2.ObjectId, labelStylePV.ObjectId, markerStyle.ObjectId, dend, elev - ofIn);
+                                                string resultOffsetOut = ExtractNumericValue(OffsetOutDiagonal.Text);
+                                                double ofOut = Convert.ToDouble(resultOffsetOut) * Convert.ToDouble(result) / 100;
+                                                double elev = prexisting2.ElevationAt(exsta);
+                                                ObjectId stala = StationElevationLabel.Create(pv2.ObjectId, labelStylePV.ObjectId, markerStyle.ObjectId, dend, elev - ofOut);
                                                 statlabelD = tr.GetObject(stala, OpenMode.ForWrite) as StationElevationLabel;
 
 

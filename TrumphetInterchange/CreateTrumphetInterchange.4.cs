@@ -359,7 +359,7 @@ namespace TrumphetInterchange
 
                             ObjectIdCollection mrProfileIds = mrAlignment.GetProfileIds();
                             Station[] mrStations = mrAlignment.GetStationSet(StationTypes.All, 1.0);
-                            Vector2d mrAlignPerpVector = new Vector2d();
+                            Vector2d mrAlignVector = new Vector2d();
                             AlignmentLine mralignLine = null;
                             double mrstation = 0.0;
                             double mroffset = 0.0;
@@ -370,7 +370,7 @@ namespace TrumphetInterchange
                             // intersect, points[0] throws and every label step is skipped through
                             // the outer catch.
                             mrAlignment.StationOffset(points[0].X, points[0].Y, ref mrstation, ref mroffset);
-                            //Find mr align perp vector
+                            //Find mr align vector
                             AlignmentEntityCollection mrEntities = mrAlignment.Entities;
                             foreach (AlignmentEntity ent in mrEntities)
                             {
@@ -385,7 +385,7 @@ namespace TrumphetInterchange
                                     // the last tangent that contains the station wins.
                                     if (mrstartStatation < mrstation && mrstation < mrendStatation)
                                     {
-                                        mrAlignPerpVector = mralignLine.StartPoint.GetVectorTo(mralignLine.EndPoint);
+                                        mrAlignVector = mralignLine.StartPoint.GetVectorTo(mralignLine.EndPoint);
                                     }
                                 }
                             }
@@ -405,7 +405,7 @@ namespace TrumphetInterchange
 
                             ObjectIdCollection crProfileIds = crAlignment.GetProfileIds();
                             Station[] crStations = crAlignment.GetStationSet(StationTypes.All, 1.0);
-                            Vector2d crAlignPerpVector = new Vector2d();
+                            Vector2d crAlignVector = new Vector2d();
                             AlignmentLine cralignLine = null;
                             double crstation = 0.0;
                             double croffset = 0.0;
@@ -413,7 +413,7 @@ namespace TrumphetInterchange
                             Point3dCollection points1 = new Point3dCollection();
                             crAlignment.IntersectWith(mrAlignment, Autodesk.AutoCAD.DatabaseServices.Intersect.OnBothOperands, points1, System.IntPtr.Zero, System.IntPtr.Zero);
                             crAlignment.StationOffset(points1[0].X, points1[0].Y, ref crstation, ref croffset);
-                            //Find cr align perp vector
+                            //Find cr align vector
                             AlignmentEntityCollection crEntities = crAlignment.Entities;
                             foreach (AlignmentEntity ent in crEntities)
                             {
@@ -425,7 +425,7 @@ namespace TrumphetInterchange
                                     double crendStatation = cralignLine.EndStation;
                                     if (crstartStatation < crstation && crstation < crendStatation)
                                     {
-                                        crAlignPerpVector = cralignLine.StartPoint.GetVectorTo(cralignLine.EndPoint);
+                                        crAlignVector = cralignLine.StartPoint.GetVectorTo(cralignLine.EndPoint);
                                     }
                                 }
                             }
@@ -451,11 +451,11 @@ namespace TrumphetInterchange
                                 DBObject obj = tr1.GetObject(id, OpenMode.ForRead);
                                 if (obj.GetRXClass() == RXObject.GetClass(typeof(Autodesk.Civil.DatabaseServices.Styles.LabelStyle)))
                                 {
-                                    Autodesk.Civil.DatabaseServices.Styles.LabelStyle labelSetStyle1 = tr1.GetObject(id, OpenMode.ForRead) as Autodesk.Civil.DatabaseServices.Styles.LabelStyle;
+                                    Autodesk.Civil.DatabaseServices.Styles.LabelStyle labelStyle1 = tr1.GetObject(id, OpenMode.ForRead) as Autodesk.Civil.DatabaseServices.Styles.LabelStyle;
                                     // A style named "Standard" is preferred; otherwise the first
                                     // station-elevation style is used, and that collection must
                                     // not be empty.
-                                    if (labelSetStyle1.Name == "Standard")
+                                    if (labelStyle1.Name == "Standard")
                                     {
                                         labelStyle = tr1.GetObject(id, OpenMode.ForRead) as Autodesk.Civil.DatabaseServices.Styles.LabelStyle;
                                     }
@@ -471,12 +471,12 @@ namespace TrumphetInterchange
                             MarkerStyle markerStyle = null;
                             foreach (ObjectId id in markCol)
                             {
-                                Autodesk.Civil.DatabaseServices.Styles.MarkerStyle eof = tr1.GetObject(id, OpenMode.ForRead) as Autodesk.Civil.DatabaseServices.Styles.MarkerStyle;
+                                Autodesk.Civil.DatabaseServices.Styles.MarkerStyle markerStyle1 = tr1.GetObject(id, OpenMode.ForRead) as Autodesk.Civil.DatabaseServices.Styles.MarkerStyle;
                                 // If no marker style name contains this text, markerStyle stays
                                 // null and the first label creation throws.
-                                if (eof.Name.Contains("Basic Circle with Cross"))
+                                if (markerStyle1.Name.Contains("Basic Circle with Cross"))
                                 {
-                                    markerStyle = eof;
+                                    markerStyle = markerStyle1;
                                 }
                             }
 
@@ -506,7 +506,7 @@ namespace TrumphetInterchange
                                         // crossing point is treated as running alongside the main
                                         // road; in either direction, since a parallel test also
                                         // accepts opposite vectors.
-                                        if (myvec.IsParallelTo(mrAlignPerpVector))
+                                        if (myvec.IsParallelTo(mrAlignVector))
                                         {
                                             //find stations on mr align that are perpendicular to selected alignment
                                             Autodesk.Civil.DatabaseServices.StationElevationLabel labelMrEOF = null;
@@ -553,13 +553,13 @@ namespace TrumphetInterchange
                                                 }
                                             }
 
-                                        }//End    if (myvec.IsParallelTo(mrAlignPerpVector))-----------------------
+                                        }//End    if (myvec.IsParallelTo(mrAlignVector))-----------------------
 
 
                                        
                                         #region for cr alignment
                                         
-                                        if (myvec.IsParallelTo(crAlignPerpVector))
+                                        if (myvec.IsParallelTo(crAlignVector))
                                         {
                                             Autodesk.Civil.DatabaseServices.StationElevationLabel labelCrEOF = null;
 
@@ -595,7 +595,7 @@ namespace TrumphetInterchange
 
                                                 }
                                             }
-                                        }//end myvec.IsParallelTo(crAlignPerpVector)
+                                        }//end myvec.IsParallelTo(crAlignVector)
                                         #endregion
 
                                     }//end if (ent2.GetType().Name == "AlignmentLine")

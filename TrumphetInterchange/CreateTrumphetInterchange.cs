@@ -216,9 +216,9 @@ namespace TrumphetInterchange
 
 
                             string designspeednum = ExtractNumericValue(designSpeedLoop.Text);
-                            double designspeedNum = Convert.ToDouble(designspeednum);
+                            double designspeed = Convert.ToDouble(designspeednum);
 
-                            Autodesk.Civil.DatabaseServices.DesignSpeed loopDS = loopAlignment.DesignSpeeds.Add(0, designspeedNum);
+                            Autodesk.Civil.DatabaseServices.DesignSpeed loopDS = loopAlignment.DesignSpeeds.Add(0, designspeed);
                         }
                         if (LoopDC.Checked == true)
                         {
@@ -320,18 +320,18 @@ namespace TrumphetInterchange
 
                                 }
                             }
-                            ObjectIdCollection surfaceicd1 = outgoingAlignment.GetProfileIds();
+                            ObjectIdCollection profileIds1 = outgoingAlignment.GetProfileIds();
                             Civil.Profile profile1 = null;
 
                             // Keeps the last non-surface profile of the road, normally its design
                             // profile; if the road has only surface profiles this stays null and
                             // the elevation lookups below throw.
-                            foreach (ObjectId pird in surfaceicd1)
+                            foreach (ObjectId profileId1 in profileIds1)
                             {
-                                Civil.Profile pr = tr3.GetObject(pird, OpenMode.ForRead) as Civil.Profile;
+                                Civil.Profile pr = tr3.GetObject(profileId1, OpenMode.ForRead) as Civil.Profile;
                                 if (pr.ProfileType != Autodesk.Civil.DatabaseServices.ProfileType.EG)
                                 {
-                                    profile1 = tr3.GetObject(pird, OpenMode.ForRead) as Civil.Profile;
+                                    profile1 = tr3.GetObject(profileId1, OpenMode.ForRead) as Civil.Profile;
                                 }
                             }
 
@@ -361,15 +361,15 @@ namespace TrumphetInterchange
                                     }
                                 }
                             }
-                            ObjectIdCollection surfaceicdopp1 = incomingAlignment.GetProfileIds();
+                            ObjectIdCollection profileIdsopp1 = incomingAlignment.GetProfileIds();
                             Civil.Profile profile2 = null;
 
-                            foreach (ObjectId pirdopp in surfaceicdopp1)
+                            foreach (ObjectId profileIdopp1 in profileIdsopp1)
                             {
-                                Civil.Profile pr = tr3.GetObject(pirdopp, OpenMode.ForRead) as Civil.Profile;
+                                Civil.Profile pr = tr3.GetObject(profileIdopp1, OpenMode.ForRead) as Civil.Profile;
                                 if (pr.ProfileType != Autodesk.Civil.DatabaseServices.ProfileType.EG)
                                 {
-                                    profile2 = tr3.GetObject(pirdopp, OpenMode.ForRead) as Civil.Profile;
+                                    profile2 = tr3.GetObject(profileIdopp1, OpenMode.ForRead) as Civil.Profile;
                                 }
                             }
 
@@ -504,21 +504,21 @@ namespace TrumphetInterchange
                                                 Point2d stationPointLocation3 = al.EndPoint;
                                                 if (Math.Round(pointLocation1.Y, 0) == Math.Round(stationPointLocation2.Y, 0))
                                                 {
-                                                    string lmrslopenum = ExtractNumericValue(LcrSlope.Text);
-                                                    string offsetinNum = ExtractNumericValue(OffsetOut.Text);
-                                                    double offsetin = Convert.ToDouble(offsetinNum) * Convert.ToDouble(lmrslopenum) / 100;
+                                                    string lcrslopenum = ExtractNumericValue(LcrSlope.Text);
+                                                    string offsetoutNum = ExtractNumericValue(OffsetOut.Text);
+                                                    double offsetout = Convert.ToDouble(offsetoutNum) * Convert.ToDouble(lcrslopenum) / 100;
                                                     double newElevation1 = profile2.ElevationAt(rawStation1);
-                                                    ObjectId stationElevationLabelId1 = StationElevationLabel.Create(profileView.ObjectId, labelStyle.ObjectId, markerStyle.ObjectId, startStation1, newElevation1 - offsetin);
+                                                    ObjectId stationElevationLabelId1 = StationElevationLabel.Create(profileView.ObjectId, labelStyle.ObjectId, markerStyle.ObjectId, startStation1, newElevation1 - offsetout);
                                                     labl1c = tr3.GetObject(stationElevationLabelId1, OpenMode.ForRead) as StationElevationLabel;
                                                 }
 
                                                 if (Math.Round(pointLocation1.Y, 0) == Math.Round(stationPointLocation3.Y, 0))
                                                 {
-                                                    string lmrslopenum = ExtractNumericValue(LcrSlope.Text);
-                                                    string offsetinNum = ExtractNumericValue(OffsetOut.Text);
-                                                    double offsetin = Convert.ToDouble(offsetinNum) * Convert.ToDouble(lmrslopenum) / 100;
+                                                    string lcrslopenum = ExtractNumericValue(LcrSlope.Text);
+                                                    string offsetoutNum = ExtractNumericValue(OffsetOut.Text);
+                                                    double offsetout = Convert.ToDouble(offsetoutNum) * Convert.ToDouble(lcrslopenum) / 100;
                                                     double newElevation1 = profile2.ElevationAt(rawStation1);
-                                                    ObjectId stationElevationLabelId1 = StationElevationLabel.Create(profileView.ObjectId, labelStyle.ObjectId, markerStyle.ObjectId, endStation1, newElevation1 - offsetin);
+                                                    ObjectId stationElevationLabelId1 = StationElevationLabel.Create(profileView.ObjectId, labelStyle.ObjectId, markerStyle.ObjectId, endStation1, newElevation1 - offsetout);
                                                     labl1c = tr3.GetObject(stationElevationLabelId1, OpenMode.ForRead) as StationElevationLabel;
 
                                                 }
