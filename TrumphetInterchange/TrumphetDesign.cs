@@ -445,7 +445,7 @@ namespace TrumphetInterchange
             Ptper = ed.GetPoint(Ppor);
             if (Ptper.Status != PromptStatus.OK)
                 return;
-            Point3d pvp = Ptper.Value;
+            Point3d pts = Ptper.Value;
 
             double dspOutgoingStn = 0;
             // The starting value 10 is overwritten by StationOffset, and the same variables are
@@ -457,11 +457,11 @@ namespace TrumphetInterchange
             Inputs.firstAlign = tr.GetObject(Inputs.mrper.ObjectId, OpenMode.ForRead) as Alignment;
             Inputs.SecdAlign = tr.GetObject(Inputs.crper.ObjectId, OpenMode.ForRead) as Alignment;
 
-            Inputs.firstAlign.StationOffset(pvp.X, pvp.Y, ref dspOutgoingStn, ref dspOutgoingOffset);
+            Inputs.firstAlign.StationOffset(pts.X, pts.Y, ref dspOutgoingStn, ref dspOutgoingOffset);
             Inputs.connectedAlignmentParams.IncomingParentAlignmentStation = dspOutgoingStn;
             // This must run after the incoming station is stored, because the call overwrites
             // dspOutgoingStn.
-            Inputs.SecdAlign.StationOffset(pvp.X, pvp.Y, ref dspOutgoingStn, ref dspOutgoingOffset);
+            Inputs.SecdAlign.StationOffset(pts.X, pts.Y, ref dspOutgoingStn, ref dspOutgoingOffset);
             Inputs.connectedAlignmentParams.OutgoingParentAlignmentStation = dspOutgoingStn;
         }
         public static void DiagonalAlignment()
